@@ -1,0 +1,89 @@
+// Not Unity's: the host's part. Builds, in code, the scenes that the program's start passes
+// through, as Unity would load them: only the objects that the scripts find, named and wired as
+// they find them. The example and the tests share these loaders.
+using UnityEngine;
+
+public static class Scenes
+{
+	/// <summary>The first scene; no script loads it by name.</summary>
+	public const string Intro = "IntroBranding";
+
+	/// <summary>Registers the loaders, sets a phone's screen and asks for the first scene.</summary>
+	public static void Start()
+	{
+		Host.RegisterScene(Intro, BuildIntro);
+		Host.RegisterScene("LoadingScreen", BuildLoadingScreen);
+		Host.RegisterScene("StartScreen", BuildStartScreen);
+		// The dialogue prefab brings its own objects along (DialoguePersistentPrefab); the scene
+		// holds nothing that the scripts look up.
+		Host.RegisterScene("StoryScene", () => { });
+		Host.SetScreen(1136, 640);
+		Application.LoadLevel(Intro);
+	}
+
+	static GameObject Make(string name, GameObject parent, bool active = true)
+	{
+		GameObject go = new GameObject(name);
+		if (parent != null)
+			go.transform.parent = parent.transform;
+		go.SetActive(active);
+		return go;
+	}
+
+	/// <summary>IntroBranding jitters its panel and moves on to the loading screen.</summary>
+	static void BuildIntro()
+	{
+		// Built inactive and wired before it wakes, as a loaded scene is.
+		GameObject root = Make("IntroBranding", null, false);
+		IntroBranding intro = root.AddComponent<IntroBranding>();
+		intro.panel = Make("Panel", root).AddComponent<UIPanel>();
+		root.SetActive(true);
+	}
+
+	static void BuildLoadingScreen()
+	{
+		Make("LoadingScreen", null).AddComponent<LoadingScreen>();
+	}
+
+	/// <summary>
+	/// The title screen: the UI camera with the button groups and the corner buttons under
+	/// anchors, and the StartScreen script wired to them. Buttons are told apart by name.
+	/// </summary>
+	static void BuildStartScreen()
+	{
+		GameObject root = Make("StartScreen", null, false);
+		GameObject camera = Make("Camera", root);
+		camera.AddComponent<Camera>();
+		camera.AddComponent<UICamera>();
+		GameObject center = Make("Anchor", camera);
+		center.AddComponent<UIAnchor>();
+		GameObject bottomLeft = Make("AnchorBottomLeft", camera);
+		bottomLeft.AddComponent<UIAnchor>().side = UIAnchor.Side.BottomLeft;
+		GameObject bottomRight = Make("AnchorBottomRight", camera);
+		bottomRight.AddComponent<UIAnchor>().side = UIAnchor.Side.BottomRight;
+		GameObject topRight = Make("AnchorTopRight", camera);
+		topRight.AddComponent<UIAnchor>().side = UIAnchor.Side.TopRight;
+
+		StartScreen screen = root.AddComponent<StartScreen>();
+		screen.MainButtons = Make("MainButtons", center);
+		screen.bnStart = Make("BnStart", screen.MainButtons);
+		screen.bnStart.AddComponent<UIButtonKeys>();
+		screen.bnResume = Make("BnResume", screen.MainButtons);
+		screen.bnLoad = Make("BnLoad", screen.MainButtons);
+		// The difficulty group waits hidden until Start is pressed.
+		screen.DifficultyButtons = Make("DifficultyButtons", center, false);
+		screen.bnDifficultyNormal = Make("BnNormal", screen.DifficultyButtons);
+		screen.bnDifficultyHard = Make("BnHard", screen.DifficultyButtons);
+		screen.bnDifficultyExtreme = Make("BnExtreme", screen.DifficultyButtons);
+		screen.bnDifficultyBack = Make("BnBack", screen.DifficultyButtons);
+		screen.bnCredits = Make("BnCredits", bottomLeft);
+		screen.bnCredits.AddComponent<UIButtonKeys>();
+		screen.bnMore = Make("BnMore", bottomRight);
+		screen.bnDebug = Make("BnDebug", bottomRight);
+		screen.bnGameCenter = Make("BnGameCenter", topRight);
+		screen.bnGameCenter.AddComponent<UITexture>();
+		screen.connectingOverlay = Make("ConnectingOverlay", center);
+		screen.vignette = Make("Vignette", center).transform;
+		root.SetActive(true);
+	}
+}
