@@ -1,0 +1,79 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+// The engine stand-in is one process-wide world, so tests take turns.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Jobs 1 and 2: the program's start and a new campaign, through the example's scenes.</summary>
+public class StartTests
+{
+	const float Frame = 1f / 60f;
+
+	/// <summary>Starts the program afresh, as the example does, and runs past the splash.</summary>
+	static void StartProgram()
+	{
+		// The loading screen's target is static and outlives a run, as in one Unity process.
+		LoadingScreen.LoadLevel("StartScreen");
+		Host.Reset();
+		Scenes.Start();
+		Host.Run(6.1f, Frame);
+		Assert.Equal(Scenes.Intro, Application.loadedLevelName);
+		Host.Run(1f, Frame);
+		Assert.Equal("StartScreen", Application.loadedLevelName);
+	}
+
+	/// <summary>A touch as NGUI's camera delivers it.</summary>
+	static void Touch(string name)
+	{
+		GameObject go = GameObject.Find(name);
+		UICamera.Notify(go, "OnPress", true);
+		Host.Step(Frame);
+		UICamera.Notify(go, "OnPress", false);
+		UICamera.Notify(go, "OnClick", null);
+		Host.Step(Frame);
+	}
+
+	[Fact]
+	public void StartShowsTheTitleScreenWithResumeAndLoadOnlyForASave()
+	{
+		PlayerPrefs.DeleteAll();
+		StartProgram();
+		Assert.NotNull(GameObject.Find("BnStart"));
+		Assert.NotNull(GameObject.Find("BnCredits"));
+		Assert.Null(GameObject.Find("BnResume"));
+		Assert.Null(GameObject.Find("BnLoad"));
+		Assert.Equal("Music_Title", MusicManager.Instance.GetComponent<AudioSource>().clip.name);
+
+		GameStateManager.Instance.LoadState(new GameState { missionNumber = 2, flags = new List<string>() });
+		GameStateManager.Instance.SaveCurrentState(0);
+		StartProgram();
+		Assert.NotNull(GameObject.Find("BnResume"));
+		Assert.NotNull(GameObject.Find("BnLoad"));
+	}
+
+	[Fact]
+	public void NormalStartsAFreshCampaignThatPlaysTheIntroStoryThenLoadsMission10()
+	{
+		StartProgram();
+		Touch("BnStart");
+		Host.Run(1f, Frame);
+		Touch("BnNormal");
+		GameState state = GameStateManager.Instance.CurrentState;
+		Assert.Equal(GameDifficulty.Normal, state.difficulty);
+		Assert.Equal(-1, state.missionNumber);
+		Assert.Empty(state.flags);
+
+		Host.Run(0.5f, Frame);
+		Assert.Equal("StoryScene", Application.loadedLevelName);
+		Assert.NotNull(Object.FindObjectOfType(typeof(StoryIntro)));
+		// Each line waits for a tap; the story ends on its own after the last one.
+		for (int i = 0; i < 200 && GameObject.Find("ClickHandler") != null; i++)
+		{
+			Touch("ClickHandler");
+			Host.Run(0.5f, Frame);
+		}
+		Host.Run(0.5f, Frame);
+		Assert.Equal("Mission10", Application.loadedLevelName);
+	}
+}
