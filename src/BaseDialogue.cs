@@ -103,7 +103,7 @@ public class BaseDialogue : MonoBehaviour
     protected void SetSkipButtonAnchor(UIAnchor.Side side)
     {
         UIAnchor anchor = transform.FindChild("Controls/BnSkipAnchor").GetComponent<UIAnchor>();
-        anchor.transform.localScale = DeviceSpecific.MainUIScale.ScaleVector3();
+        anchor.transform.localScale = MathUtils.ScaleVector3(DeviceSpecific.MainUIScale);
         anchor.side = side;
         bnSkipAnchorSide = side;
 
@@ -645,7 +645,7 @@ public class BaseDialogue : MonoBehaviour
         }
         currentEnvironmentGO.SetActive(true);
 		// parentScale is applied on each switch because cached environments are reused.
-		currentEnvironmentGO.transform.localScale = parentScale.ScaleVector3();
+		currentEnvironmentGO.transform.localScale = MathUtils.ScaleVector3(parentScale);
 	    // Strips Unity's "(Clone)" suffix so the environment name matches its prefab name.
 	    if (currentEnvironmentGO.name.IndexOf("(Clone)") != -1)
             currentEnvironmentGO.name = currentEnvironmentGO.name.Substring(0, currentEnvironmentGO.name.IndexOf("(Clone)"));
@@ -722,7 +722,7 @@ public class BaseDialogue : MonoBehaviour
         // speaker's slot fixed. For example, p.x = 300 gives newPos.x = -30.
         Vector3 newPos = -position*zoomScale + position;
         newPos.z = 500;
-        Vector3 newScale = zoomScale.ScaleVector3();
+        Vector3 newScale = MathUtils.ScaleVector3(zoomScale);
         iTween.MoveTo(environmentParent, iTween.Hash("position", newPos, "islocal", true, "time", 0.5f, "easetype",
             iTween.EaseType.easeInOutQuad));
         iTween.ScaleTo(environmentParent, iTween.Hash("scale", newScale, "islocal", true, "time", 0.5f, "easetype",
@@ -1035,7 +1035,7 @@ public class BaseDialogue : MonoBehaviour
 		dialogueTexturePrefab = Resources.Load("Story/DialogueTexture") as GameObject;
 		//fill the screen
 		var minY = (float)Screen.height / 640f;
-        transform.localScale = minY.ScaleVector3();
+        transform.localScale = MathUtils.ScaleVector3(minY);
 
         float scaleByX = Screen.width / 1136f;
         float scaleByY = Screen.height / 768f;

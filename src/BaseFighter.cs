@@ -278,7 +278,7 @@ public class BaseFighter : BaseShip {
 					
 					if(collidingAngle > 100f) {
 						AIProbability prob = AIUtils.GetCollisionProbability(MainGame.Instance.Player, this);
-						if(prob < AIProbability.Expert) {
+						if(prob < AIProbability.CERTAIN) {
 							if(dif.magnitude < 20f || futureDif.magnitude < 20f) {
 								SoundManager.Instance.PlaySound(cachedTransform.position, SoundManager.Instance.SFX_FlyBy);
 								audioFlybyCounter = 1f;

@@ -124,7 +124,7 @@ public class BaseMission : MonoBehaviour {
     }
 
     protected virtual void SetDifficultyFlag() {
-        if(GameStateManager.Instance.CurrentState.difficulty == DifficultyLevel.Normal) {
+        if(GameStateManager.Instance.CurrentState.difficulty == GameDifficulty.Normal) {
             GameStateManager.Instance.CurrentStateSetFlag("normalDifficultyUsed");
         }
     }

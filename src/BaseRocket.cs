@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
-using ProjectPlanets.Constants;
 
-	
 public class BaseRocket : BaseShot
 {
 	protected Transform  				target;

@@ -1433,7 +1433,7 @@ public class BaseShipAIController : MonoBehaviour
                 probabilityOfShotsHittingPlayer--;
             }
 
-            if (probabilityOfShotsHittingPlayer <= AIProbability.MODERATE)
+            if (probabilityOfShotsHittingPlayer <= AIProbability.MEDIUM)
             {
                 this.ship.Fire();
                 gizmos.Add(new GizmoObject(cachedPos, 2f, (UnityEngine.Random.value < 0.5) ? Color.yellow : Color.red));

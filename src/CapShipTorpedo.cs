@@ -62,7 +62,7 @@ public class CapShipTorpedo : BaseFighter, ITriggerReceiver
 		turnAcceleration = 400f;
 		turnMaxSpeed = 50f;
 		speedAcceleration = 8f;
-		if (GameStateManager.Instance.CurrentState.difficulty == GameDifficulty.Easy) {
+		if (GameStateManager.Instance.CurrentState.difficulty == GameDifficulty.Normal) {
 			speedMax = 18f;
 			maxArmor = 20;
 		}

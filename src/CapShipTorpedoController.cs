@@ -1,4 +1,3 @@
-using PS.MathExtended;
 using UnityEngine;
 
 /// <summary>

@@ -155,7 +155,7 @@ public class DebrisField : MonoBehaviour
         //increase the speed on hard mode
         float difMod = 1.0f;
         // Any difficulty other than Easy makes debris 10% faster.
-        if(GameStateManager.Instance.CurrentState.difficulty != GameDifficulty.Easy)
+        if(GameStateManager.Instance.CurrentState.difficulty != GameDifficulty.Normal)
             difMod = 1.1f;
 
         //Enable is usually called when we are adding it to the scene, however in this case

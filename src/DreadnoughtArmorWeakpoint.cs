@@ -23,7 +23,7 @@ public class DreadnoughtArmorWeakpoint : Combatant, ICollidable, IDamageable, IT
     {
         base.Awake();
 
-        if (GameStateManager.Instance.CurrentState.difficulty == GameDifficulty.Easy)
+        if (GameStateManager.Instance.CurrentState.difficulty == GameDifficulty.Normal)
         {
             maxArmor = 15f;
         }
@@ -101,7 +101,7 @@ public class DreadnoughtArmorWeakpoint : Combatant, ICollidable, IDamageable, IT
         get { return maxArmor; }
     }
 
-    public override Color32 GetGUIColor() { return Constants.ENEMY_COLORS[(int)BracketColor.CAPITAL]; }
+    public override Color32 GetGUIColor() { return Constants.ENEMY_COLORS[2]; }
     public override string GetGUITargetSprite() { return "PotentialTargetEnemyCapital"; }
 
     /// <summary>

@@ -24,7 +24,7 @@ public class DreadnoughtGunWeakpoint : Combatant, ICollidable, IDamageable, ITri
     {
         base.Awake();
 
-        if (GameStateManager.Instance.CurrentState.difficulty == GameDifficulty.Easy)
+        if (GameStateManager.Instance.CurrentState.difficulty == GameDifficulty.Normal)
         {
             maxArmor = 100f;
         }
@@ -92,6 +92,6 @@ public class DreadnoughtGunWeakpoint : Combatant, ICollidable, IDamageable, ITri
 
     public List<DreadnoughtGunWeakpoint> otherWeakpoints;
 
-    public override Color32 GetGUIColor() { return Constants.ENEMY_COLORS[(int)BracketColor.CAPITAL]; }
+    public override Color32 GetGUIColor() { return Constants.ENEMY_COLORS[2]; }
     public override string GetGUITargetSprite() { return "PotentialTargetEnemyCapital"; }
 }

@@ -13,7 +13,7 @@ public class DreadnoughtShieldGenerator : DreadnoughtArmorWeakpoint, ICollidable
 
         base.Awake();
        
-        if (GameStateManager.Instance.CurrentState.difficulty == GameDifficulty.Easy)
+        if (GameStateManager.Instance.CurrentState.difficulty == GameDifficulty.Normal)
         {
             maxArmor = 20f;
         }

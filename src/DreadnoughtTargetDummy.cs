@@ -9,7 +9,7 @@ public class DreadnoughtTargetDummy : CapitalShip, ITriggerReceiver
         // Base setup runs first so the values assigned below replace whatever it sets.
         base.Awake();
 
-        if (GameStateManager.Instance.CurrentState.difficulty == Difficulty.Easy)
+        if (GameStateManager.Instance.CurrentState.difficulty == GameDifficulty.Normal)
         {
             maxArmor = 250f;
         }
@@ -53,7 +53,7 @@ public class DreadnoughtTargetDummy : CapitalShip, ITriggerReceiver
     protected override void CreateShields()
     {
         shields = new Shields(4, transform);
-        if (GameStateManager.Instance.CurrentState.difficulty == Difficulty.Easy)
+        if (GameStateManager.Instance.CurrentState.difficulty == GameDifficulty.Normal)
         {
             shields.SetAllShieldsAndMaxStrengths(1f);
         }

@@ -1,4 +1,3 @@
-using PS.Maths;
 using UnityEngine;
 
 /// <summary>
@@ -60,7 +59,7 @@ public class EMBigTurnAndRun : EvasiveManeuver {
 			ship.SpeedTarget	= ship.SpeedMax;
 			BaseFighter fighter	= ship as BaseFighter;
 			if(fighter != null && fighter.AfterburnerReady() 
-				&& aiController.skill > BaseShipAIController.AISkill.veryEasy
+				&& aiController.skill > BaseShipAIController.AiSkill.low
 				&& !aiController.DebrisNear()) {
 				aiController.UseAfterburnerIfNotBlockedAndSafe();
 			}

@@ -1,4 +1,3 @@
-using PS.Maths;
 using UnityEngine;
 
 /// <summary>
@@ -53,7 +52,7 @@ public class EMRightAngleTurns : EvasiveManeuver {
 			moveCounter						+= GlobalTime.smoothDeltaTime;
 			ship.SpeedTarget				= ship.SpeedMax * 1.0f;
 			ship.TurnVelocityTarget			= 0;
-			if(aiController.skill >= BaseShipAIController.AISkill.easy) {
+			if(aiController.skill >= BaseShipAIController.AiSkill.medium) {
 				BaseFighter fighter		= ship as BaseFighter;
 				if(!aiController.DebrisNear() && fighter != null && fighter.AfterburnerReady()) { 
 					aiController.UseAfterburnerIfNotBlockedAndSafe();

@@ -1,4 +1,3 @@
-using PS.Maths;
 using UnityEngine;
 
 /// <summary>

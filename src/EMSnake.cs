@@ -1,4 +1,3 @@
-using PS.Maths;
 using UnityEngine;
 
 /// <summary>
@@ -58,7 +57,7 @@ public class EMSnake : EvasiveManeuver {
 				if(cTurn == turnAtWhichAfterburnerIsEngaged) {
 					BaseFighter fighter	= ship as BaseFighter;
 					if(fighter != null && fighter.AfterburnerReady() 
-						&& aiController.skill > BaseShipAIController.AISkill.veryEasy 
+						&& aiController.skill > BaseShipAIController.AiSkill.low 
 						&& aiController.IsAfterburnerSafe()) {
 						fighter.StartAfterburner();
 					}

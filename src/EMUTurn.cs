@@ -1,4 +1,3 @@
-using PS.Maths;
 using UnityEngine;
 
 /// <summary>
@@ -66,7 +65,7 @@ public class EMUTurn : EvasiveManeuver {
 			
 			BaseFighter fighter	= ship as BaseFighter;
 			if(fighter != null && fighter.AfterburnerReady() 
-				&& aiController.skill > BaseShipAIController.AISkill.veryEasy 
+				&& aiController.skill > BaseShipAIController.AiSkill.low 
 				&& aiController.IsAfterburnerSafe()) {
 				fighter.StartAfterburner();
 			}

@@ -222,12 +222,12 @@ public class EnemyCruiser : CapitalShip, ITriggerReceiver
         if (GameStateManager.Instance.CurrentState.difficulty == GameDifficulty.Normal)
         {
             shields.SetAllShieldsAndMaxStrengths(150.00f);
-            shields.SetShieldAndMaxStrength((int)ShieldId.Front, 75.00f);
+            shields.SetShieldAndMaxStrength(0, 75.00f);
         }
         else
         {
             shields.SetAllShieldsAndMaxStrengths(150.00f);
-            shields.SetShieldAndMaxStrength((int)ShieldId.Front, 75.00f);
+            shields.SetShieldAndMaxStrength(0, 75.00f);
         }
 
     }

@@ -102,7 +102,7 @@ public class EnemyDreadnought : CapitalShip, ITriggerReceiver
 		sfx_moving = c.GetComponent<AudioSource>();
 		sfx_moving.clip = SoundManager.Instance.SFX_DNRaygunMove;
 		
-		if(GameStateManager.Instance.CurrentState.difficulty == GameDifficulty.Easy)
+		if(GameStateManager.Instance.CurrentState.difficulty == GameDifficulty.Normal)
 		{
 			maxArmor = 250;
 		}
@@ -247,7 +247,7 @@ public class EnemyDreadnought : CapitalShip, ITriggerReceiver
 		
 		float radius = 65;
 		float amount = 2;
-		if(GameStateManager.Instance.CurrentState.difficulty >= GameDifficulty.Medium)
+		if(GameStateManager.Instance.CurrentState.difficulty >= GameDifficulty.Hard)
 		{
 			amount = 3;
 		}
@@ -606,7 +606,7 @@ public class EnemyDreadnought : CapitalShip, ITriggerReceiver
 					else
 					{
 						GameState gs = GameStateManager.Instance.CurrentState;
-						if(gs.difficulty >= GameDifficulty.Medium && currentBehaviour == Behaviour.M63)
+						if(gs.difficulty >= GameDifficulty.Hard && currentBehaviour == Behaviour.M63)
 						{
 							numShotsBeforeReload = 4;
 						}

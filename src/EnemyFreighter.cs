@@ -57,17 +57,17 @@ public class EnemyFreighter : BaseShip, ITriggerReceiver
         if (GameStateManager.Instance.CurrentState.difficulty == GameDifficulty.Normal)
         {
             shields.SetAllShieldsAndMaxStrengths(150.00f);
-            shields.SetShieldAndMaxStrength((int)ShieldId.Front, 75.00f);
+            shields.SetShieldAndMaxStrength(0, 75.00f);
         }
         else if (GameStateManager.Instance.CurrentState.difficulty == GameDifficulty.Hard)
         {
             shields.SetAllShieldsAndMaxStrengths(150.00f);
-            shields.SetShieldAndMaxStrength((int)ShieldId.Front, 80.00f);
+            shields.SetShieldAndMaxStrength(0, 80.00f);
         }
         else
         {
             shields.SetAllShieldsAndMaxStrengths(170.00f);
-            shields.SetShieldAndMaxStrength((int)ShieldId.Front, 85.00f);
+            shields.SetShieldAndMaxStrength(0, 85.00f);
         }
 
     }

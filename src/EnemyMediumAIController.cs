@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using PS.Maths;
 using PS.Utils;
 using UnityEngine;
 
@@ -37,7 +36,7 @@ public class EnemyMediumAIController : FighterController {
     /// </summary>
     protected override void BlockAfterBurnerAfterUse() {
         afterburnerBlockCounter = UnityEngine.Random.Range(0.8f, 1.5f);
-        if (GameStateManager.Instance.CurrentState.difficulty > GameState.Difficulty.easy) {
+        if (GameStateManager.Instance.CurrentState.difficulty > GameDifficulty.Normal) {
             afterburnerBlockCounter *= 0.6f;
         }
     }

@@ -164,7 +164,7 @@ public class Environment {
 
 				t.parent = MainGame.Instance.MainCameraBehaviour.transform;
 				t.name = "GasGiantSphere";
-				go.SetTransformToIdentity();
+				Utils.SetTransformToIdentity(go);
 
 				// The sphere is parented to the camera with identity transform, so it stays
 				// centred on the viewer. It is scaled uniformly by 150 and rotated 270 degrees
@@ -223,7 +223,7 @@ public class Environment {
 				if(oldSun != null)
 					newSun.transform.parent = oldSun.transform.parent;
 
-				newSun.transform.SetTransformToIdentity();
+				Utils.SetTransformToIdentity(newSun.transform);
 			} else newSun = null;
 
 			if(oldSun != null)

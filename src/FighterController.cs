@@ -1,6 +1,4 @@
-using PS.MathExtended;
 using UnityEngine;
-using PS.Maths;
 
 /// <summary>
 /// Fighter AI that supplies radio lines; subclasses override them.

@@ -287,12 +287,12 @@ public class GameStateManager : MonoBehaviour, OnStateLoadedListener {
                 "Story/MissionSummaries/SummaryImageM53"));
 
         //54
-        data.Add(new MissionData(typeof(StoryMission54), typeof(Mission54Briefing), "Mission54", "Environments/Skyboxes/BinaryGiantCloseUp/SkyboxBinaryCloseUpStation",
+        data.Add(new MissionData(typeof(PS.Dialogue.StoryMission54), typeof(Mission54Briefing), "Mission54", "Environments/Skyboxes/BinaryGiantCloseUp/SkyboxBinaryCloseUpStation",
         		"Jump into far orbit and take out an enemy cruiser! You and Genghis will fly Tucan bombers, escorted by Peterbot and Specter in Junebugs.\n\nWe will be waiting outside the atmosphere. As soon as you return, we can jump to Sol.",
                 "Story/MissionSummaries/SummaryImageM54"));
 
         //61
-        data.Add(new MissionData(typeof(StoryMission61), typeof(Mission61Briefing), "Mission61", "Environments/Skyboxes/SolNeptune/SolNeptune",
+        data.Add(new MissionData(typeof(PS.Dialogue.StoryMission61), typeof(Mission61Briefing), "Mission61", "Environments/Skyboxes/SolNeptune/SolNeptune",
         		"Clear out enemies along Discordia's jump route through the Sol system. \nMove to Waypoint Alpha and destroy any hostiles waiting for us there. Then jump to Saturn and clear Waypoint Beta.",
                 "Story/MissionSummaries/SummaryImageM61"));
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ProjectPlanets.Constants;
 
 public class GraphicsSettings
 {

@@ -200,7 +200,7 @@ public class InputManager : MonoBehaviour
 
         // Ship controls are ignored while message bubbles are showing or controls are disabled by
         // the GUI.
-        if (MainGame.Instance.InGameGUI.GuiState == InGameGUI.State.MessageBubbles)
+        if (MainGame.Instance.InGameGUI.GuiState == InGameGUI.GUIState.Deactivated)
         {
             return;
         }

@@ -24,7 +24,7 @@ public class Joypad : TouchGUIElement
         joypadKnob = transform.FindChild("JoypadKnob");
 
         // adjust joystick size for iPad
-        if (DeviceSpecific.DeviceScreenSize == DeviceSpecific.ScreenSize.iPad)
+        if (DeviceSpecific.DeviceScreenSize == DeviceSpecific.ScreenSize.SmallTablet)
         {
             GetComponent<BoxCollider>().size = new Vector3(320, 220, 1);
         }
@@ -47,7 +47,7 @@ public class Joypad : TouchGUIElement
         // curve.
         float sensitivity = MathUtils.RangeToRange(GameStateManager.Instance.JoypadSensitivity, 0.0f, 1.0f, 0.7f, 1.3f);
         float curve;
-        if (DeviceSpecific.DeviceScreenSize != DeviceSpecific.ScreenSize.iPad)
+        if (DeviceSpecific.DeviceScreenSize != DeviceSpecific.ScreenSize.SmallTablet)
         {
             curve = MathUtils.RangeToRange(GameStateManager.Instance.JoypadSensitivity, 0.0f, 1.0f, 2.0f, 1.6f);
         }

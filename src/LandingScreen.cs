@@ -128,7 +128,7 @@ public class LandingScreen : MonoBehaviour
 		} else if (GameStateManager.Instance.CurrentState.missionNumber == 16) {
 			LoadingScreen.LoadStory (typeof(StoryMission44AfterMission), "MissionHub");
 		} else if (GameStateManager.Instance.CurrentState.missionNumber == 20) {
-			LoadingScreen.LoadStory (typeof(StoryMission54Genghis), "MissionHub");
+			LoadingScreen.LoadStory (typeof(PS.Dialogue.StoryMission54Genghis), "MissionHub");
 		} else if (GameStateManager.Instance.CurrentState.missionNumber == 23) {
 			LoadingScreen.LoadStory (typeof(StoryMission63Ending), "MissionHub");
 		} else {

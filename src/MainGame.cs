@@ -392,7 +392,7 @@ public class MainGame : MonoBehaviour {
 			go.GetComponent<GameOverScreen>().SetText(reason);
 		go.transform.parent = Instance.InGameGUI.CenterPanel.transform;
 
-		PS.Utils.Utils.SetTransformToIdentity(go);
+		Utils.SetTransformToIdentity(go);
 	}
 
 	/// <summary>

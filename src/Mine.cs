@@ -107,7 +107,7 @@ public class Mine : BaseDebris, ICollidable
     protected override void Awake()
     {
         //Init damage with difficulty factored in
-        if (GameStateManager.Instance.CurrentState.difficulty == GameDifficulty.Easy)
+        if (GameStateManager.Instance.CurrentState.difficulty == GameDifficulty.Normal)
 		{
             damage = 15.0f;
         }

@@ -7,7 +7,7 @@ public class MineArmTrigger : MonoBehaviour, IEventTrigger
 	public void OnTrigger( Combatant obj)
 	{
 		//Only affect players
-        if (obj.affinity == PlayerAffinity.None)
+        if (obj.affinity == Affinity.NEUTRAL)
             return;
 				
         // Players of any affinity other than None can arm the mine, and the trigger turns itself

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using PS.MathExtended;
 
 /// <summary>
 /// Fires the launcher at most once per frame, at the first enemy within 120 units and 40 degrees of

@@ -728,7 +728,7 @@ public class Mission10 : BaseMission
 		inGameGUI.ShowMessage(instructor, "Great job! You now see [ffffff]three \npractice targets[-] on your radar.\n[ffffff]Red triangles[-] mean they're your \nenemies! Don't worry, though, \nthese [ffffff]won't shoot[-] back!", false, false, ShowRadar);
 		// The screen position named in the text depends on the device size: medium screens say
 		// "upper right".
-		inGameGUI.ShowMessage(instructor, "Let's take a look at your [ffffff]target \nscreen[-]. That's the one on your\n[ffffff] " + (DeviceSpecific.DeviceScreenSize == DeviceScreenSize.Medium ? "upper " : string.Empty) + "right[-]. When an enemy is\n[ffffff]in front of you[-], the target screen\nwill display its [ffffff]damage[-].", false, false, StartWaitingForLockScreen);
+		inGameGUI.ShowMessage(instructor, "Let's take a look at your [ffffff]target \nscreen[-]. That's the one on your\n[ffffff] " + (DeviceSpecific.DeviceScreenSize == DeviceSpecific.ScreenSize.SmallTablet ? "upper " : string.Empty) + "right[-]. When an enemy is\n[ffffff]in front of you[-], the target screen\nwill display its [ffffff]damage[-].", false, false, StartWaitingForLockScreen);
 		
 		foreach(Buoy buoy in buoys)
 		{

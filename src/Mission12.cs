@@ -795,7 +795,7 @@ public class Mission12 : BaseMission
 		// The spoken count of fighters depends on difficulty, not on the group contents.
 		if (groupID == "1")
 		{
-            if (GameStateManager.Instance.CurrentState.difficulty == GameState.Difficulty.EASY)
+            if (GameStateManager.Instance.CurrentState.difficulty == GameDifficulty.Normal)
             {
 			    inGameGUI.ShowMessage(DialogueCharacter.HERBERT_INTERN, "I have [ffffff]two more[-] coming up \non my radar, Ace!");
             }

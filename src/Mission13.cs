@@ -1,9 +1,6 @@
 using UnityEngine;
 using System;
-using PS.XT;
-using PS.Messaging;
 using PS.Utils;
-using PS.ServiceCommons;
 
 /// <summary>
 /// Mission 3 of the campaign: escort the shuttle to the jump point, follow the enemy jump trail,
@@ -281,7 +278,7 @@ public class Mission13 : BaseMission
 		
 		// update progress bars
 		if (inGameGUI.ProgressBarActive && shuttle != null)
-			inGameGUI.ProgressBar.Value = shuttle.GetHealth();
+			inGameGUI.ProgressBar.Value = GameUtils.GetHealth(shuttle);
 	}
 	
 	public override void CreateMissionReport()

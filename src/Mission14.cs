@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using PS.XT;
-using PS.Messaging;
 using PS.Utils;
 
 /// <summary>
@@ -197,7 +195,7 @@ up [ffffff]enemy vessels[-]!", Color.red, onStart: ActivateWave1);
 		
 		// update progress bars
 		if (inGameGUI.ProgressBarActive && carrier != null)
-			inGameGUI.ProgressBar.Value = carrier.GetHealth();
+			inGameGUI.ProgressBar.Value = GameUtils.GetHealth(carrier);
 		
 	}
 	

@@ -1,10 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using PS.XT;
-using PS.Messaging;
 using PS.Utils;
-using PS.ServiceCommons;
 
 /// <summary>
 /// Mission 5: patrol three waypoints, scan the enemy fighters, destroy them, then return home.
@@ -48,8 +45,8 @@ public class Mission21 : BaseMission
 			Inspectable ship = shipsToInspect[i];
 			
 			// if on easy mode, don't inspect the ships that are not used on easy mode!
-			if((GameStateManager.Instance.CurrentState.difficulty == GameState.Difficulty.Easy)
-				&& (ship.GetComponent<WingGroupMember>().useAtDifficulty != GameState.Difficulty.Easy)){
+			if((GameStateManager.Instance.CurrentState.difficulty == GameDifficulty.Normal)
+				&& (ship.GetComponent<WingGroupMember>().useAtDifficulty != GameDifficulty.Normal)){
 				
 				shipsToInspect.RemoveAt(i);
 				i--;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using PS.MissionObjectives;
 /// <summary>
 /// Scripted mission: wait for the player's first jump, bring the wingman in, clear a wave, then
 /// send the player alone to destroy the comm relay and reach the jump point.
@@ -163,7 +162,7 @@ public class Mission22Satellite : BaseMission
 					BaseShip s = o as BaseShip;
 					// Only ships friendly to the player count here; a single one below 90% health
 					// blocks the second achievement.
-					if (s.affinity == GameConstants.AFFINITY_TO_PLAYER && GameUtils.GetHealth(s) < 0.9f)	
+					if (s.affinity == Affinity.FRIENDLY && GameUtils.GetHealth(s) < 0.9f)	
 					{
 						allShipsAlmostFullHealth = false;
 						break;

@@ -1,7 +1,6 @@
 using UnityEngine; 
 using System;
 using System.Collections.Generic;
-using PS.MissionObjectives;
 
 /// Mission with 2 freighters
 public class Mission23Freighters : BaseMission
@@ -22,7 +21,7 @@ public class Mission23Freighters : BaseMission
 		
 		// On every difficulty except easy, each swarm in the first wave gets 6 agents; the true
 		// argument includes inactive children, because the wave starts disabled.
-		if(GameStateManager.Instance.CurrentState.difficulty != GameStateManager.Difficulty.EASY)
+		if(GameStateManager.Instance.CurrentState.difficulty != GameDifficulty.Normal)
 		{		
     		foreach (EnemyFighterSwarmVirtualLeader sw in firstWave.GetComponentsInChildren<EnemyFighterSwarmVirtualLeader>(true))
 				sw.numAgents =  6;

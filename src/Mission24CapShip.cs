@@ -1,7 +1,6 @@
 using UnityEngine; 
 using System;
 using System.Collections.Generic;
-using PS.MissionObjectives;
 
 /// Mission against cruiser
 public class Mission24CapShip : BaseMission
@@ -43,7 +42,7 @@ public class Mission24CapShip : BaseMission
 		enemyCruiser.GetComponent<Inspectable>().onObjectInspected += this.OnObjectInspected;
 		mineField.GetComponent<DebrisField>().onDebrisFieldDeactivated += this.OnMinefieldDeactivated;
 		
-		if (GameStateManager.Instance.CurrentState.difficulty != GameStateManager.Difficulty.EASY)
+		if (GameStateManager.Instance.CurrentState.difficulty != GameDifficulty.Normal)
 		{	
 			swarm.GetComponent<EnemyFighterSwarmVirtualLeader>().numAgents = 6;	
 		}

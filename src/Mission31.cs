@@ -45,7 +45,7 @@ public class Mission31 : BaseMission
         // a compile error.
         GlobalTime.Invoke(gameObject, "Started", 6f, false);
 
-        if (GameStateManager.Instance.CurrentState.difficulty != GameState.Difficulty.Easy)
+        if (GameStateManager.Instance.CurrentState.difficulty != GameDifficulty.Normal)
         {
             // above the easiest difficulty the swarm gets more agents
             EnemyFighterSwarmVirtualLeader[] members = wave2Parent.GetComponentsInChildren<EnemyFighterSwarmVirtualLeader>(true);

@@ -24,7 +24,7 @@ public class Mission41 : BaseMission
         // On any difficulty above easy, every wave 2 swarm leader spawns 5 agents and the first
         // wave 3 leader spawns 6. Wave 3 must contain at least one leader, or indexing element 0
         // throws.
-        if (GameStateManager.Instance.CurrentState.difficulty != GameState.PlayerConfig.Difficulty.EASY)
+        if (GameStateManager.Instance.CurrentState.difficulty != GameDifficulty.Normal)
         {
             foreach (EnemyFighterSwarmVirtualLeader leader in wave2Parent.GetComponentsInChildren<EnemyFighterSwarmVirtualLeader>(true))
             {

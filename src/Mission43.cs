@@ -76,7 +76,7 @@ public class Mission43 : BaseMission
 		bool allEnemiesDestroyed = true;
 		foreach (ActiveObject obj in MainGame.Instance.ActiveObjects)
 		{
-			if (obj.mainBehaviour is Combatant && (obj.mainBehaviour as Combatant).affinity == Combatant.Affinity.Enemy)
+			if (obj.mainBehaviour is Combatant && (obj.mainBehaviour as Combatant).affinity == Affinity.HOSTILE)
 			{
 				allEnemiesDestroyed = false;
 				break;
@@ -275,7 +275,7 @@ public class Mission43 : BaseMission
 		GlobalTime.Invoke(gameObject, "OpenCruiser1Door", 30f);
 		GlobalTime.Invoke(gameObject, "LaunchCruiser1SalvoFromOpenDoor", 35f);
 		GlobalTime.Invoke(gameObject, "LaunchWave3", 45f);
-		if (GameStateManager.Instance.CurrentState.difficulty != Difficulty.Normal)
+		if (GameStateManager.Instance.CurrentState.difficulty != GameDifficulty.Normal)
 		{
 			GlobalTime.Invoke(gameObject, "OpenCruiser2Door", 50f);
 			GlobalTime.Invoke(gameObject, "LaunchCruiser2SalvoFromOpenDoor", 55f);

@@ -32,7 +32,7 @@ public class Mission44 : BaseMission
 		shipWreckField.GetComponent<DebrisField>().onDebrisFieldActivated += OnDebrisFieldActivated;
 		
 		// more fighters if HARD
-		if(GameStateManager.Instance.CurrentState.difficulty != GameState.DifficultyLevel.NORMAL)
+		if(GameStateManager.Instance.CurrentState.difficulty != GameDifficulty.Normal)
 		{
 			EnemyFighterSwarmVirtualLeader[] swarmLeaders = cruiser2Parent.GetComponentsInChildren<EnemyFighterSwarmVirtualLeader>(true);
 			foreach(EnemyFighterSwarmVirtualLeader leader in swarmLeaders)

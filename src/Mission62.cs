@@ -269,7 +269,7 @@ public class Mission62 : BaseMission
         if (inGameGUI.ProgressBarActive)
         {
             float scanDuration = 105f;
-            if (GameStateManager.Instance.CurrentState.difficulty >= Difficulty.HARD)
+            if (GameStateManager.Instance.CurrentState.difficulty >= GameDifficulty.Hard)
             {
                 // Hard difficulty and above need 120 seconds of scanning instead of 105.
                 scanDuration = 120f;

@@ -109,7 +109,7 @@ public class Mission63 : BaseMission
 
         // Which achievement is reported depends on playing on easy, or having used normal
         // difficulty at some point, versus neither.
-        if (GameStateManager.Instance.CurrentState.difficulty == Difficulty.EASY ||
+        if (GameStateManager.Instance.CurrentState.difficulty == GameDifficulty.Normal ||
             GameStateManager.Instance.CurrentStateHasFlag("normalDifficultyUsed"))
         {
             AchievementsWrapper.ReportProgress("<ACHIEVEMENT_ID_1>", 100.0);

@@ -166,7 +166,7 @@ public class Radar : MonoBehaviour
             // matching atlas sprite names.
             string newSprite = "RadarBlip";
             // Non-waypoints are assumed to carry a Combatant.
-            if (ro.gameObj.GetComponent<Combatant>().affinity == Combatant.AFFINITY.ENEMY)
+            if (ro.gameObj.GetComponent<Combatant>().affinity == Affinity.HOSTILE)
             {
                 newSprite += "Enemy";
             }

@@ -44,7 +44,7 @@ public class SettingsScreen : MonoBehaviour {
 		// 0.5.
 		float rp = ((int)recommended - 1) / ((float)(maxGFXLevel - 1));
 
-		Logger.Log("pos: " + rp, TDebugLevel.Default);
+		Logger.Log("pos: " + rp, Logger.MSG_TYPE_DEFAULT);
 		// The 0..1 position is stretched to the slider's local span, so level 2 sits at x = 160.
 		recommendedParent.localPosition = new Vector3(
 			MathUtils.RangeToRange(rp, 0f, 1f, -75f, 75f + 320f), 

@@ -184,7 +184,7 @@ public class StartScreen : MonoBehaviour {
                 // Parented under the first UIAnchor of the UI camera, then reset and rescaled so
                 // the panel matches the rest of the UI.
                 obj.transform.parent = UICamera.mainCamera.GetComponentInChildren<UIAnchor>().transform;
-                obj.SetTransformToIdentity();
+                Utils.SetTransformToIdentity(obj);
                 obj.transform.localScale = MathUtils.ScaleVector3(DeviceSpecific.MainUIScale);
                 break;
             case "BnDebug":

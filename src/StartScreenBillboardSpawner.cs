@@ -12,7 +12,7 @@ public class StartScreenBillboardSpawner : MonoBehaviour {
         if (this.gameObject == null) return;
         GameObject dude = Instantiate(Resources.Load("MainGUI/StartScreen/EnvironmentAssets/StartScreenBillboardParent")) as GameObject;
         dude.transform.parent = this.transform;
-        dude.SetTransformToIdentity();
+        Utils.SetTransformToIdentity(dude);
 
         Invoke("Spawn", Random.Range(1.5f, 3.0f));
     }

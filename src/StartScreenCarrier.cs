@@ -29,7 +29,7 @@ public class StartScreenCarrier : MonoBehaviour {
 
         GameObject a = Instantiate(animationPrefabs[Random.Range(0, animationPrefabs.Count)]) as GameObject;
         a.transform.parent = this.transform.parent;
-        a.SetTransformToIdentity();
+        Utils.SetTransformToIdentity(a);
         a.animation.Play();
         // Samples frame 0 immediately so the spawned prefab is not drawn for a frame in its
         // un-animated pose.

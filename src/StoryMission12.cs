@@ -30,7 +30,7 @@ public class StoryMission12 : BaseDialogue
 		DialogueCharacter.PreloadCharacter(DialogueCharacter.PLAYER);
 		DialogueCharacter.PreloadCharacter(DialogueCharacter.HERBERT_INTERN);
 
-		CreateCharacter(DialogueCharacter.GENGHIS, SLOT_3, false);		// Genghis 
+		CreateCharacter(DialogueCharacter.GENGHIS, "Slot3", false);		// Genghis 
 		yield return StartCoroutine("Pause", 0.1f);
 
 		// A short pause after creating Genghis comes before the fade-in.
@@ -40,7 +40,7 @@ public class StoryMission12 : BaseDialogue
 		yield return StartCoroutine("Pause", 0.7f);
 
 		// Herbert is created in slot 5 and only moves to slot 4 after his first line.
-		CreateCharacter(DialogueCharacter.HERBERT_INTERN, SLOT_5);		// Herbert starts off screen as Ace will clear outline of Genghis
+		CreateCharacter(DialogueCharacter.HERBERT_INTERN, "Slot5");		// Herbert starts off screen as Ace will clear outline of Genghis
 
 		// Herbert gives 'Ace' a coffee, flick to slot 4
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.HERBERT_INTERN,
@@ -49,12 +49,12 @@ public class StoryMission12 : BaseDialogue
 		// The existing comment gives the reason: a flicker showed on some machines without this
 		// short wait between Herbert's line and his move to slot 4.
 		yield return StartCoroutine("Pause", 0.05f);		// Tripple R/S/A machine hit's flicky, so by waiting for .05 seconds, everything seems to work.
-		MoveCharacter(DialogueCharacter.HERBERT_INTERN, SLOT_4);
+		MoveCharacter(DialogueCharacter.HERBERT_INTERN, "Slot4");
 
 		yield return StartCoroutine("Pause", 0.5f);
 
 		// Add Ace
-		CreateCharacter(DialogueCharacter.PLAYER, SLOT_1);
+		CreateCharacter(DialogueCharacter.PLAYER, "Slot1");
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.PLAYER,
 			"Hey Herbert, this seat [p0.7]free? \n[ffffff]Make room, [p0.5]kitty![-] Shoo!"});
 		// Genghis indicates he hears it.
@@ -62,23 +62,23 @@ public class StoryMission12 : BaseDialogue
 			"[audioOff][p0.3].[p0.3].[p0]."});
 
 		// Mad Genghis
-		SetCharacterEmotion(DialogueCharacter.GENGHIS, true, CHARACTERS_FOLDER + "StoryCharacterGhengisMad");
+		SetCharacterEmotion(DialogueCharacter.GENGHIS, true, DialogueCharacter.EMO_GENGHIS_MAD);
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.GENGHIS,
 			"[p0.7]Were... Were you looking for\nthe [ffffff]airlock[-], human?"});
 		// Ace laughs it off
-		SetCharacterEmotion(DialogueCharacter.PLAYER, true, CHARACTERS_FOLDER + "StoryCharacterAceHappy", 0.0f);
+		SetCharacterEmotion(DialogueCharacter.PLAYER, true, DialogueCharacter.EMO_ACE_HAPPY, 0.0f);
 		// SPECIAL_INTERRUPT is passed with lines that cut into the previous speaker; only some Say
 		// calls carry it.
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.PLAYER,
 			"[s1.3]Whoa- whoa- [p0.9]whoa, a \n[ffffff]talking cat![-]", SPECIAL_INTERRUPT});
-		SetCharacterEmotion(DialogueCharacter.PLAYER, true, CHARACTERS_FOLDER + "StoryCharacterAceDefault");
+		SetCharacterEmotion(DialogueCharacter.PLAYER, true, DialogueCharacter.EMO_ACE_DEFAULT);
 		// Genghis gives back what he got
-		SetCharacterEmotion(DialogueCharacter.GENGHIS, true, CHARACTERS_FOLDER + "StoryCharacterGhengisSarcastic", 0.0f);
+		SetCharacterEmotion(DialogueCharacter.GENGHIS, true, DialogueCharacter.EMO_GENGHIS_SARCASTIC, 0.0f);
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.GENGHIS,
 			"Whoa- whoa- whoa, a talking\n[p0.6][ffffff]baboon![-] [s1.2]Get right out of town!", SPECIAL_INTERRUPT});
 
 		// Mad Genghis
-		SetCharacterEmotion(DialogueCharacter.GENGHIS, true, CHARACTERS_FOLDER + "StoryCharacterGhengisMad");
+		SetCharacterEmotion(DialogueCharacter.GENGHIS, true, DialogueCharacter.EMO_GENGHIS_MAD);
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.GENGHIS,
 			"Where in the [ffffff]world[-] do they\nkeep finding these [ffffff]imbeciles[-]?"});
 
@@ -87,37 +87,37 @@ public class StoryMission12 : BaseDialogue
 		yield return StartCoroutine("Pause", 1.0f);
 
 		// Spin Ace over
-		MoveCharacter(DialogueCharacter.PLAYER, SLOT_3);	// Ace
+		MoveCharacter(DialogueCharacter.PLAYER, "Slot3");	// Ace
 
 		// "Genghis?! - Herbert
-		SetCharacterEmotion(DialogueCharacter.HERBERT_INTERN, true, CHARACTERS_FOLDER + "StoryCharacterHerbertAgitated");
+		SetCharacterEmotion(DialogueCharacter.HERBERT_INTERN, true, DialogueCharacter.EMO_HERBERT_AGITATED);
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.HERBERT_INTERN,
 			"Are you [ffffff]insane[-]?"});
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.HERBERT_INTERN,
 			"You realize that was \n[ffffff]Commander Genghis[-], man?"});
 		// "Genghis" - Ace
-		SetCharacterEmotion(DialogueCharacter.HERBERT_INTERN, true, CHARACTERS_FOLDER + "StoryCharacterHerbertDefault");
+		SetCharacterEmotion(DialogueCharacter.HERBERT_INTERN, true, DialogueCharacter.EMO_HERBERT_DEFAULT);
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.PLAYER, 
 			"You mean Commander \n[ffffff]Genghis[p0.5]'[-][p0], [ffffff][p0.7]apostrophe[-][p0], as in \n[ffffff]\"his cat\"[-], right?"});
 		// "Ace, you just shooed..." - Herbert
-		SetCharacterEmotion(DialogueCharacter.HERBERT_INTERN, true, CHARACTERS_FOLDER + "StoryCharacterHerbertMad");
+		SetCharacterEmotion(DialogueCharacter.HERBERT_INTERN, true, DialogueCharacter.EMO_HERBERT_MAD);
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.HERBERT_INTERN,
 			"Ace, you just [ffffff]shooed[-] \nthe Discordia's [ffffff]top pilot[-]."});
 
-		SetCharacterEmotion(DialogueCharacter.PLAYER, true, CHARACTERS_FOLDER + "StoryCharacterAceSad");
+		SetCharacterEmotion(DialogueCharacter.PLAYER, true, DialogueCharacter.EMO_ACE_SAD);
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.PLAYER, "[ffffff]Eeek![-]" });
 
-		SetCharacterEmotion(DialogueCharacter.HERBERT_INTERN, true, CHARACTERS_FOLDER + "StoryCharacterHerbertDefault");
+		SetCharacterEmotion(DialogueCharacter.HERBERT_INTERN, true, DialogueCharacter.EMO_HERBERT_DEFAULT);
 
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.HERBERT_INTERN,
 			"Why do you think they \nnever showed his [ffffff]face[-] in \nthe [ffffff]magazines[-]?"});
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.HERBERT_INTERN,
 			"Classified [ffffff]implants[-], man!"});
 
-		SetCharacterEmotion(DialogueCharacter.PLAYER, true, CHARACTERS_FOLDER + "StoryCharacterAceConfounded");
+		SetCharacterEmotion(DialogueCharacter.PLAYER, true, DialogueCharacter.EMO_ACE_CONFOUNDED);
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.PLAYER, 
 			"[p0.5]You... You think he'll be [ffffff]mad[-]?" });
-		SetCharacterEmotion(DialogueCharacter.PLAYER, true, CHARACTERS_FOLDER + "StoryCharacterAceSad");
+		SetCharacterEmotion(DialogueCharacter.PLAYER, true, DialogueCharacter.EMO_ACE_SAD);
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.HERBERT_INTERN,
 			"I think it was fun flying with\nyou, Ferrara." });
 

@@ -25,8 +25,8 @@ public class StoryMission13 : BaseDialogue
 
 		// Jacques and Ruth are created with false as the third argument, the same value used for
 		// characters already present when the scene opens, so both start out before the fade-in.
-		CreateCharacter(DialogueCharacter.JACQUES, SLOT_4, false);
-		CreateCharacter(DialogueCharacter.RUTH, SLOT_1, false);
+		CreateCharacter(DialogueCharacter.JACQUES, "Slot4", false);
+		CreateCharacter(DialogueCharacter.RUTH, "Slot1", false);
 
 		yield return StartCoroutine("Pause", 0.1f);
 		FadeIn();
@@ -45,13 +45,13 @@ public class StoryMission13 : BaseDialogue
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.RUTH,
 			"Mr. Ferrara! [ffffff]Join us[-], will you[p0.4]? \nLet me introduce you to \n[ffffff]Sneaky Jacques[-]!" });
 		// Ace is only created after Ruth's invitation line has finished.
-		CreateCharacter(DialogueCharacter.PLAYER, SLOT_3);		// Ace arrives next to Ruth.
+		CreateCharacter(DialogueCharacter.PLAYER, "Slot3");		// Ace arrives next to Ruth.
 
 		// 'Sneaky Jacques' - stroke your ego, fancy title
-		SetCharacterEmotion(DialogueCharacter.JACQUES, true, CHARACTERS_FOLDER + "StoryCharacterJacquesMad");
+		SetCharacterEmotion(DialogueCharacter.JACQUES, true, DialogueCharacter.EMO_JACQUES_SOUR);
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.JACQUES,
 			"It ees [ffffff]just \n\"Jacques\"[-]. You are?" });
-		SetCharacterEmotion(DialogueCharacter.JACQUES, true, CHARACTERS_FOLDER + "StoryCharacterJacquesDefault");
+		SetCharacterEmotion(DialogueCharacter.JACQUES, true, DialogueCharacter.EMO_JACQUES_DEFAULT);
 
 		// Ace response
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.PLAYER, 
@@ -68,7 +68,7 @@ public class StoryMission13 : BaseDialogue
 			"And those that do are \nusually brought back by \n[ffffff]Search and Rescue[-]. " });
 
 		// Jacques
-		SetCharacterEmotion(DialogueCharacter.JACQUES, true, CHARACTERS_FOLDER + "StoryCharacterJacquesMad");
+		SetCharacterEmotion(DialogueCharacter.JACQUES, true, DialogueCharacter.EMO_JACQUES_SOUR);
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.JACQUES,
 			"Because they are \n[ffffff]unprofessional[-] and [ffffff]unprepared[-]." });
 
@@ -77,7 +77,7 @@ public class StoryMission13 : BaseDialogue
 			"Jacques." });
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.JACQUES,
 			"Beh, am I wrong? The \n[ffffff]academy[-] has them memorize \na fancy [ffffff]textbook[-] with \n50 different [ffffff]maneuvers[-]... " });
-		SetCharacterEmotion(DialogueCharacter.JACQUES, true, CHARACTERS_FOLDER + "StoryCharacterJacquesDefault");
+		SetCharacterEmotion(DialogueCharacter.JACQUES, true, DialogueCharacter.EMO_JACQUES_DEFAULT);
 
 		// as if Jacques is dragging Ruth into the fight too...
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.JACQUES,
@@ -85,13 +85,13 @@ public class StoryMission13 : BaseDialogue
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.JACQUES,
 			"Intern Ferrara, 'ave you \nlearned how to [ffffff]barrel roll[-]?" });
 
-		SetCharacterEmotion(DialogueCharacter.PLAYER, true, CHARACTERS_FOLDER + "StoryCharacterAceConfounded");
+		SetCharacterEmotion(DialogueCharacter.PLAYER, true, DialogueCharacter.EMO_ACE_CONFOUNDED);
 
 		// Ace proud of barrel roll
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.PLAYER,
 			"Yes sir, I just did a \n[ffffff]bunch[-] of [ffffff]sweet rolls[-] today!" });
 
-		SetCharacterEmotion(DialogueCharacter.PLAYER, true, CHARACTERS_FOLDER + "StoryCharacterAceDefault");
+		SetCharacterEmotion(DialogueCharacter.PLAYER, true, DialogueCharacter.EMO_ACE_DEFAULT);
 
 		// Jacques approves
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.JACQUES,
@@ -101,10 +101,10 @@ public class StoryMission13 : BaseDialogue
 
 		// Jacques gets a bit agitated again blabbing in Jergen technobabble that goes WAY over Ace's head...
 		// but it makes him feel super confident
-		SetCharacterEmotion(DialogueCharacter.JACQUES, true, CHARACTERS_FOLDER + "StoryCharacterJacquesMad");
+		SetCharacterEmotion(DialogueCharacter.JACQUES, true, DialogueCharacter.EMO_JACQUES_SOUR);
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.JACQUES,
 			"You [ffffff]turbo[-] to get [ffffff]close[-], \nand you [ffffff]barrel roll[-] well, \nyou can [ffffff]dance circles[-] \naround your enemy." });
-		SetCharacterEmotion(DialogueCharacter.JACQUES, true, CHARACTERS_FOLDER + "StoryCharacterJacquesDefault");
+		SetCharacterEmotion(DialogueCharacter.JACQUES, true, DialogueCharacter.EMO_JACQUES_DEFAULT);
 
 		// Cleanup: every character in the scene is removed before the fade-out, and EndStory is
 		// called last.

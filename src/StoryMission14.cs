@@ -25,7 +25,7 @@ public class StoryMission14 : BaseDialogue
 
 		// Herbert is placed in slot 6 before the fade-in and starts with the agitated face, passed
 		// in as the fourth argument.
-		CreateCharacter(DialogueCharacter.HERBERT_INTERN, SLOT_6, false, CHARACTERS_FOLDER + "StoryCharacterHerbertAgitated");
+		CreateCharacter(DialogueCharacter.HERBERT_INTERN, "Slot6", false, DialogueCharacter.EMO_HERBERT_AGITATED);
 
 		yield return StartCoroutine("Pause", 0.1f);
 		FadeIn();
@@ -35,7 +35,7 @@ public class StoryMission14 : BaseDialogue
 
 		// Ace appears 1.5 s after the fade begins, and the 0.05 s pause that follows matches the
 		// wait StoryMission12 uses after Herbert's first line, before moving him.
-		CreateCharacter(DialogueCharacter.PLAYER, SLOT_1);
+		CreateCharacter(DialogueCharacter.PLAYER, "Slot1");
 		yield return StartCoroutine("Pause", 0.05f);
 
 		// Intro dialogue
@@ -45,21 +45,21 @@ public class StoryMission14 : BaseDialogue
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.HERBERT_INTERN,
 			"I..[p0.4]. I don't know, man[p0.5]. \nI [ffffff]don't think[-] I can [ffffff]do[-] it."});
 
-		SetCharacterEmotion(DialogueCharacter.PLAYER, true, CHARACTERS_FOLDER + "StoryCharacterAceHappy");
+		SetCharacterEmotion(DialogueCharacter.PLAYER, true, DialogueCharacter.EMO_ACE_HAPPY);
 
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.PLAYER,
 			"What are you talking about,\nHerbert? [ffffff]Everybody[-] can \n[ffffff]work a Telex![-]" });
 
-		SetCharacterEmotion(DialogueCharacter.HERBERT_INTERN, true, CHARACTERS_FOLDER + "StoryCharacterHerbertDefault");
+		SetCharacterEmotion(DialogueCharacter.HERBERT_INTERN, true, DialogueCharacter.EMO_HERBERT_DEFAULT);
 
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.HERBERT_INTERN,
 			"[ffffff][-]Ace..[p0.4]. Being a [ffffff]Proton Rider[-] \nmay be the [ffffff]only item[-] you \never had on your [ffffff]bucket list[-]." });
 
 		// mad
-		SetCharacterEmotion(DialogueCharacter.HERBERT_INTERN, true, CHARACTERS_FOLDER + "StoryCharacterHerbertAgitated");
+		SetCharacterEmotion(DialogueCharacter.HERBERT_INTERN, true, DialogueCharacter.EMO_HERBERT_AGITATED);
 		// Some emotion calls take a fourth number; 0.0f, 0.4f and -1.0f are used here and the
 		// effect is set in BaseDialogue. When it is left out, that base default applies.
-		SetCharacterEmotion(DialogueCharacter.PLAYER, true, CHARACTERS_FOLDER + "StoryCharacterAceDefault",  0.0f);
+		SetCharacterEmotion(DialogueCharacter.PLAYER, true, DialogueCharacter.EMO_ACE_DEFAULT,  0.0f);
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.HERBERT_INTERN,
 				"Me, I'm not so keen on sitting \nin a [ffffff]tin can[-][p0.3], getting shot at \nby [ffffff]aliens[-] every day!"});
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.PLAYER,
@@ -67,16 +67,16 @@ public class StoryMission14 : BaseDialogue
 
 		// Both faces change before Herbert's interrupting "Ace!", so the new expressions are
 		// showing while he speaks.
-		SetCharacterEmotion(DialogueCharacter.HERBERT_INTERN, true, CHARACTERS_FOLDER + "StoryCharacterHerbertMad", 0.0f);
-		SetCharacterEmotion(DialogueCharacter.PLAYER, true, CHARACTERS_FOLDER + "StoryCharacterAceConfounded", 0.4f);
+		SetCharacterEmotion(DialogueCharacter.HERBERT_INTERN, true, DialogueCharacter.EMO_HERBERT_MAD, 0.0f);
+		SetCharacterEmotion(DialogueCharacter.PLAYER, true, DialogueCharacter.EMO_ACE_CONFOUNDED, 0.4f);
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.HERBERT_INTERN,
 				"Ace!", SPECIAL_INTERRUPT });
 
 		// After the 0.3 s pause, both characters go back to their previous faces, again with
 		// -1.0f.
 		yield return StartCoroutine("Pause", 0.3f);
-		SetCharacterEmotion(DialogueCharacter.HERBERT_INTERN, true, CHARACTERS_FOLDER + "StoryCharacterHerbertAgitated", -1.0f);
-		SetCharacterEmotion(DialogueCharacter.PLAYER, true, CHARACTERS_FOLDER + "StoryCharacterAceDefault", -1.0f);
+		SetCharacterEmotion(DialogueCharacter.HERBERT_INTERN, true, DialogueCharacter.EMO_HERBERT_AGITATED, -1.0f);
+		SetCharacterEmotion(DialogueCharacter.PLAYER, true, DialogueCharacter.EMO_ACE_DEFAULT, -1.0f);
 
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.HERBERT_INTERN,
 				"I'm trying to say, I don't think \nI'm [ffffff]cut out[-] for this..[p0.3]. [ffffff]ship[-]." });
@@ -85,11 +85,11 @@ public class StoryMission14 : BaseDialogue
 
 		// Specter arrives in slot 3 with no line, and the 0.7 s pause lets the entrance register
 		// before Herbert points her out.
-		CreateCharacter(DialogueCharacter.SPECTER, SLOT_3);
+		CreateCharacter(DialogueCharacter.SPECTER, "Slot3");
 		yield return StartCoroutine("Pause", 0.7f);
 
 		// Herbert Comms Officer
-		SetCharacterEmotion(DialogueCharacter.HERBERT_INTERN, true, CHARACTERS_FOLDER + "StoryCharacterHerbertDefault");
+		SetCharacterEmotion(DialogueCharacter.HERBERT_INTERN, true, DialogueCharacter.EMO_HERBERT_DEFAULT);
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.HERBERT_INTERN,
 			"Commander [ffffff]Specter[-] here has \nbeen sitting there [ffffff]since I \nwoke up[-], just [ffffff]staring[-] at me!" });
 		yield return StartCoroutine("Pause", 0.4f);
@@ -102,18 +102,18 @@ public class StoryMission14 : BaseDialogue
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.PLAYER,
 			"Wait[p0.5]! \n\"Deadly with her shuriken[p0.4] /\nThe [ffffff]Specter[-] stalks the night![p0.8]\" \n[ffffff]That's you?[-]" });
 
-		SetCharacterEmotion(DialogueCharacter.PLAYER, true, CHARACTERS_FOLDER + "StoryCharacterAceHappy");
+		SetCharacterEmotion(DialogueCharacter.PLAYER, true, DialogueCharacter.EMO_ACE_HAPPY);
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.PLAYER,
 			"No way!"});
 	
 		yield return StartCoroutine("Pause", 0.7f);
-		SetCharacterEmotion(DialogueCharacter.SPECTER, true, CHARACTERS_FOLDER + "StoryCharacterSpecterSweet");
+		SetCharacterEmotion(DialogueCharacter.SPECTER, true, DialogueCharacter.EMO_SPECTER_SWEET);
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.SPECTER,
 			"Way." });
 
 		// Herbert tells Specter about Ace's knowledge of the songs.
-		SetCharacterEmotion(DialogueCharacter.PLAYER, true, CHARACTERS_FOLDER + "StoryCharacterAceDefault", 0.0f);
-		SetCharacterEmotion(DialogueCharacter.SPECTER, true, CHARACTERS_FOLDER + "StoryCharacterSpecterDefault");
+		SetCharacterEmotion(DialogueCharacter.PLAYER, true, DialogueCharacter.EMO_ACE_DEFAULT, 0.0f);
+		SetCharacterEmotion(DialogueCharacter.SPECTER, true, DialogueCharacter.EMO_SPECTER_DEFAULT);
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.HERBERT_INTERN,
 				"Ace knows [p0.3][ffffff]ALL[-] the songs."});
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.SPECTER,
@@ -126,19 +126,19 @@ public class StoryMission14 : BaseDialogue
 				"\"Sometimes you need a \n[ffffff]quantum leap[-] to get where\nyou're going!\"" });
 
 		// real agitated
-		SetCharacterEmotion(DialogueCharacter.HERBERT_INTERN, true, CHARACTERS_FOLDER + "StoryCharacterHerbertMad", -1.0f);
+		SetCharacterEmotion(DialogueCharacter.HERBERT_INTERN, true, DialogueCharacter.EMO_HERBERT_MAD, -1.0f);
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.HERBERT_INTERN,
 				"Ace, what kind of advice is thi--" });
 
 		// Alert!
 		FadeTo(new Color(1.0f, 0.0f, 0.0f, 1.0f), 0.3f);
 		SoundManager.Instance.PlaySound(Resources.Load("SFX/S14Alert") as AudioClip, false);
-		SetCharacterEmotion(DialogueCharacter.HERBERT_INTERN, true, CHARACTERS_FOLDER + "StoryCharacterHerbertAgitated", -1.0f);
+		SetCharacterEmotion(DialogueCharacter.HERBERT_INTERN, true, DialogueCharacter.EMO_HERBERT_AGITATED, -1.0f);
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.HERBERT_INTERN,
 				"[ffffff]Yeaughh!![p0.5][-] What is it now?" });
 
 		// Ace is there... Contextually it is helpful to add
-		SetCharacterEmotion(DialogueCharacter.PLAYER, true, CHARACTERS_FOLDER + "StoryCharacterAceHappy");
+		SetCharacterEmotion(DialogueCharacter.PLAYER, true, DialogueCharacter.EMO_ACE_HAPPY);
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.PLAYER,
 				"[ffffff]Red alert[-][p0.4], Herbert!" });
 

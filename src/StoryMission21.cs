@@ -3,17 +3,7 @@ using System.Collections;
 
 using UnityEngine;
 
-using PS.Colors;
-using PS.Extensions;
 using PS.Utils;
-
-using SyteNia.Data;
-
-using Points		= PS.Values.IntRange;
-using UIState		= PS.World.States.UIState;
-using PS.UI.Helpers	;
-using Bullseye		= SyteNia.Game.Bullseye;
-using MultiShot		= SyteNia.Game.MultiShot;
 
 /// <summary>
 /// Hangar scene, with the same fade-in, line and fade-out sequence as the other story scenes.

@@ -2,17 +2,7 @@ using System.Collections;
 
 using UnityEngine;
 
-using PS.Colors;
-using PS.Extensions;
 using PS.Utils;
-
-using SyteNia.Data;
-
-using Points		= PS.Values.IntRange;
-using UIState		= PS.World.States.UIState;
-using PS.UI.Helpers	;
-using Bullseye		= SyteNia.Game.Bullseye;
-using MultiShot		= SyteNia.Game.MultiShot;
 
 /// <summary>
 /// Bar scene. Two characters are already seated when the fade-in starts.

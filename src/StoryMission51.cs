@@ -30,19 +30,19 @@ public class StoryMission51 : BaseDialogue
         yield return StartCoroutine("Pause", 0.5f);
 
         // Herbert enters 0.5 s after the player and is already mad for his opening line.
-        CreateCharacter(DialogueCharacter.HERBERT, "Slot6", true, STORY_CHARACTER_HERBERT_MAD);
+        CreateCharacter(DialogueCharacter.HERBERT, "Slot6", true, DialogueCharacter.EMO_HERBERT_MAD);
 
         // Line 1
         yield return StartCoroutine("Say", new object[] { DialogueCharacter.HERBERT, "[s1.1]Ace[p0.2]! [ffffff]Meeting[-] in the [ffffff]briefing \nroom[-][p0.5]! Come on, man[p0.3], get the \n[ffffff]lead out[-]!" });
         // The emotion changes only after the awaited Say returns, so the mad face lasts the whole
         // line.
-        SetCharacterEmotion(DialogueCharacter.HERBERT, true, STORY_CHARACTER_HERBERT_DEFAULT);
+        SetCharacterEmotion(DialogueCharacter.HERBERT, true, DialogueCharacter.EMO_HERBERT_DEFAULT);
 
-        SetCharacterEmotion(DialogueCharacter.PLAYER, true, STORY_CHARACTER_ACE_CONFOUNDED);
+        SetCharacterEmotion(DialogueCharacter.PLAYER, true, DialogueCharacter.EMO_ACE_CONFOUNDED);
 
         // Line 2
         yield return StartCoroutine("Say", new object[] { DialogueCharacter.PLAYER, "Herbert[p0.2], what's going on[p0.4]? \nThe [ffffff]whole deck[-] smells like..[p0.5]. \n[ffffff]grape juice[-]?" });
-        SetCharacterEmotion(DialogueCharacter.PLAYER, true, STORY_CHARACTER_ACE_DEFAULT);
+        SetCharacterEmotion(DialogueCharacter.PLAYER, true, DialogueCharacter.EMO_ACE_DEFAULT);
 
         // Line 3
         yield return StartCoroutine("Say", new object[] { DialogueCharacter.HERBERT, "Yeah, that[p0.5]. That's the [ffffff]gas \ngiant[-] we're [ffffff]parked in[-][p0.5]. Hear the \n[ffffff]croaking[-] sounds, too[p0.3]? That's \n[ffffff]gravity[-] tearing at the ship." });
@@ -55,20 +55,20 @@ public class StoryMission51 : BaseDialogue
 
         // Line 5
         yield return StartCoroutine("Pause", 0.3f);
-        SetCharacterEmotion(DialogueCharacter.HERBERT, true, STORY_CHARACTER_HERBERT_AGITATED);
+        SetCharacterEmotion(DialogueCharacter.HERBERT, true, DialogueCharacter.EMO_HERBERT_AGITATED);
         // Herbert is agitated only for this line and goes back to default right after it.
         yield return StartCoroutine("Say", new object[] { DialogueCharacter.HERBERT, "They left us a bunch of \n[ffffff]cruisers[-][p0.1], though[p0.2], so we have \n[ffffff]plenty [-]to [ffffff]hide from[-]!" });
-        SetCharacterEmotion(DialogueCharacter.HERBERT, true, STORY_CHARACTER_HERBERT_DEFAULT);
+        SetCharacterEmotion(DialogueCharacter.HERBERT, true, DialogueCharacter.EMO_HERBERT_DEFAULT);
 
         // Line 6
-        SetCharacterEmotion(DialogueCharacter.PLAYER, true, STORY_CHARACTER_ACE_SAD, 0f);
+        SetCharacterEmotion(DialogueCharacter.PLAYER, true, DialogueCharacter.EMO_ACE_SAD, 0f);
         // The last argument of 0 makes the sad face switch as soon as the pause begins, so it is
         // in place before the line.
         yield return StartCoroutine("Pause", 0.3f);
         yield return StartCoroutine("Say", new object[] { DialogueCharacter.PLAYER, "[s1.2][ffffff]Double-Doctor Proton[-] will get \nus [ffffff]out of here[-][p0.5]! You'll see[p0.2], \nHerbert[p0.3], he'll have this [ffffff]ship \npatched up[-] in no time." });
 
         // Line 7
-        SetCharacterEmotion(DialogueCharacter.HERBERT, true, STORY_CHARACTER_HERBERT_AGITATED);
+        SetCharacterEmotion(DialogueCharacter.HERBERT, true, DialogueCharacter.EMO_HERBERT_AGITATED);
         yield return StartCoroutine("Say", new object[] { DialogueCharacter.HERBERT, "I [ffffff]hope[-] so, Ace[p0.6]. Without the \n[ffffff]Proton Riders[-][p0.2], I [ffffff]don't think[-] \nEarth's [ffffff]defense force[-] has \nanything that can [ffffff]take on[-] \na [ffffff]ship[-] like that." });
 
         // Drop out

@@ -22,7 +22,7 @@ public class StoryMission52 : BaseDialogue
 
         // Jacques and Peterbot are created with false, unlike the animated entries elsewhere, and
         // before the fade-in, so they are already in place when the bar appears.
-        CreateCharacter(DialogueCharacter.JACQUES, "Slot4", false, STORY_CHARACTER_JACQUES_MAD);
+        CreateCharacter(DialogueCharacter.JACQUES, "Slot4", false, DialogueCharacter.EMO_JACQUES_SOUR);
         CreateCharacter(DialogueCharacter.PETERBOT, "Slot1", false);
         
         // Wait for two frames to ensure the environment has finished loading and is ready to display.
@@ -41,23 +41,23 @@ public class StoryMission52 : BaseDialogue
 
         // Line 2
         yield return StartCoroutine("Say", new object[] { DialogueCharacter.JACQUES, "What are you [ffffff]going to do[-][p0.2], you \n[ffffff]traffic light[-] on [ffffff]legs[-][p0.4]? Complain \nto ze [ffffff]Snack-o-Mat[-] again?"});
-        SetCharacterEmotion(DialogueCharacter.JACQUES, true, STORY_CHARACTER_JACQUES_DEFAULT);
+        SetCharacterEmotion(DialogueCharacter.JACQUES, true, DialogueCharacter.EMO_JACQUES_DEFAULT);
 
         // Line 3
-        SetCharacterEmotion(DialogueCharacter.PETERBOT, true, STORY_CHARACTER_PETER_EXCITED);
+        SetCharacterEmotion(DialogueCharacter.PETERBOT, true, DialogueCharacter.EMO_PETERBOT_EXCITED);
         // Peterbot is excited only while he quotes regulations, and resets once the Say returns.
         yield return StartCoroutine("Say", new object[] { DialogueCharacter.PETERBOT, "No, sir[p0.3]. [p0.2]Citing [ffffff][p0.2]military \n[p0.4]regulation[-]: [s1.3]any pilot \n[ffffff]inebriated[-] or [ffffff]similarly \nincapable[-] of--" });
-        SetCharacterEmotion(DialogueCharacter.PETERBOT, true, STORY_CHARACTER_PETER_DEFAULT);
+        SetCharacterEmotion(DialogueCharacter.PETERBOT, true, DialogueCharacter.EMO_PETERBOT_DEFAULT);
 
         // Line 4
-        SetCharacterEmotion(DialogueCharacter.JACQUES, true, STORY_CHARACTER_JACQUES_MAD, 0f);
+        SetCharacterEmotion(DialogueCharacter.JACQUES, true, DialogueCharacter.EMO_JACQUES_SOUR, 0f);
         // SPECIAL_INTERRUPT is passed on lines that cut off a line that ends in "--"; here Jacques
         // breaks in on Peterbot.
         yield return StartCoroutine("Say", new object[] { DialogueCharacter.JACQUES, "You want me [ffffff]off[-] the [ffffff]flight \nroster[-][p0.4]? Is that it[p0.4]? [ffffff]Go ahead[-][p0.5]! \n[s0.9]It's probably [ffffff]for ze best[-].", SPECIAL_INTERRUPT });
-        SetCharacterEmotion(DialogueCharacter.JACQUES, true, STORY_CHARACTER_JACQUES_DEFAULT);
+        SetCharacterEmotion(DialogueCharacter.JACQUES, true, DialogueCharacter.EMO_JACQUES_DEFAULT);
 
         // The player enters only after Jacques's outburst is over, and already looks sad.
-        CreateCharacter(DialogueCharacter.PLAYER, "Slot3", true, STORY_CHARACTER_ACE_SAD);
+        CreateCharacter(DialogueCharacter.PLAYER, "Slot3", true, DialogueCharacter.EMO_ACE_SAD);
 
         // Line 6
         yield return StartCoroutine("Say", new object[] { DialogueCharacter.PLAYER, "[s1.2]Sir, are you [ffffff]alright[-][p0.3]? They say \nyou [ffffff]crash-landed[-]!" });
@@ -66,15 +66,15 @@ public class StoryMission52 : BaseDialogue
         yield return StartCoroutine("Say", new object[] { DialogueCharacter.JACQUES, "They're right[p0.4]. [ffffff]Slammed[-] into ze \n[ffffff]runway[-][p0.3]. One Leghorn down[p0.4]. \n[ffffff]Lucky[-] I made it out [ffffff]alive[-]." });
         
         // Line 9
-        SetCharacterEmotion(DialogueCharacter.PETERBOT, true, STORY_CHARACTER_PETER_EXCITED);
+        SetCharacterEmotion(DialogueCharacter.PETERBOT, true, DialogueCharacter.EMO_PETERBOT_EXCITED);
         // This line ends in "--" because the player's next line, marked SPECIAL_INTERRUPT, breaks
         // in on it.
         yield return StartCoroutine("Say", new object[] { DialogueCharacter.PETERBOT, "[ffffff]Relationship[-] detected[p0.6]! [s1.2]Mr. \nFerrara[p0.2], this human unit \n[ffffff]refuses[-] to return to [ffffff]normal \noperation[-][p0.4]. I fear [ffffff]termination[-] \nis our only--" });
-        SetCharacterEmotion(DialogueCharacter.PETERBOT, true, STORY_CHARACTER_PETER_DEFAULT);
+        SetCharacterEmotion(DialogueCharacter.PETERBOT, true, DialogueCharacter.EMO_PETERBOT_DEFAULT);
 
         // Line 10
         yield return StartCoroutine("Say", new object[] { DialogueCharacter.PLAYER, "What happened[p0.2], Jacques?", SPECIAL_INTERRUPT });
-        SetCharacterEmotion(DialogueCharacter.PLAYER, true, STORY_CHARACTER_ACE_DEFAULT);
+        SetCharacterEmotion(DialogueCharacter.PLAYER, true, DialogueCharacter.EMO_ACE_DEFAULT);
 
         // Line 11
         yield return StartCoroutine("Say", new object[] { DialogueCharacter.JACQUES, "A big old [ffffff]Tyrannofortress[-][p0.5]. \nTook out my [ffffff]primary thrusters[-][p0.25], \n[ffffff]life support[-][p0.25], [ffffff]shields[-]..."});
@@ -83,17 +83,17 @@ public class StoryMission52 : BaseDialogue
         yield return StartCoroutine("Say", new object[] { DialogueCharacter.PETERBOT, "[s1.1]Sir, you were operating \n[ffffff]outside[-] of [ffffff]safety protocols[-][p0.4]! \nAnd let us [ffffff]not forget[-] your \n[ffffff]defective[-]--" });
         
         // Line 13-ish
-        SetCharacterEmotion(DialogueCharacter.JACQUES, true, STORY_CHARACTER_JACQUES_MAD, 0f);
+        SetCharacterEmotion(DialogueCharacter.JACQUES, true, DialogueCharacter.EMO_JACQUES_SOUR, 0f);
         // The 0 argument makes the mad face switch at once, so it shows from the first word of the
         // interruption.
         yield return StartCoroutine("Say", new object[] { DialogueCharacter.JACQUES, "[s1.1]Pits of Procyon, if you bring \nup zee [ffffff]eyepatch[-] one more time[p0.3], \nze [ffffff]next glass[-] of peppermint \nlemonade goes [ffffff]all over your \nmotherboard[-]! ", SPECIAL_INTERRUPT });
-        SetCharacterEmotion(DialogueCharacter.JACQUES, true, STORY_CHARACTER_JACQUES_DEFAULT);
+        SetCharacterEmotion(DialogueCharacter.JACQUES, true, DialogueCharacter.EMO_JACQUES_DEFAULT);
         // The player looks confounded during the next question and goes back to default after it.
-        SetCharacterEmotion(DialogueCharacter.PLAYER, true, STORY_CHARACTER_ACE_CONFOUNDED);
+        SetCharacterEmotion(DialogueCharacter.PLAYER, true, DialogueCharacter.EMO_ACE_CONFOUNDED);
 
         // Line 13
         yield return StartCoroutine("Say", new object[] { DialogueCharacter.PLAYER, "You engaged a [ffffff]Tyrannofortress[-][p0.5]? \nIn a [ffffff]heavy fighter[-]?" });
-        SetCharacterEmotion(DialogueCharacter.PLAYER, true, STORY_CHARACTER_ACE_DEFAULT);
+        SetCharacterEmotion(DialogueCharacter.PLAYER, true, DialogueCharacter.EMO_ACE_DEFAULT);
 
         // Line 14
         yield return StartCoroutine("Say", new object[] { DialogueCharacter.JACQUES, "What, did your [ffffff]textbooks[-] \nadvise [ffffff]against[-] that[p0.4]? Kid, we \neither start [ffffff]taking chances[-][p0.2], \nor the [ffffff]dinosaurs[-] will [ffffff]take \nEarth[-][p0.4]. You can bet on that." });
@@ -108,8 +108,8 @@ public class StoryMission52 : BaseDialogue
         yield return StartCoroutine("Pause", 0.2f);
         // Both emotions are set after the pause and right before the glitch line, so the glitch
         // and the player's reaction show together.
-        SetCharacterEmotion(DialogueCharacter.PETERBOT, true, STORY_CHARACTER_PETER_EXCITED);
-        SetCharacterEmotion(DialogueCharacter.PLAYER, true, STORY_CHARACTER_ACE_CONFOUNDED);
+        SetCharacterEmotion(DialogueCharacter.PETERBOT, true, DialogueCharacter.EMO_PETERBOT_EXCITED);
+        SetCharacterEmotion(DialogueCharacter.PLAYER, true, DialogueCharacter.EMO_ACE_CONFOUNDED);
         // This line is mostly timed pauses, so its on-screen length comes from the sum of the [p]
         // tags.
         yield return StartCoroutine("Say", new object[] { DialogueCharacter.PETERBOT, "Calcu-[p0.3]-.[p0.2].[p0.4]frr[p0.1].[p0.1].......[p0.3].[p0.1].[p0.1]....[p0.4]rrr[p0.1]...[p0.3].....[p0.2]....[p0.4].." });
@@ -119,7 +119,7 @@ public class StoryMission52 : BaseDialogue
 
         // Line 19
         yield return StartCoroutine("Say", new object[] { DialogueCharacter.PLAYER, "Wha-[p0.3]- What was [ffffff]that[-]?" });
-        SetCharacterEmotion(DialogueCharacter.PLAYER, true, STORY_CHARACTER_ACE_DEFAULT);
+        SetCharacterEmotion(DialogueCharacter.PLAYER, true, DialogueCharacter.EMO_ACE_DEFAULT);
 
         // Line 20
         yield return StartCoroutine("Say", new object[] { DialogueCharacter.JACQUES, "I made him [ffffff]divide by zero[-]..[p0.3]. \nOnly way to [ffffff]shut him up[-] \nfor a [ffffff]while[-]." });

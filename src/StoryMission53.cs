@@ -42,9 +42,9 @@ public class StoryMission53 : BaseDialogue
         yield return StartCoroutine("Pause", 0.3f);
 
         // Line 1
-        SetCharacterEmotion(DialogueCharacter.NEENA_AND_RANGER, true, STORY_CHARACTER_NEENAANDRANGER_CONFOUNDED);
+        SetCharacterEmotion(DialogueCharacter.NEENA_AND_RANGER, true, DialogueCharacter.EMO_NEENA_RANGER_CONFOUNDED);
         yield return StartCoroutine("Say", new object[] { DialogueCharacter.NEENA_AND_RANGER, "Maybe the [ffffff]impedance [-]is \nwrong[p0.6]? Could it be the \nimpedance, [ffffff]Uncle Proton[-]?" });
-        SetCharacterEmotion(DialogueCharacter.NEENA_AND_RANGER, true, STORY_CHARACTER_NEENAANDRANGER_DEFAULT);
+        SetCharacterEmotion(DialogueCharacter.NEENA_AND_RANGER, true, DialogueCharacter.EMO_NEENA_RANGER_DEFAULT);
 
         // Line 2
         yield return StartCoroutine("Say", new object[] { DialogueCharacter.DRDR, "[s1.2]Quantum decoupler..[p0.6]. \nZero-point condenser..[p0.5]. The \nanswer's [ffffff]right in front[-] of us[p0.5]! \nThink like an [ffffff]engineer[-], Neena[p0.1], \n[ffffff]not [-]like a [ffffff]physicist[-]!" });
@@ -59,53 +59,53 @@ public class StoryMission53 : BaseDialogue
         yield return StartCoroutine("Pause", 0.4f);
         // The player enters happy after Dr. Proton calls him over, and goes back to default after
         // his line.
-        CreateCharacter(DialogueCharacter.PLAYER, "Slot2", true, STORY_CHARACTER_ACE_HAPPY);
+        CreateCharacter(DialogueCharacter.PLAYER, "Slot2", true, DialogueCharacter.EMO_ACE_HAPPY);
         yield return StartCoroutine("Say", new object[] { DialogueCharacter.PLAYER, "Sir[p0.5]! How go the [ffffff]repairs[-]?" });
-        SetCharacterEmotion(DialogueCharacter.PLAYER, true, STORY_CHARACTER_ACE_DEFAULT);
+        SetCharacterEmotion(DialogueCharacter.PLAYER, true, DialogueCharacter.EMO_ACE_DEFAULT);
 
         // Line 6
-        SetCharacterEmotion(DialogueCharacter.NEENA_AND_RANGER, true, STORY_CHARACTER_NEENAANDRANGER_CONFOUNDED);
+        SetCharacterEmotion(DialogueCharacter.NEENA_AND_RANGER, true, DialogueCharacter.EMO_NEENA_RANGER_CONFOUNDED);
         yield return StartCoroutine("Say", new object[] { DialogueCharacter.NEENA_AND_RANGER, "Don't you [ffffff]wish[-] people would \n[ffffff]quit asking[-] that [ffffff]every five \nminutes[-][p0.2], Ranger?" });
-        SetCharacterEmotion(DialogueCharacter.NEENA_AND_RANGER, true, STORY_CHARACTER_NEENAANDRANGER_DEFAULT);
+        SetCharacterEmotion(DialogueCharacter.NEENA_AND_RANGER, true, DialogueCharacter.EMO_NEENA_RANGER_DEFAULT);
 
         // Line 7
-        SetCharacterEmotion(DialogueCharacter.DRDR, true, STORY_CHARACTER_DRDR_HAPPY);
+        SetCharacterEmotion(DialogueCharacter.DRDR, true, DialogueCharacter.EMO_DRDR_HAPPY);
         yield return StartCoroutine("Say", new object[] { DialogueCharacter.DRDR, "Aah[p0.2], [ffffff]just the guy[-] I needed[p0.5]. \nCan you get [ffffff]your hands in \nthere[-][p0.3]? And[p0.2], you know[p0.2], [ffffff]hold on[-] \nto [ffffff]something crystally[-][p0.5]? Neena[p0.3], \nneutron wrench[p0.1], please?" });
-        SetCharacterEmotion(DialogueCharacter.DRDR, true, STORY_CHARACTER_DRDR_DEFAULT);
+        SetCharacterEmotion(DialogueCharacter.DRDR, true, DialogueCharacter.EMO_DRDR_DEFAULT);
 
         // Line 8
-        SetCharacterEmotion(DialogueCharacter.PLAYER, true, STORY_CHARACTER_ACE_HAPPY, 0f);
+        SetCharacterEmotion(DialogueCharacter.PLAYER, true, DialogueCharacter.EMO_ACE_HAPPY, 0f);
         // The happy face is set at once with the 0 argument, then the player moves to Slot1; the
         // 0.5 s pause lets the move finish before the face resets.
         MoveCharacter(DialogueCharacter.PLAYER, "Slot1");
         yield return StartCoroutine("Pause", 0.5f);
-        SetCharacterEmotion(DialogueCharacter.PLAYER, true, STORY_CHARACTER_ACE_DEFAULT);
+        SetCharacterEmotion(DialogueCharacter.PLAYER, true, DialogueCharacter.EMO_ACE_DEFAULT);
         yield return StartCoroutine("Say", new object[] { DialogueCharacter.PLAYER, "..." });
 
         // Line 9
         yield return StartCoroutine("Pause", 0.3f);
-        SetCharacterEmotion(DialogueCharacter.DRDR, true, STORY_CHARACTER_DRDR_HAPPY);
+        SetCharacterEmotion(DialogueCharacter.DRDR, true, DialogueCharacter.EMO_DRDR_HAPPY);
         yield return StartCoroutine("Say", new object[] { DialogueCharacter.DRDR, "So?" });
-        SetCharacterEmotion(DialogueCharacter.DRDR, true, STORY_CHARACTER_DRDR_DEFAULT);
+        SetCharacterEmotion(DialogueCharacter.DRDR, true, DialogueCharacter.EMO_DRDR_DEFAULT);
 
         // Line 10
-        SetCharacterEmotion(DialogueCharacter.PLAYER, true, STORY_CHARACTER_ACE_CONFOUNDED, 0f);
+        SetCharacterEmotion(DialogueCharacter.PLAYER, true, DialogueCharacter.EMO_ACE_CONFOUNDED, 0f);
         yield return StartCoroutine("Pause", 0.3f);
         yield return StartCoroutine("Say", new object[] { DialogueCharacter.PLAYER, "So [ffffff]what[-]?" });
-        SetCharacterEmotion(DialogueCharacter.PLAYER, true, STORY_CHARACTER_ACE_DEFAULT);
+        SetCharacterEmotion(DialogueCharacter.PLAYER, true, DialogueCharacter.EMO_ACE_DEFAULT);
 
         // Line 11
         yield return StartCoroutine("Say", new object[] { DialogueCharacter.DRDR, "No searing alien [ffffff]heat[-][p0.5]? No \n[ffffff]electric shocks[-][p0.5]? Any [ffffff]shortness \nof breath[-]?" });
         // Set after Line 11 so the player stays confounded through the 1 s silent pause that
         // follows.
-        SetCharacterEmotion(DialogueCharacter.PLAYER, true, STORY_CHARACTER_ACE_CONFOUNDED);
+        SetCharacterEmotion(DialogueCharacter.PLAYER, true, DialogueCharacter.EMO_ACE_CONFOUNDED);
 
         // Line 12
         yield return StartCoroutine("Pause", 1f);
-        SetCharacterEmotion(DialogueCharacter.PLAYER, true, STORY_CHARACTER_ACE_DEFAULT);
-        SetCharacterEmotion(DialogueCharacter.DRDR, true, STORY_CHARACTER_DRDR_HAPPY);
+        SetCharacterEmotion(DialogueCharacter.PLAYER, true, DialogueCharacter.EMO_ACE_DEFAULT);
+        SetCharacterEmotion(DialogueCharacter.DRDR, true, DialogueCharacter.EMO_DRDR_HAPPY);
         yield return StartCoroutine("Say", new object[] { DialogueCharacter.DRDR, "Neena[p0.2], you [ffffff]paying attention[-][p0.5]? \nWhat we have here is [ffffff]called[-] a \n[ffffff][p0.2]\"blown fuse\"[-]." });
-        SetCharacterEmotion(DialogueCharacter.DRDR, true, STORY_CHARACTER_DRDR_DEFAULT);
+        SetCharacterEmotion(DialogueCharacter.DRDR, true, DialogueCharacter.EMO_DRDR_DEFAULT);
         // This line ends in "--" and is cut short by the red alert, not by an interrupting line.
         yield return StartCoroutine("Say", new object[] { DialogueCharacter.DRDR, "You can [ffffff]go[-], son[p0.4]. I think we \ncan [ffffff]wrap it up--[-]" });
 

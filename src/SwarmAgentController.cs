@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using PS.MathExtended;
-using PS.Maths;
 using UnityEngine;
 
 /// <summary>

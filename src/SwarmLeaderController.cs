@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using PS.Maths;
 using UnityEngine;
 using System.Linq;
 
@@ -154,7 +153,7 @@ public class SwarmLeaderController : BaseShipAIController {
 	// ------------------------- CALLBACKS -----------------------
 
 	protected override void OnHitByProjectile(BaseShip s, BaseShot projectile) {
-		if(projectile.owner != null && projectile.owner.affinity != Combatant.Affinity.friendly) {
+		if(projectile.owner != null && projectile.owner.affinity != Affinity.FRIENDLY) {
 			// A hit from any non-friendly owner keeps the swarm agitated for 10 seconds, the value
 			// of minDistanceBetweenAgentsNormal.
 			hitCounter = minDistanceBetweenAgentsNormal;

@@ -261,7 +261,7 @@ public class TargetingScreen : MonoBehaviour
         hitFlash.alpha = hitFlashCounter / hitFlashDuration;
 
         // During the reset prompt the target is cleared every frame and no new one is picked.
-        if (MainGame.Instance.InGameGUI.GuiState == InGameGUI.InGameGUIState.ResetPrompt)
+        if (MainGame.Instance.InGameGUI.GuiState == InGameGUI.GUIState.Deactivated)
         {
             SetTarget(null);
             return;
@@ -392,7 +392,7 @@ public class TargetingScreen : MonoBehaviour
                 //less center is better
                 float score = Mathf.Pow(angle, 5) * 0.000001f * Mathf.Pow(distance, 2);
 
-                if (combatant.affinity == Affinity.Hostile)
+                if (combatant.affinity == Affinity.HOSTILE)
                 {
                     // Hostiles win over friendlies at the same spot by halving their score.
                     score *= 0.5f;
@@ -450,7 +450,7 @@ public class TargetingScreen : MonoBehaviour
 
             // Rockets are only aimed where weapon fits target: torpedoes for capital ships, other
             // rockets for everything else.
-            if (combatant != null && combatant.affinity == Affinity.Hostile)
+            if (combatant != null && combatant.affinity == Affinity.HOSTILE)
             {
                 bool playerHasMissiles = MainGame.Instance.Player.RocketPrefabType is Torpedo;
                 bool targetIsLargeShip = combatant is CapitalShip;

@@ -50,7 +50,7 @@ public class TerminalMainMenu : MonoBehaviour {
                 obj.GetComponent<LoadAndSavePanel>().IsLoadPanel = false;
                 obj.GetComponent<LoadAndSavePanel>().connectingOverlay = this.connectingOverlay;
                 obj.transform.parent = UICamera.mainCamera.GetComponentInChildren<UIAnchor>().transform;
-                obj.SetTransformToIdentity();
+                Utils.SetTransformToIdentity(obj);
                 obj.transform.localScale = MathUtils.ScaleVector3(DeviceSpecific.MainUIScale);
 
                 // Deactivation is deferred by one Invoke instead of done right away, so it happens
@@ -63,7 +63,7 @@ public class TerminalMainMenu : MonoBehaviour {
                 obj.GetComponent<LoadAndSavePanel>().IsLoadPanel = true;
                 obj.GetComponent<LoadAndSavePanel>().connectingOverlay = this.connectingOverlay;
                 obj.transform.parent = UICamera.mainCamera.GetComponentInChildren<UIAnchor>().transform;
-                obj.SetTransformToIdentity();
+                Utils.SetTransformToIdentity(obj);
                 obj.transform.localScale = MathUtils.ScaleVector3(DeviceSpecific.MainUIScale);
 
                 Invoke("DeactivateCB", 0.0001f);
@@ -72,7 +72,7 @@ public class TerminalMainMenu : MonoBehaviour {
                 obj = (GameObject)Instantiate(Resources.Load("MainGUI/SettingsPanel"));
                 obj.GetComponent<SettingsScreen>().onWindowCloses += OnLoadSaveCloses;
                 obj.transform.parent = UICamera.mainCamera.GetComponentInChildren<UIAnchor>().transform;
-                obj.SetTransformToIdentity();
+                Utils.SetTransformToIdentity(obj);
                 obj.transform.localScale = MathUtils.ScaleVector3(DeviceSpecific.MainUIScale);
 
                 Invoke("DeactivateCB", 0.0001f);
@@ -90,7 +90,7 @@ public class TerminalMainMenu : MonoBehaviour {
                     obj.GetComponent<ShowControlsPanel>().SetDisplay(ShowControlsPanel.DisplayControls.Touch);
                 }
                 obj.transform.parent = UICamera.mainCamera.GetComponentInChildren<UIAnchor>().transform;
-                obj.SetTransformToIdentity();
+                Utils.SetTransformToIdentity(obj);
                 obj.transform.localScale = MathUtils.ScaleVector3(DeviceSpecific.MainUIScale);
 
                 Invoke("DeactivateCB", 0.0001f);

@@ -97,12 +97,12 @@ public class TestMenu : MonoBehaviour {
 			new ButtonTarget("Story 5-3 (DrDr)", typeof(StoryMission53), null, 18),
 			new ButtonTarget("Mission 5-3", typeof(Mission53Briefing), "Mission53", 18),
 			
-			new ButtonTarget("Story 5-4 (Desastor)", typeof(StoryMission54), null, 19),
+			new ButtonTarget("Story 5-4 (Desastor)", typeof(PS.Dialogue.StoryMission54), null, 19),
 			new ButtonTarget("Mission 5-4", typeof(Mission54Briefing), "Mission54", 19),
 			
-			new ButtonTarget("Story After 5-4 (Genghis)", typeof(StoryMission54Genghis), null, 20),
+			new ButtonTarget("Story After 5-4 (Genghis)", typeof(PS.Dialogue.StoryMission54Genghis), null, 20),
 			
-			new ButtonTarget("Story 6-1 (Felice)", typeof(StoryMission61), null, 20),
+			new ButtonTarget("Story 6-1 (Felice)", typeof(PS.Dialogue.StoryMission61), null, 20),
 			new ButtonTarget("Mission 6-1", typeof(Mission61Briefing), "Mission61", 20),
 			
 			new ButtonTarget("Story 6-2 (Jacques)", typeof(StoryMission62), null, 21),

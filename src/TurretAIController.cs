@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using PS.MonoExtender;
-
 
 public class TurretAIController : MonoBehaviour 
 {
@@ -56,13 +54,13 @@ public class TurretAIController : MonoBehaviour
 		AIProbability couldHitEnemies = GetProbabilityOfHittingShip(shipsToAvoid);
 		
 		// if we can only hit things we're not supposed to, don't shoot, the friendlies won't mind
-		if ( couldHitFriends >= AIProbability.POSSIBLE && couldHitEnemies < AIProbability.POSSIBLE )
+		if ( couldHitFriends >= AIProbability.HIGH && couldHitEnemies < AIProbability.HIGH )
 		{
 			return;
 		}
 		
 		// shoot
-		if ( couldHitEnemies >= AIProbability.DICEY )
+		if ( couldHitEnemies >= AIProbability.MEDIUM )
 		{
 			turret.Fire();
 		}		

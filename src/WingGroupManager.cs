@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using PS.Coroutines;
 
 /// <summary>
 /// Lazily created singleton mapping group IDs to ordered member lists; index 0 of a list is that

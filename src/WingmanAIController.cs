@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using B83.Localisation;
-using PS.AI;
 
 /// <summary>
 /// Fighter AI that takes short player orders lasting durationOfRequestedState seconds and then
