@@ -69,7 +69,7 @@ public class LandingScreen : MonoBehaviour
 
 		// This compares the text, so a kill count written as "00" or " 0" would not count as zero.
 		if (report.kills == "0") {
-			AchievementsWrapper.ReportProgress ("ACHIEVEMENT_ID_NO_KILLS", 100);
+			AchievementsWrapper.ReportProgress (Constants.ACHIEVEMENT_ID_NO_KILLS, 100);
 		}
 
 		// we are keeping track of kills

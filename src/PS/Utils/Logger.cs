@@ -50,16 +50,25 @@ namespace PS.Utils
 		
 		public static void LogWarning( string message, UnityEngine.Object context = null )
 		{
-			Instance.InstanceLog( message, MSG_TYPE_WARNING, null );
+			Instance.InstanceLog( message, MSG_TYPE_WARNING, context );
 		}
 		
 		public static void LogError( string message, UnityEngine.Object context = null )
 		{
-			Instance.InstanceLog( message, MSG_TYPE_ERROR, null );
+			Instance.InstanceLog( message, MSG_TYPE_ERROR, context );
 		}
 		
 		private void InstanceLog( string message, string messageType = MSG_TYPE_DEFAULT, UnityEngine.Object context = null )
 		{
+			// Only the types listed in messageTypes are written; the type picks the engine's log level.
+			if( !messageTypes.Contains( messageType ) )
+				return;
+			if( messageType == MSG_TYPE_ERROR )
+				Debug.LogError( message, context );
+			else if( messageType == MSG_TYPE_WARNING )
+				Debug.LogWarning( message, context );
+			else
+				Debug.Log( message, context );
 		}
 	}
 }
