@@ -1,0 +1,48 @@
+// Stand-in for NGUI's UIWidget: the base of every drawn UI element. Nothing is drawn; the widget
+// keeps the state the game sets and reads (colour, alpha, pivot, depth). Its size is its
+// transform's local scale, as in NGUI of that era.
+using UnityEngine;
+
+public abstract class UIWidget : MonoBehaviour
+{
+	public enum Pivot
+	{
+		TopLeft,
+		Top,
+		TopRight,
+		Left,
+		Center,
+		Right,
+		BottomLeft,
+		Bottom,
+		BottomRight,
+	}
+
+	Color mColor = Color.white;
+	Pivot mPivot = Pivot.Center;
+	int mDepth = 0;
+
+	public Color color
+	{
+		get { return mColor; }
+		set { mColor = value; }
+	}
+
+	public float alpha
+	{
+		get { return mColor.a; }
+		set { Color c = mColor; c.a = value; color = c; }
+	}
+
+	public Pivot pivot
+	{
+		get { return mPivot; }
+		set { mPivot = value; }
+	}
+
+	public int depth
+	{
+		get { return mDepth; }
+		set { mDepth = value; }
+	}
+}
