@@ -1,0 +1,76 @@
+// NOT Unity's: the host's part of the UnityEngine stand-in. Unity's player loop, scenes and devices are replaced
+// by this class, which the example and the tests call (the game's scripts never do): step frames, run for a time,
+// register scene loaders, set input and screen, point Resources at a folder, read the log.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+    public static class Host
+    {
+        static string s_resourcesFolder;
+
+        /// <summary>Every Debug.Log / LogWarning / LogError line, in order.</summary>
+        public static List<string> Log { get; } = new List<string>();
+
+        /// <summary>Raised once per fixed step, after FixedUpdate (Physics subscribes).</summary>
+        public static event Action FixedStep;
+
+        /// <summary>Where Resources.Load reads; default "Resources" beside the running assembly.</summary>
+        public static string ResourcesFolder
+        {
+            get { return s_resourcesFolder ?? Path.Combine(AppContext.BaseDirectory, "Resources"); }
+            set { s_resourcesFolder = value; Resources.Reset(); }
+        }
+
+        /// <summary>Destroys every object, forgets loaded resources and pending loads, puts time back to 0 and clears
+        /// input, screen and the log. Registered scene loaders stay.</summary>
+        public static void Reset()
+        {
+            SceneRuntime.Reset();
+            Resources.Reset();
+            Time.Reset();
+            Input.Reset();
+            Screen.width = Screen.DefaultWidth;
+            Screen.height = Screen.DefaultHeight;
+            Random.seed = Random.DefaultSeed;
+            Application.loadedLevelName = "";
+            Application.loadedLevel = -1;
+            Application.quitRequested = false;
+            Log.Clear();
+        }
+
+        /// <summary>Registers the loader Application.LoadLevel(name) runs; the registration order gives level indices.</summary>
+        public static void RegisterScene(string name, Action loader)
+        {
+            if (!SceneRuntime.s_levelNames.Contains(name)) SceneRuntime.s_levelNames.Add(name);
+            SceneRuntime.s_loaders[name] = loader;
+        }
+
+        /// <summary>One frame: input edges, Start, fixed steps (FixedUpdate, FixedStep), Update, invokes, coroutines,
+        /// LateUpdate, then the end of the frame (WaitForEndOfFrame, due destroys, LoadLevel).</summary>
+        public static void Step(float deltaTime) { SceneRuntime.Step(deltaTime); }
+
+        /// <summary>Steps frames of deltaTime until seconds have passed.</summary>
+        public static void Run(float seconds, float deltaTime = 1f / 60f)
+        {
+            int frames = (int)Math.Ceiling(seconds / deltaTime - 1e-4);
+            for (int i = 0; i < frames; i++) Step(deltaTime);
+        }
+
+        public static void SetKey(KeyCode key, bool held) { Input.SetKey(key, held); }
+        public static void SetAxis(string name, float value) { Input.SetAxis(name, value); }
+        public static void SetTouches(params Touch[] t) { Input.SetTouches(t); }
+        public static void SetMouse(Vector3 pos, int button, bool held) { Input.SetMouse(pos, button, held); }
+        public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
+
+        internal static void RaiseFixedStep()
+        {
+            Action a = FixedStep;
+            if (a == null) return;
+            try { a(); }
+            catch (Exception ex) { Debug.LogException(ex); }
+        }
+    }
+}

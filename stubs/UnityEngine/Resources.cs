@@ -1,0 +1,110 @@
+// Stand-in for Unity's engine (part of the UnityEngine stand-in): Resources, reading the files under Host.ResourcesFolder.
+// A .prefab file (JSON) gives a prefab template, the same object on every load; an empty placeholder file gives
+// a blank asset of the type its extension names; nothing there gives null.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+    public static class Resources
+    {
+        static readonly Dictionary<string, Object> s_loaded = new Dictionary<string, Object>();
+
+        static readonly Dictionary<string, string> s_assetTypes = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
+        {
+            { ".png", "Texture2D" }, { ".jpg", "Texture2D" }, { ".jpeg", "Texture2D" }, { ".tga", "Texture2D" }, { ".psd", "Texture2D" },
+            { ".mat", "Material" }, { ".wav", "AudioClip" }, { ".mp3", "AudioClip" }, { ".ogg", "AudioClip" }, { ".aif", "AudioClip" },
+            { ".txt", "TextAsset" }, { ".bytes", "TextAsset" }, { ".json", "TextAsset" }, { ".xml", "TextAsset" }, { ".csv", "TextAsset" },
+            { ".shader", "Shader" }, { ".asset", "ScriptableObject" }, { ".mesh", "Mesh" }, { ".fbx", "Mesh" }, { ".obj", "Mesh" },
+            { ".anim", "AnimationClip" }, { ".ttf", "Font" }, { ".fontsettings", "Font" }, { ".physicmaterial", "PhysicMaterial" },
+            { ".rendertexture", "RenderTexture" }, { ".cubemap", "Cubemap" },
+        };
+
+        static IEnumerable<string> Files(string path)
+        {
+            string full = Path.Combine(Host.ResourcesFolder, path.Replace('\\', '/'));
+            string dir = Path.GetDirectoryName(full);
+            string stem = Path.GetFileName(full);
+            if (!Directory.Exists(dir)) yield break;
+            List<string> matches = new List<string>();
+            foreach (string f in Directory.GetFiles(dir))
+                if (Path.GetFileNameWithoutExtension(f) == stem) matches.Add(f);
+            matches.Sort((a, b) => a.EndsWith(".prefab") == b.EndsWith(".prefab") ? string.CompareOrdinal(a, b) : (a.EndsWith(".prefab") ? -1 : 1));
+            foreach (string f in matches) yield return f;
+        }
+
+        static Object LoadFile(string file)
+        {
+            Object o;
+            if (s_loaded.TryGetValue(file, out o) && !Object.IsNull(o)) return o;
+            string ext = Path.GetExtension(file);
+            string name = Path.GetFileNameWithoutExtension(file);
+            if (ext.Equals(".prefab", StringComparison.OrdinalIgnoreCase))
+            {
+                o = PrefabReader.Read(file);
+            }
+            else
+            {
+                string typeName;
+                Type t = s_assetTypes.TryGetValue(ext, out typeName) ? TypeFinder.Find(typeName) : null;
+                if (t == null || !typeof(Object).IsAssignableFrom(t) || t.IsAbstract) return null;
+                o = (Object)Activator.CreateInstance(t, true);
+                o.name = name;
+            }
+            s_loaded[file] = o;
+            return o;
+        }
+
+        static Object Fit(Object o, Type type)
+        {
+            if (Object.IsNull(o)) return null;
+            if (type == null || type.IsInstanceOfType(o)) return o;
+            if (o is GameObject go && typeof(Component).IsAssignableFrom(type)) return go.GetComponent(type);
+            return null;
+        }
+
+        public static Object Load(string path) { return Load(path, typeof(Object)); }
+
+        public static Object Load(string path, Type systemTypeInstance)
+        {
+            foreach (string f in Files(path))
+            {
+                Object o = Fit(LoadFile(f), systemTypeInstance);
+                if (o != null) return o;
+            }
+            return null;
+        }
+
+        public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
+
+        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
+
+        public static Object[] LoadAll(string path, Type systemTypeInstance)
+        {
+            List<Object> r = new List<Object>();
+            string dir = Path.Combine(Host.ResourcesFolder, path.Replace('\\', '/'));
+            if (!Directory.Exists(dir)) return r.ToArray();
+            List<string> files = new List<string>(Directory.GetFiles(dir, "*", SearchOption.AllDirectories));
+            files.Sort(string.CompareOrdinal);
+            foreach (string f in files)
+            {
+                Object o = Fit(LoadFile(f), systemTypeInstance);
+                if (o != null) r.Add(o);
+            }
+            return r.ToArray();
+        }
+
+        public static T[] LoadAll<T>(string path) where T : Object { return Array.ConvertAll(LoadAll(path, typeof(T)), o => (T)o); }
+
+        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
+
+        public static void UnloadAsset(Object assetToUnload)
+        {
+            foreach (KeyValuePair<string, Object> p in new List<KeyValuePair<string, Object>>(s_loaded))
+                if (ReferenceEquals(p.Value, assetToUnload)) s_loaded.Remove(p.Key);
+        }
+
+        internal static void Reset() { s_loaded.Clear(); }
+    }
+}
