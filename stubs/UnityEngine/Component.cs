@@ -23,6 +23,13 @@ namespace UnityEngine
         /// <summary>Enabled as far as the lifecycle goes (always, for components that are not Behaviours).</summary>
         internal virtual bool IsEnabled { get { return true; } }
 
+        /// <summary>Unity 4's obsolete flag: its object's activeInHierarchy, set through SetActive.</summary>
+        public bool active
+        {
+            get { return m_gameObject.activeInHierarchy; }
+            set { m_gameObject.SetActive(value); }
+        }
+
         public string tag
         {
             get { return m_gameObject.tag; }
