@@ -27,9 +27,17 @@ namespace UnityEngine
         bool m_Enabled = true;
         public bool isTrigger;
 
-        protected Collider()
+        protected Collider() { }
+
+        // Sent by the lifecycle when the object comes alive in the scene or goes inactive/destroyed.
+        void OnEnable()
         {
             Physics.Register(this);
+        }
+
+        void OnDisable()
+        {
+            Physics.Unregister(this);
         }
 
         public bool enabled
@@ -241,7 +249,13 @@ namespace UnityEngine
 
         internal static void Register(Collider collider)
         {
-            colliders.Add(collider);
+            if (colliders.FindIndex(c => ReferenceEquals(c, collider)) < 0)
+                colliders.Add(collider);
+        }
+
+        internal static void Unregister(Collider collider)
+        {
+            colliders.RemoveAll(c => ReferenceEquals(c, collider));
         }
 
         /// <summary>The nearest hit among the live colliders on the mask's layers.</summary>
@@ -318,14 +332,16 @@ namespace UnityEngine
                 this.b = b;
             }
 
+            // Either order names the same pair.
             public bool Equals(Pair other)
             {
-                return ReferenceEquals(a, other.a) && ReferenceEquals(b, other.b);
+                return (ReferenceEquals(a, other.a) && ReferenceEquals(b, other.b))
+                    || (ReferenceEquals(a, other.b) && ReferenceEquals(b, other.a));
             }
 
             public override int GetHashCode()
             {
-                return RuntimeHelpers.GetHashCode(a) * 31 + RuntimeHelpers.GetHashCode(b);
+                return RuntimeHelpers.GetHashCode(a) ^ RuntimeHelpers.GetHashCode(b);
             }
         }
     }
