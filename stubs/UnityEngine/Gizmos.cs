@@ -13,6 +13,8 @@ namespace UnityEngine
 
     public static class Graphics
     {
+        public static void Blit(RenderTexture source, RenderTexture dest) { }
+
         public static void Blit(RenderTexture source, RenderTexture dest, Material mat) { }
     }
 }

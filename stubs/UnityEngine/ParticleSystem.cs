@@ -5,6 +5,8 @@ namespace UnityEngine
     public sealed class ParticleSystem : Component
     {
         public float duration = 5f;
+        public float emissionRate = 10f;
+        public float startLifetime = 5f;
         bool playing = true;
         int emitted;
 
