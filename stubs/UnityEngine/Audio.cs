@@ -23,8 +23,8 @@ namespace UnityEngine
         public float volume = 1f;
         public int priority = 128;
         public bool loop;
-        bool playing;
-        float startedAt;
+        [System.NonSerialized] bool playing;
+        [System.NonSerialized] float startedAt;
 
         public bool isPlaying
         {

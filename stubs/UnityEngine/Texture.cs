@@ -9,17 +9,9 @@ namespace UnityEngine
 
         internal Texture() { }
 
-        public virtual int width
-        {
-            get { return m_Width; }
-            set { m_Width = value; }
-        }
+        public int width { get { return m_Width; } }
 
-        public virtual int height
-        {
-            get { return m_Height; }
-            set { m_Height = value; }
-        }
+        public int height { get { return m_Height; } }
     }
 
     public class Texture2D : Texture
