@@ -12,8 +12,8 @@ namespace UnityEngine
         static readonly List<GameObject> s_objects = new List<GameObject>();
         static readonly List<Component> s_components = new List<Component>();
         static readonly List<KeyValuePair<Object, float>> s_pendingDestroy = new List<KeyValuePair<Object, float>>();
-        static readonly Dictionary<string, MethodInfo> s_lifecycle = new Dictionary<string, MethodInfo>();
-        static readonly Dictionary<string, MethodInfo[]> s_methods = new Dictionary<string, MethodInfo[]>();
+        static readonly Dictionary<(Type, string), MethodInfo> s_lifecycle = new Dictionary<(Type, string), MethodInfo>();
+        static readonly Dictionary<(Type, string), MethodInfo[]> s_methods = new Dictionary<(Type, string), MethodInfo[]>();
         static float s_fixedAccumulator;
         static readonly float[] s_recentDeltas = new float[4];
         internal static string s_pendingLevel;
@@ -68,7 +68,7 @@ namespace UnityEngine
 
         internal static MethodInfo Lifecycle(Type type, string name)
         {
-            string key = type.AssemblyQualifiedName + ":" + name;
+            (Type, string) key = (type, name);
             MethodInfo m;
             if (s_lifecycle.TryGetValue(key, out m)) return m;
             for (Type t = type; t != null && !IsCoreBase(t); t = t.BaseType)
@@ -280,7 +280,7 @@ namespace UnityEngine
         /// <summary>The method of that name taking no argument or one (preferring one when a value is given).</summary>
         internal static MethodInfo FindMethod(Type type, string name, object value, bool hasValue)
         {
-            string key = type.AssemblyQualifiedName + ":" + name;
+            (Type, string) key = (type, name);
             MethodInfo[] candidates;
             if (!s_methods.TryGetValue(key, out candidates))
             {
