@@ -35,7 +35,7 @@ public abstract class UITweener : MonoBehaviour
 	protected abstract void OnUpdate (float factor);
 
 	/// <summary>Makes the tween start again from the beginning on its next Update.</summary>
-	public void Reset ()
+	void Reset ()
 	{
 		mStarted = false;
 	}
