@@ -69,7 +69,7 @@ public class LandingScreen : MonoBehaviour
 
 		// This compares the text, so a kill count written as "00" or " 0" would not count as zero.
 		if (report.kills == "0") {
-			AchievementsWrapper.ReportProgress ("ACHIEVEMENT_ID_NO_KILLS", 100);
+			AchievementsWrapper.ReportProgress (Constants.ACHIEVEMENT_ID_NO_KILLS, 100);
 		}
 
 		// we are keeping track of kills
@@ -128,7 +128,7 @@ public class LandingScreen : MonoBehaviour
 		} else if (GameStateManager.Instance.CurrentState.missionNumber == 16) {
 			LoadingScreen.LoadStory (typeof(StoryMission44AfterMission), "MissionHub");
 		} else if (GameStateManager.Instance.CurrentState.missionNumber == 20) {
-			LoadingScreen.LoadStory (typeof(StoryMission54Genghis), "MissionHub");
+			LoadingScreen.LoadStory (typeof(PS.Dialogue.StoryMission54Genghis), "MissionHub");
 		} else if (GameStateManager.Instance.CurrentState.missionNumber == 23) {
 			LoadingScreen.LoadStory (typeof(StoryMission63Ending), "MissionHub");
 		} else {
