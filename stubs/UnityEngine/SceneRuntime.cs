@@ -195,6 +195,7 @@ namespace UnityEngine
             RunInvokes();
             ResumeCoroutines(ReadyInUpdate);
             RunAll("LateUpdate");
+            RunAll("OnGUI");
 
             ResumeCoroutines(c => c.waitFor is WaitForEndOfFrame);
             EndOfFrame();
