@@ -8,7 +8,7 @@ public static class Scenes
 	/// <summary>The first scene; no script loads it by name.</summary>
 	public const string Intro = "IntroBranding";
 
-	/// <summary>Registers the loaders, sets a phone's screen and asks for the first scene.</summary>
+	/// <summary>Registers the loaders and asks for the first scene.</summary>
 	public static void Start()
 	{
 		Host.RegisterScene(Intro, BuildIntro);
@@ -17,7 +17,6 @@ public static class Scenes
 		// The dialogue prefab brings its own objects along (DialoguePersistentPrefab); the scene
 		// holds nothing that the scripts look up.
 		Host.RegisterScene("StoryScene", () => { });
-		Host.SetScreen(1136, 640);
 		Application.LoadLevel(Intro);
 	}
 
