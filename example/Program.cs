@@ -71,7 +71,10 @@ static class Program
 				release();
 			releases.Clear();
 			for (; next < inputs.Count && inputs[next].At <= now; next++)
+			{
+				Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "[{0:0.00} s] {1} {2}", now, inputs[next].Kind.Substring(2), inputs[next].Name));
 				Deliver(inputs[next], releases);
+			}
 			if (tapStory > 0f && now >= nextStoryTap && GameObject.Find("ClickHandler") != null)
 			{
 				Deliver(new Cue { Kind = "--press", Name = "ClickHandler" }, releases);
