@@ -254,7 +254,7 @@ public class BaseDialogue : MonoBehaviour
         }
     }
 
-    public virtual IEnumerator Say(object[] args)
+    public virtual IEnumerator Say(params object[] args)
     {
         DialogueCharacter character = args[0] as DialogueCharacter;
         if (!dialogueCharacters.ContainsKey(character) && character != DialogueCharacter.NONE)
@@ -364,7 +364,7 @@ public class BaseDialogue : MonoBehaviour
             currentlyPaused = true;
         }
 
-        while (bubble.State == SpeechBubble.State.INTRO)
+        while (bubble.State == SpeechBubble.MessageState.Intro)
         {
             if (currentlySkipping)
             {
@@ -425,7 +425,7 @@ public class BaseDialogue : MonoBehaviour
                 // This inner check repeats the outer currentlySkipping test. The block only runs
                 // when a skip arrives while the bubble has gone back into its intro state; it then
                 // pauses for a tap before advancing.
-                if (bubble.State == SpeechBubble.State.INTRO && currentlySkipping)
+                if (bubble.State == SpeechBubble.MessageState.Intro && currentlySkipping)
                 {
                     Logger.Log("STATE INTRO " + touchAndHoldCounter, "default");
                     GlobalTime.Paused = true;
@@ -454,7 +454,7 @@ public class BaseDialogue : MonoBehaviour
         speechBubbleCurrentlyActive = false;
     }
 
-    public virtual IEnumerator Silence(object[] args)
+    public virtual IEnumerator Silence(params object[] args)
     {
         DialogueCharacter character = args[0] as DialogueCharacter;
         if (character != activeSpeaker)
@@ -510,7 +510,7 @@ public class BaseDialogue : MonoBehaviour
         }
     }
 
-    public virtual IEnumerator Pause(object[] args)
+    public virtual IEnumerator Pause(params object[] args)
     {
         //make sure the previous bubble (if any) is gone.
         ClearActiveSpeaker();
@@ -610,7 +610,7 @@ public class BaseDialogue : MonoBehaviour
         
 	}
 	
-	protected virtual IEnumerator SetEnvironment(object[] args)
+	protected virtual IEnumerator SetEnvironment(params object[] args)
 	{
         // The enum arrives boxed inside object[] from StartCoroutine by name, hence the cast
         // through int.
@@ -755,7 +755,7 @@ public class BaseDialogue : MonoBehaviour
         ZoomBackgroundIn(slotPos);
     }
 
-    public virtual void CreateCharacter(DialogueCharacter c, string slot, bool animated, string emotionPath = "")
+    public virtual void CreateCharacter(DialogueCharacter c, string slot, bool animated = true, string emotionPath = "")
     {
         Vector3 pos = GetSlotPosition(slot);
         GameObject character = Instantiate(Resources.Load(c.storyAssetPrefabPath)) as GameObject;
@@ -788,7 +788,7 @@ public class BaseDialogue : MonoBehaviour
         SetCharacterEmotion(c, false, emotionPath);
     }
 
-    public virtual void RemoveCharacter(DialogueCharacter c, bool animated)
+    public virtual void RemoveCharacter(DialogueCharacter c, bool animated = true)
     {
         if (!dialogueCharacters.ContainsKey(c))
         {

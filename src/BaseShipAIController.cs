@@ -1778,8 +1778,8 @@ public class BaseShipAIController : MonoBehaviour
                 this.accountForBarrelRoll += GlobalTime.smoothDeltaTime * accountForBarrelRollInc;
                 bool updateRollDirection = false;
                 Vector3 targetCurrentBarrelRollVector = targetFighter.GetCurrentBarrelRollVector();
-                float angle = Vector3.Angle(targetCurrentBarrelRollVector, targetFighter.transform.right);
-                int rollSign = angle > 90 ? -1 : 1;
+                float rollAngle = Vector3.Angle(targetCurrentBarrelRollVector, targetFighter.transform.right);
+                int rollSign = rollAngle > 90 ? -1 : 1;
 
                 // Each reversal of roll direction in mid-roll adds 0.3 to the memory, which then
                 // decays at 0.1 per second.

@@ -1673,7 +1673,7 @@ string GetDistanceString(float distInWorldUnits)
         }
     }
 
-	public void ShowMessage(DialogueCharacter speaker, string text, Color? color, bool waitForButton, bool lowPriority = false, MessageShowingDelegate messageShowingCallback = null, bool singleLine = false, bool showInGameIcon = false)
+	public void ShowMessage(DialogueCharacter speaker, string text, Color? color, bool waitForButton = false, bool lowPriority = false, MessageShowingDelegate messageShowingCallback = null, bool singleLine = false, bool showInGameIcon = false)
     {
         // Low-priority messages are dropped while one is showing. Others queue first in, first
         // out.
@@ -1688,7 +1688,7 @@ string GetDistanceString(float distInWorldUnits)
             InitiateNewMessage_(speaker, text, color, waitForButton, messageShowingCallback, singleLine, showInGameIcon);
         }
     }
-    public void ShowMessage(DialogueCharacter speaker, string text, bool waitForButton, bool lowPriority, MessageShowingDelegate messageShowingCallback = null)
+    public void ShowMessage(DialogueCharacter speaker, string text, bool waitForButton = false, bool lowPriority = false, MessageShowingDelegate messageShowingCallback = null)
     {
 		ShowMessage(speaker, text, speaker.textColor, waitForButton, lowPriority, messageShowingCallback);
     }

@@ -158,7 +158,7 @@ public class InGameProgressBar : MonoBehaviour
         float xEnd = cachedTransform.InverseTransformPoint(cachedTST.TransformPoint(cachedTSBGT.localScale * -0.5f + cachedTSBGT.localPosition)).x;
 
         
-        if (DeviceSpecific.DeviceScreenSize == DeviceSpecific.ScreenSize.iPad)
+        if (DeviceSpecific.DeviceScreenSize == DeviceSpecific.ScreenSize.SmallTablet)
         {
             // On iPad the bar runs to the right screen edge in parent-local units instead of to
             // the targeting screen background.

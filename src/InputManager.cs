@@ -341,12 +341,12 @@ public class InputManager : MonoBehaviour
         // Fire secondary weapon
         if (Input.GetKeyDown(JOYSTICK_FIRE_SECONDARY))
         {
-            MainGame.Instance.inGameGUI.OnPressed(MainGame.Instance.inGameGUI.bnFireRocket.gameObject);
+            MainGame.Instance.inGameGUI.OnPressed(MainGame.Instance.inGameGUI.bnFireRocket.gameObject, true);
         }
 
         if (Input.GetKeyDown(JOYSTICK_FFWD))
         {
-            MainGame.Instance.inGameGUI.OnPressed(MainGame.Instance.inGameGUI.bnFFWD.gameObject);
+            MainGame.Instance.inGameGUI.OnPressed(MainGame.Instance.inGameGUI.bnFFWD.gameObject, true);
         }
 
         if (Input.GetKeyUp(JOYSTICK_FFWD))

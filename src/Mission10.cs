@@ -137,7 +137,7 @@ public class Mission10 : BaseMission
 		{
 			introSpeechBubble.transform.localScale *= 2;
 		}
-		introSpeechBubble.SetText(DialogueCharacter.NONE, "[a0a0a0]Top secret star system [-][ffffff]New\nGalapagos[-][a0a0a0][p0.4]. On approach \nto rocketship [-][ffffff]Discordia[-][a0a0a0]...[-]");
+		introSpeechBubble.SetText(DialogueCharacter.NONE, "[a0a0a0]Top secret star system [-][ffffff]New\nGalapagos[-][a0a0a0][p0.4]. On approach \nto rocketship [-][ffffff]Discordia[-][a0a0a0]...[-]", DialogueCharacter.NONE.textColor);
 		introSpeechBubble.onMessageComplete += OnAfterIntroBubble;
 		// Quick taps and the skip key from Update both go through OnQuickTap, which only advances
 		// the intro bubble while it is active.
@@ -724,7 +724,7 @@ public class Mission10 : BaseMission
 		
 		inGameGUI.TargetScreenActive = true;
 		FlurryAgent.Instance.logEvent("Tutorial-5-Waypoint-Reached");
-		inGameGUI.ShowSingleLineMessage("Waypoint reached!");
+		inGameGUI.ShowSingleLineMessage("Waypoint reached!", Color.green);
 		inGameGUI.ShowMessage(instructor, "Great job! You now see [ffffff]three \npractice targets[-] on your radar.\n[ffffff]Red triangles[-] mean they're your \nenemies! Don't worry, though, \nthese [ffffff]won't shoot[-] back!", false, false, ShowRadar);
 		// The screen position named in the text depends on the device size: medium screens say
 		// "upper right".

@@ -43,7 +43,7 @@ public class Mission14 : BaseMission
 	public override void OnPlayerLaunched ()
 	{
 		base.OnPlayerLaunched ();
-		GlobalTime.Invoke(gameObject, "InitialCommMessages", duration: 2);
+		GlobalTime.Invoke(gameObject, "InitialCommMessages", 2);
 	}
 	
 	private void InitialCommMessages()
@@ -53,7 +53,7 @@ public class Mission14 : BaseMission
 		inGameGUI.ShowMessage(DialogueCharacter.JACQUES, "Remember: take out those\n[ffffff]torpedo boats[-] first. Hit ze \n[ffffff]turbo[-] to reach them faster. You \ncan see Discordia's [ffffff]damage[-]\nat ze [ffffff]top of your screen[-].");
 		
 		inGameGUI.ShowMessage(DialogueCharacter.DISCORDIA, @"Long-range sensors are picking 
-up [ffffff]enemy vessels[-]!", Color.red, onStart: ActivateWave1);
+up [ffffff]enemy vessels[-]!", Color.red, messageShowingCallback: ActivateWave1);
 	}
 	
 	private void ActivateWave1()
@@ -78,7 +78,7 @@ up [ffffff]enemy vessels[-]!", Color.red, onStart: ActivateWave1);
 		
 		if(groupID == "1") {
 			inGameGUI.ShowMessage(DialogueCharacter.DISCORDIA, "[ffffff]Great shot[-], wing Gamma!");
-			inGameGUI.ShowMessage(DialogueCharacter.DISCORDIA, "[ff0000]More torpedo boats\ncoming in![-]", onStart: ActivateWave2);
+			inGameGUI.ShowMessage(DialogueCharacter.DISCORDIA, "[ff0000]More torpedo boats\ncoming in![-]", messageShowingCallback: ActivateWave2);
 			// Wave 3 arrives after 45 s even if wave 2 is still alive; destroying wave 2 first
 			// brings it in early.
 			GlobalTime.Invoke(this.gameObject, "ActivateWave3", 45);
@@ -132,7 +132,7 @@ up [ffffff]enemy vessels[-]!", Color.red, onStart: ActivateWave1);
 		
 		// Empty message used only as a queue marker: the landing point opens when it starts, after
 		// the two lines before it.
-		inGameGUI.ShowMessage(DialogueCharacter.DISCORDIA, string.Empty, onStart: EnableLandingPoint);
+		inGameGUI.ShowMessage(DialogueCharacter.DISCORDIA, string.Empty, messageShowingCallback: EnableLandingPoint);
 	}
 	
 	private void EnableLandingPoint()

@@ -63,10 +63,10 @@ public class Mission14Briefing : BaseBriefing
 		// The player leaves while the slide changes, so Ruth speaks the shield warning alone.
 		RemoveCharacter(DialogueCharacter.PLAYER);
 		
-		SetCharacterEmotion(DialogueCharacter.RUTH, "Story/StoryCharacters/StoryCharacterRuthMad");
+		SetCharacterEmotion(DialogueCharacter.RUTH, true, "Story/StoryCharacters/StoryCharacterRuthMad");
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.RUTH, "...because if their [ffffff]torpedoes[-] \ntake out our [ffffff]blast shields[-], we're \n[ffffff]vulnerable[-] to [ffffff]regular[-] lasers." });
 		// The mad face lasts for one line only; leaving this out would carry it into the send-off.
-		SetCharacterEmotion(DialogueCharacter.RUTH, "Story/StoryCharacters/StoryCharacterRuthDefault");
+		SetCharacterEmotion(DialogueCharacter.RUTH, true, "Story/StoryCharacters/StoryCharacterRuthDefault");
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.RUTH, "Anything else? Good. \nWe're [ffffff]counting[-] on you. [ffffff]GO![-]" });
 
 		// The closing order is dimmer, slide, characters, then the fade, so the summary opens on a

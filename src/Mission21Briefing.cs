@@ -112,12 +112,12 @@ public class Mission21Briefing : BaseBriefing
 		yield return StartCoroutine("Pause", 0.05f);
 
 
-		SetCharacterEmotion(DialogueCharacter.PLAYER, "Story/StoryCharacters/StoryCharacterAceHappy");
+		SetCharacterEmotion(DialogueCharacter.PLAYER, true, "Story/StoryCharacters/StoryCharacterAceHappy");
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.PLAYER, "Ma'am[p0.3], [ffffff]not only[-] can I [ffffff]do[-] it[p0.4], " +
 		                                        	          "\nI [p0.4]can [ffffff]Ace it[-]!" });
 		// Going back to the default face stops the happy face from lasting through Genghis's
 		// remark.
-		SetCharacterEmotion(DialogueCharacter.PLAYER, "Story/StoryCharacters/StoryCharacterAceDefault");
+		SetCharacterEmotion(DialogueCharacter.PLAYER, true, "Story/StoryCharacters/StoryCharacterAceDefault");
 
 		
 		// Genghis takes Slot3, so he can share the screen with the player, who is still in Slot2.
@@ -144,7 +144,7 @@ public class Mission21Briefing : BaseBriefing
 		SetSlide(slidePath + "BriefingMission21LeghornWrongSide");
 		yield return StartCoroutine("Pause", 0.5f);
 
-		SetCharacterEmotion(DialogueCharacter.RUTH, "Story/StoryCharacters/StoryCharacterRuthMad");
+		SetCharacterEmotion(DialogueCharacter.RUTH, true, "Story/StoryCharacters/StoryCharacterRuthMad");
 		// [audioOff] with only "..." gives a silent beat, so no voice blip plays under the mad
 		// face.
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.RUTH, "[audioOff]..." });
@@ -155,7 +155,7 @@ public class Mission21Briefing : BaseBriefing
 		SetSlide(slidePath + "BriefingMission21Leghorn");
 		// Ruth's face is reset before her next line, so the mad reaction lasts only for the slide
 		// swap.
-		SetCharacterEmotion(DialogueCharacter.RUTH, "Story/StoryCharacters/StoryCharacterRuthDefault");
+		SetCharacterEmotion(DialogueCharacter.RUTH, true, "Story/StoryCharacters/StoryCharacterRuthDefault");
 		yield return StartCoroutine("Pause", 0.6f);
 		
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.RUTH, "The Leghorn is [ffffff]slow[-], but she " +

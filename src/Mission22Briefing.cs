@@ -154,8 +154,8 @@ public class Mission22Briefing : BaseBriefing
 		yield return StartCoroutine("Pause", 0.7f);
 		// Ruth's and the player's faces change together, so the scolding and the player's reaction
 		// read as one moment.
-		SetCharacterEmotion(DialogueCharacter.RUTH, "Story/StoryCharacters/StoryCharacterRuthMad");
-		SetCharacterEmotion(DialogueCharacter.PLAYER, "Story/StoryCharacters/StoryCharacterAceConfounded");
+		SetCharacterEmotion(DialogueCharacter.RUTH, true, "Story/StoryCharacters/StoryCharacterRuthMad");
+		SetCharacterEmotion(DialogueCharacter.PLAYER, true, "Story/StoryCharacters/StoryCharacterAceConfounded");
 		// Ruth and the player keep these faces to the end, because nothing sets them back before
 		// the characters are removed.
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.RUTH, "Mr. Ferrara[p0.5], these turrets are " +

@@ -47,7 +47,7 @@ public class Mission23Briefing : BaseBriefing
 		
 		// Ruth returns to the default face after one line, so the sweet face covers only the
 		// announcement.
-		SetCharacterEmotion(DialogueCharacter.RUTH, "Story/StoryCharacters/StoryCharacterRuthDefault");
+		SetCharacterEmotion(DialogueCharacter.RUTH, true, "Story/StoryCharacters/StoryCharacterRuthDefault");
 		yield return StartCoroutine("Say", new object[] { DialogueCharacter.RUTH, "We're going to [ffffff]take them out[-] " +
 		                                        	          "\nbefore they can leave the " +
 		                                        	          "\nsystem, starting with the " +

@@ -305,7 +305,7 @@ public class Mission34 : BaseMission
         GlobalTime.Invoke(freighter1.gameObject, "HyperjumpOut", 1.0f);
 
         // The home waypoint and mission completion wait until Genghis's line has played.
-        MainGame.Instance.inGameGUI.ShowMessage(DialogueCharacter.GENGHIS, "I don't know about you,\nbut I'm [ffffff]going home[-].", EnableWPHome);
+        MainGame.Instance.inGameGUI.ShowMessage(DialogueCharacter.GENGHIS, "I don't know about you,\nbut I'm [ffffff]going home[-].", false, false, EnableWPHome);
     }
 
     void OnShuttleDestroyed(IDamageable obj)

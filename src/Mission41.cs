@@ -120,7 +120,7 @@ public class Mission41 : BaseMission
         MainGame.Instance.inGameGUI.ShowMessage(DialogueCharacter.SPECTER, "This is [ffffff]lovely[-][p0.4]! \nLet's go [ffffff]inside[-]!");
         // The empty line exists only to carry the EnableJump2 callback, which runs after the
         // previous line has shown.
-        MainGame.Instance.inGameGUI.ShowMessage(DialogueCharacter.SPECTER, "", EnableJump2);
+        MainGame.Instance.inGameGUI.ShowMessage(DialogueCharacter.SPECTER, "", false, false, EnableJump2);
     }
 
     void EnableJump2()
@@ -160,7 +160,7 @@ public class Mission41 : BaseMission
     void ActivateWP2()
     {
         MainGame.Instance.inGameGUI.ShowMessage(DialogueCharacter.SPECTER, "I don't think our [ffffff]escort[-] is \n[ffffff]coming.[-] Wouldn't be the military \nif you could [ffffff]rely [-]on them.");
-        MainGame.Instance.inGameGUI.ShowMessage(DialogueCharacter.SPECTER, "You know what[p0.3]? We'll take \nthat cruiser [ffffff]alone[-]! No escort!\n It'll be an [ffffff]adventure[-]!", ActivateWP2CB);
+        MainGame.Instance.inGameGUI.ShowMessage(DialogueCharacter.SPECTER, "You know what[p0.3]? We'll take \nthat cruiser [ffffff]alone[-]! No escort!\n It'll be an [ffffff]adventure[-]!", false, false, ActivateWP2CB);
     }
 
     void ActivateWP2CB()
@@ -207,7 +207,7 @@ public class Mission41 : BaseMission
                 }
                 else
                 {
-                    MainGame.Instance.inGameGUI.ShowMessage(DialogueCharacter.SPECTER, "Good! Let's jump home!", EnableJump);
+                    MainGame.Instance.inGameGUI.ShowMessage(DialogueCharacter.SPECTER, "Good! Let's jump home!", false, false, EnableJump);
                     MusicManager.Instance.PlayClip("Idle", MusicManager.Alignment.FourBeats);
                 }
             }
@@ -217,7 +217,7 @@ public class Mission41 : BaseMission
         if (groupID == "Cruiser" && WingGroupManager.Instance.GetMembers("2a").Count == 0 && WingGroupManager.Instance.GetMembers("2b").Count == 0 && WingGroupManager.Instance.GetMembers("3").Count == 0)
         {
             MainGame.Instance.inGameGUI.ShowMessage(DialogueCharacter.SPECTER, "Bang!");
-            MainGame.Instance.inGameGUI.ShowMessage(DialogueCharacter.SPECTER, "Let's jump home!", EnableJump);
+            MainGame.Instance.inGameGUI.ShowMessage(DialogueCharacter.SPECTER, "Let's jump home!", false, false, EnableJump);
             MusicManager.Instance.PlayClip("Idle", MusicManager.Alignment.FourBeats);
         }
     }

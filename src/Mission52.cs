@@ -121,7 +121,7 @@ public class Mission52 : BaseMission
     void FinalApproach() {
 		MainGame.Instance.inGameGUI.ShowMessage(DialogueCharacter.M52_FREIGHTER, "Discordia, this is the Morning \nStar on [ffffff]final approach[-]!");
 		MainGame.Instance.inGameGUI.ShowMessage(DialogueCharacter.M52_FREIGHTER, "You Proton Riders have some\n[ffffff]darn fine[-] pilots!");
-		MainGame.Instance.inGameGUI.ShowMessage(DialogueCharacter.DISCORDIA_RUTH, "Understood, Morning Star!\nAce, you can [ffffff]land[-]. Our defense\npatrol will take it from here!", EnableMissionComplete);
+		MainGame.Instance.inGameGUI.ShowMessage(DialogueCharacter.DISCORDIA_RUTH, "Understood, Morning Star!\nAce, you can [ffffff]land[-]. Our defense\npatrol will take it from here!", false, false, EnableMissionComplete);
     }
     void EnableMissionComplete() {
 		missionComplete = true;

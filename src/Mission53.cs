@@ -192,7 +192,7 @@ public class Mission53 : BaseMission {
         inGameGUI.ShowMessage(DialogueCharacter.DISCORDIA_RUTH, "[ffffff]Excellent work[-], Proton Riders!\nSpecter, stay in the air! Ace,\n[ffffff]land your ship[-], so we can get\u007F\nit serviced and back out there!");
         // An empty line carries the callback so landing opens only after the previous lines were
         // shown.
-        inGameGUI.ShowMessage(DialogueCharacter.DISCORDIA_RUTH, string.Empty, EnableLandingPoint);
+        inGameGUI.ShowMessage(DialogueCharacter.DISCORDIA_RUTH, string.Empty, false, false, EnableLandingPoint);
     }
     
     void EnableLandingPoint() {

@@ -519,7 +519,7 @@ public class SpeechBubble : MonoBehaviour
 					
 					float sign = flipped ? -1f : 1f;
 					Vector3 lblTextPos     = lblText.transform.localPosition + new Vector3(30*sign, 0, 0);
-					Vector3 bgTextPos      = bgText.transform.localPosition + new Vector3(20*sign, 0, 0);
+					Vector3 bgTextOutPos     = bgText.transform.localPosition + new Vector3(20*sign, 0, 0);
 					Vector3 arrowPos      = arrow.transform.localPosition + new Vector3(20*sign, 0, 0);
 					Vector3 iconContinuePos      = iconContinue.localPosition + new Vector3(20*sign, 0, 0);
 					Vector3 inGameIconContinuePos      = inGameIconContinue.localPosition + new Vector3(20*sign, 0, 0);
@@ -531,7 +531,7 @@ public class SpeechBubble : MonoBehaviour
 					// Slide all elements out
 					iTween.EaseType easeType = iTween.EaseType.easeInQuad;
 					iTween.MoveTo(lblText.gameObject, iTween.Hash("position", lblTextPos, "islocal", true, "time", animTime, "easetype", easeType, "oncomplete", "OnComplete", "oncompletetarget", gameObject));
-					iTween.MoveTo(bgText.gameObject, iTween.Hash("position", bgTextPos, "islocal", true, "time", animTime, "easetype", easeType));
+					iTween.MoveTo(bgText.gameObject, iTween.Hash("position", bgTextOutPos, "islocal", true, "time", animTime, "easetype", easeType));
 					iTween.MoveTo(arrow.gameObject, iTween.Hash("position", arrowPos, "islocal", true, "time", animTime, "easetype", easeType));
 					iTween.MoveTo(bgSpeaker.gameObject, iTween.Hash("position", bgSpeakerPos, "islocal", true, "time", animTime, "easetype", easeType));
 					iTween.MoveTo(lblSpeaker.gameObject, iTween.Hash("position", lblSpeakerPos, "islocal", true, "time", animTime, "easetype", easeType));

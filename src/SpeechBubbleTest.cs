@@ -225,7 +225,7 @@ public class SpeechBubbleTest : MonoBehaviour {
         string xtext = text;
         Logger.Log("text: " + xtext);
 
-        var bubble = SpeechBubble.GetBubble(characters[character], xtext);
+        var bubble = SpeechBubble.GetBubble(characters[character], xtext, null);
 
         var bt = bubble.transform;
         bt.parent = bubbleParent;
