@@ -103,7 +103,7 @@ public class BaseDialogue : MonoBehaviour
     protected void SetSkipButtonAnchor(UIAnchor.Side side)
     {
         UIAnchor anchor = transform.FindChild("Controls/BnSkipAnchor").GetComponent<UIAnchor>();
-        anchor.transform.localScale = DeviceSpecific.MainUIScale.ScaleVector3();
+        anchor.transform.localScale = MathUtils.ScaleVector3(DeviceSpecific.MainUIScale);
         anchor.side = side;
         bnSkipAnchorSide = side;
 
@@ -254,7 +254,7 @@ public class BaseDialogue : MonoBehaviour
         }
     }
 
-    public virtual IEnumerator Say(object[] args)
+    public virtual IEnumerator Say(params object[] args)
     {
         DialogueCharacter character = args[0] as DialogueCharacter;
         if (!dialogueCharacters.ContainsKey(character) && character != DialogueCharacter.NONE)
@@ -364,7 +364,7 @@ public class BaseDialogue : MonoBehaviour
             currentlyPaused = true;
         }
 
-        while (bubble.State == SpeechBubble.State.INTRO)
+        while (bubble.State == SpeechBubble.MessageState.Intro)
         {
             if (currentlySkipping)
             {
@@ -425,7 +425,7 @@ public class BaseDialogue : MonoBehaviour
                 // This inner check repeats the outer currentlySkipping test. The block only runs
                 // when a skip arrives while the bubble has gone back into its intro state; it then
                 // pauses for a tap before advancing.
-                if (bubble.State == SpeechBubble.State.INTRO && currentlySkipping)
+                if (bubble.State == SpeechBubble.MessageState.Intro && currentlySkipping)
                 {
                     Logger.Log("STATE INTRO " + touchAndHoldCounter, "default");
                     GlobalTime.Paused = true;
@@ -454,7 +454,7 @@ public class BaseDialogue : MonoBehaviour
         speechBubbleCurrentlyActive = false;
     }
 
-    public virtual IEnumerator Silence(object[] args)
+    public virtual IEnumerator Silence(params object[] args)
     {
         DialogueCharacter character = args[0] as DialogueCharacter;
         if (character != activeSpeaker)
@@ -510,7 +510,7 @@ public class BaseDialogue : MonoBehaviour
         }
     }
 
-    public virtual IEnumerator Pause(object[] args)
+    public virtual IEnumerator Pause(params object[] args)
     {
         //make sure the previous bubble (if any) is gone.
         ClearActiveSpeaker();
@@ -610,7 +610,7 @@ public class BaseDialogue : MonoBehaviour
         
 	}
 	
-	protected virtual IEnumerator SetEnvironment(object[] args)
+	protected virtual IEnumerator SetEnvironment(params object[] args)
 	{
         // The enum arrives boxed inside object[] from StartCoroutine by name, hence the cast
         // through int.
@@ -645,7 +645,7 @@ public class BaseDialogue : MonoBehaviour
         }
         currentEnvironmentGO.SetActive(true);
 		// parentScale is applied on each switch because cached environments are reused.
-		currentEnvironmentGO.transform.localScale = parentScale.ScaleVector3();
+		currentEnvironmentGO.transform.localScale = MathUtils.ScaleVector3(parentScale);
 	    // Strips Unity's "(Clone)" suffix so the environment name matches its prefab name.
 	    if (currentEnvironmentGO.name.IndexOf("(Clone)") != -1)
             currentEnvironmentGO.name = currentEnvironmentGO.name.Substring(0, currentEnvironmentGO.name.IndexOf("(Clone)"));
@@ -722,7 +722,7 @@ public class BaseDialogue : MonoBehaviour
         // speaker's slot fixed. For example, p.x = 300 gives newPos.x = -30.
         Vector3 newPos = -position*zoomScale + position;
         newPos.z = 500;
-        Vector3 newScale = zoomScale.ScaleVector3();
+        Vector3 newScale = MathUtils.ScaleVector3(zoomScale);
         iTween.MoveTo(environmentParent, iTween.Hash("position", newPos, "islocal", true, "time", 0.5f, "easetype",
             iTween.EaseType.easeInOutQuad));
         iTween.ScaleTo(environmentParent, iTween.Hash("scale", newScale, "islocal", true, "time", 0.5f, "easetype",
@@ -755,7 +755,7 @@ public class BaseDialogue : MonoBehaviour
         ZoomBackgroundIn(slotPos);
     }
 
-    public virtual void CreateCharacter(DialogueCharacter c, string slot, bool animated, string emotionPath = "")
+    public virtual void CreateCharacter(DialogueCharacter c, string slot, bool animated = true, string emotionPath = "")
     {
         Vector3 pos = GetSlotPosition(slot);
         GameObject character = Instantiate(Resources.Load(c.storyAssetPrefabPath)) as GameObject;
@@ -788,7 +788,7 @@ public class BaseDialogue : MonoBehaviour
         SetCharacterEmotion(c, false, emotionPath);
     }
 
-    public virtual void RemoveCharacter(DialogueCharacter c, bool animated)
+    public virtual void RemoveCharacter(DialogueCharacter c, bool animated = true)
     {
         if (!dialogueCharacters.ContainsKey(c))
         {
@@ -1035,7 +1035,7 @@ public class BaseDialogue : MonoBehaviour
 		dialogueTexturePrefab = Resources.Load("Story/DialogueTexture") as GameObject;
 		//fill the screen
 		var minY = (float)Screen.height / 640f;
-        transform.localScale = minY.ScaleVector3();
+        transform.localScale = MathUtils.ScaleVector3(minY);
 
         float scaleByX = Screen.width / 1136f;
         float scaleByY = Screen.height / 768f;

@@ -200,7 +200,7 @@ public class InputManager : MonoBehaviour
 
         // Ship controls are ignored while message bubbles are showing or controls are disabled by
         // the GUI.
-        if (MainGame.Instance.InGameGUI.GuiState == InGameGUI.State.MessageBubbles)
+        if (MainGame.Instance.InGameGUI.GuiState == InGameGUI.GUIState.Deactivated)
         {
             return;
         }
@@ -341,12 +341,12 @@ public class InputManager : MonoBehaviour
         // Fire secondary weapon
         if (Input.GetKeyDown(JOYSTICK_FIRE_SECONDARY))
         {
-            MainGame.Instance.inGameGUI.OnPressed(MainGame.Instance.inGameGUI.bnFireRocket.gameObject);
+            MainGame.Instance.inGameGUI.OnPressed(MainGame.Instance.inGameGUI.bnFireRocket.gameObject, true);
         }
 
         if (Input.GetKeyDown(JOYSTICK_FFWD))
         {
-            MainGame.Instance.inGameGUI.OnPressed(MainGame.Instance.inGameGUI.bnFFWD.gameObject);
+            MainGame.Instance.inGameGUI.OnPressed(MainGame.Instance.inGameGUI.bnFFWD.gameObject, true);
         }
 
         if (Input.GetKeyUp(JOYSTICK_FFWD))
