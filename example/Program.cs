@@ -42,6 +42,8 @@ static class Program
 					case "--press":
 					case "--key":
 						string[] at = args[++i].Split('@');
+						if (args[i - 1] == "--key")
+							Enum.Parse(typeof(KeyCode), at[0], true);
 						inputs.Add(new Cue { Kind = args[i - 1], Name = at[0], At = Number(at[1]) });
 						break;
 					case "--tap-story":
