@@ -39,7 +39,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
                 return null;
             }
-            object[] args = m.GetParameters().Length == 1 ? new object[] { value } : null;
+            object[] args = m.GetParameters().Length == 1 ? new object[] { SceneRuntime.Argument(m.GetParameters()[0], value) } : null;
             IEnumerator routine = (IEnumerator)m.Invoke(this, args);
             return StartCoroutine(routine, methodName);
         }

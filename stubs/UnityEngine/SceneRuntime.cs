@@ -299,7 +299,7 @@ namespace UnityEngine
                 if (ps.Length == 0) { if (none == null) none = m; continue; }
                 if (!hasValue) continue;
                 Type pt = ps[0].ParameterType;
-                if (value == null ? !pt.IsValueType : pt.IsInstanceOfType(value)) return m;
+                if (value == null ? !pt.IsValueType : pt.IsInstanceOfType(value) || ps[0].IsDefined(typeof(ParamArrayAttribute), false)) return m;
             }
             if (none != null) return none;
             if (!hasValue)
@@ -308,13 +308,22 @@ namespace UnityEngine
             return null;
         }
 
+        /// <summary>The value as the method's one argument: a value for a params array comes wrapped in one.</summary>
+        internal static object Argument(ParameterInfo p, object value)
+        {
+            if (value == null || p.ParameterType.IsInstanceOfType(value) || !p.IsDefined(typeof(ParamArrayAttribute), false)) return value;
+            Array array = Array.CreateInstance(p.ParameterType.GetElementType(), 1);
+            array.SetValue(value, 0);
+            return array;
+        }
+
         static void Invoke(Component c, MethodInfo m, object value, bool hasValue)
         {
             object[] args = null;
             if (m.GetParameters().Length == 1)
             {
                 Type pt = m.GetParameters()[0].ParameterType;
-                args = new object[] { hasValue || !pt.IsValueType ? value : Activator.CreateInstance(pt) };
+                args = new object[] { hasValue || !pt.IsValueType ? Argument(m.GetParameters()[0], value) : Activator.CreateInstance(pt) };
             }
             try
             {
