@@ -2,9 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// The engine stand-in is one process-wide world, so tests take turns.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 /// <summary>Jobs 1 and 2: the program's start and a new campaign, through the example's scenes.</summary>
 public class StartTests
 {
