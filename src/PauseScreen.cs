@@ -1,5 +1,4 @@
 using UnityEngine;
-using PS;
 using PS.Utils;
 
 /// <summary>

@@ -1,6 +1,6 @@
 // Part of the stand-in for Unity's engine (not Unity's code): the immediate-mode GUI draws
 // nothing. A button reports a click, and a text area an edit, only when the host has queued one
-// (see Click and Type, which are not Unity's); otherwise buttons stay unclicked and text areas
+// (Host.ClickGUI and Host.TypeGUI); otherwise buttons stay unclicked and text areas
 // hand their text back unchanged.
 using System;
 using System.Collections.Generic;
@@ -14,14 +14,12 @@ namespace UnityEngine
 
         public static Color color = Color.white;
 
-        /// <summary>Not Unity's: the host's part. The next button drawn with this text reports a click.</summary>
-        public static void Click(string text)
+        internal static void Click(string text)
         {
             clicks.Add(text);
         }
 
-        /// <summary>Not Unity's: the host's part. The next text area drawn hands back this text.</summary>
-        public static void Type(string text)
+        internal static void Type(string text)
         {
             edits.Enqueue(text);
         }

@@ -65,6 +65,12 @@ namespace UnityEngine
         public static void SetMouse(Vector3 pos, int button, bool held) { Input.SetMouse(pos, button, held); }
         public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
 
+        /// <summary>The next GUI button drawn with this text reports a click.</summary>
+        public static void ClickGUI(string text) { GUI.Click(text); }
+
+        /// <summary>The next GUI text area drawn hands back this text.</summary>
+        public static void TypeGUI(string text) { GUI.Type(text); }
+
         internal static void RaiseFixedStep()
         {
             Action a = FixedStep;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1 and 2: the program's start and a new campaign, through the example's scenes.</summary>
+/// <summary>Jobs 1, 2 and 14: the program's start, a new campaign and sign-in, through the example's scenes.</summary>
 public class StartTests
 {
 	const float Frame = 1f / 60f;
@@ -71,6 +71,20 @@ public class StartTests
 			Host.Run(0.5f, Frame);
 		}
 		Host.Run(0.5f, Frame);
+		Assert.Equal(10, Host.Log.FindAll(line => line.Contains(" Says: ")).Count);
 		Assert.Equal("Mission10", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void TheGooglePlayButtonSignsInShowsTheAchievementsAndLetsProgressThrough()
+	{
+		StartProgram();
+		Touch("BnGameCenter");
+		Assert.True(AchievementsWrapper.authenticated);
+		Assert.False(((StartScreen)Object.FindObjectOfType(typeof(StartScreen))).connectingOverlay.activeSelf);
+		Assert.Contains("PlayGamesPlatform: ShowAchievementsUI", Host.Log);
+
+		AchievementsWrapper.ReportProgress(Constants.ACHIEVEMENT_ID_NO_KILLS);
+		Assert.Contains("PlayGamesPlatform: ReportProgress " + Constants.ACHIEVEMENT_ID_NO_KILLS + " 100", Host.Log);
 	}
 }
