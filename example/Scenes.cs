@@ -8,8 +8,8 @@ public static class Scenes
 	/// <summary>The first scene; no script loads it by name.</summary>
 	public const string Intro = "IntroBranding";
 
-	/// <summary>Registers the loaders and asks for the first scene.</summary>
-	public static void Start()
+	/// <summary>Registers the loaders and asks for the first scene (the intro unless named).</summary>
+	public static void Start(string first = Intro)
 	{
 		Host.RegisterScene(Intro, BuildIntro);
 		Host.RegisterScene("LoadingScreen", BuildLoadingScreen);
@@ -17,7 +17,7 @@ public static class Scenes
 		// The dialogue prefab brings its own objects along (DialoguePersistentPrefab); the scene
 		// holds nothing that the scripts look up.
 		Host.RegisterScene("StoryScene", () => { });
-		Application.LoadLevel(Intro);
+		Application.LoadLevel(first);
 	}
 
 	static GameObject Make(string name, GameObject parent, bool active = true)

@@ -71,6 +71,13 @@ namespace UnityEngine
         /// <summary>The next GUI text area drawn hands back this text.</summary>
         public static void TypeGUI(string text) { GUI.Type(text); }
 
+        /// <summary>Sends a message to every live object, as Unity sends OnApplicationPause and OnApplicationQuit.</summary>
+        public static void SendToAll(string message, object value)
+        {
+            foreach (GameObject go in new List<GameObject>(SceneRuntime.Objects()))
+                SceneRuntime.SendMessage(go, message, value, true, SendMessageOptions.DontRequireReceiver);
+        }
+
         internal static void RaiseFixedStep()
         {
             Action a = FixedStep;
