@@ -1,9 +1,10 @@
 // Not Unity's: the host's part. Builds, in code, the scenes that the program's start passes
 // through, as Unity would load them: only the objects that the scripts find, named and wired as
-// they find them. The example and the tests share these loaders.
+// they find them. The example and the tests share these loaders; each part of the game builds its
+// scenes in a file of its own (Scenes.*.cs).
 using UnityEngine;
 
-public static class Scenes
+public static partial class Scenes
 {
 	/// <summary>The first scene; no script loads it by name.</summary>
 	public const string Intro = "IntroBranding";

@@ -5,30 +5,17 @@ using Xunit;
 /// <summary>Jobs 1, 2 and 14: the program's start, a new campaign and sign-in, through the example's scenes.</summary>
 public class StartTests
 {
-	const float Frame = 1f / 60f;
+	const float Frame = Play.Frame;
 
-	/// <summary>Starts the program afresh, as the example does, and runs past the splash.</summary>
 	static void StartProgram()
 	{
-		// The loading screen's target is static and outlives a run, as in one Unity process.
-		LoadingScreen.LoadLevel("StartScreen");
-		Host.Reset();
-		Scenes.Start();
-		Host.Run(6.1f, Frame);
-		Assert.Equal(Scenes.Intro, Application.loadedLevelName);
-		Host.Run(1f, Frame);
+		Play.StartProgram();
 		Assert.Equal("StartScreen", Application.loadedLevelName);
 	}
 
-	/// <summary>A touch as NGUI's camera delivers it.</summary>
 	static void Touch(string name)
 	{
-		GameObject go = GameObject.Find(name);
-		UICamera.Notify(go, "OnPress", true);
-		Host.Step(Frame);
-		UICamera.Notify(go, "OnPress", false);
-		UICamera.Notify(go, "OnClick", null);
-		Host.Step(Frame);
+		Play.Touch(name);
 	}
 
 	[Fact]

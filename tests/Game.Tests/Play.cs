@@ -1,0 +1,41 @@
+using UnityEngine;
+
+/// <summary>What the tests do as the player and as Unity: start the program, touch a button.</summary>
+static class Play
+{
+	public const float Frame = 1f / 60f;
+
+	/// <summary>Starts the program afresh, as the example does, and runs past the splash to the title screen.</summary>
+	public static void StartProgram()
+	{
+		// The loading screen's target is static and outlives a run, as in one Unity process.
+		LoadingScreen.LoadLevel("StartScreen");
+		Host.Reset();
+		Scenes.Start();
+		Host.Run(7.1f, Frame);
+	}
+
+	/// <summary>Starts afresh at the named scene, as Unity's editor plays the open scene.</summary>
+	public static void StartAt(string scene)
+	{
+		LoadingScreen.LoadLevel("StartScreen");
+		Host.Reset();
+		Scenes.Start(scene);
+		Host.Step(Frame);
+	}
+
+	/// <summary>A touch on the named active object, as NGUI's camera delivers it.</summary>
+	public static void Touch(string name)
+	{
+		Touch(GameObject.Find(name));
+	}
+
+	public static void Touch(GameObject go)
+	{
+		UICamera.Notify(go, "OnPress", true);
+		Host.Step(Frame);
+		UICamera.Notify(go, "OnPress", false);
+		UICamera.Notify(go, "OnClick", null);
+		Host.Step(Frame);
+	}
+}
