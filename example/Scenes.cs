@@ -18,6 +18,7 @@ public static partial class Scenes
 		// The dialogue prefab brings its own objects along (DialoguePersistentPrefab); the scene
 		// holds nothing that the scripts look up.
 		Host.RegisterScene("StoryScene", () => { });
+		Host.RegisterScene("SpeechBubbleTest", BuildSpeechBubbleTest);
 		Application.LoadLevel(first);
 	}
 
@@ -38,6 +39,8 @@ public static partial class Scenes
 		IntroBranding intro = root.AddComponent<IntroBranding>();
 		intro.panel = Make("Panel", root).AddComponent<UIPanel>();
 		root.SetActive(true);
+		// It keeps itself across loads; iOS sends it memory warnings by its name.
+		Make("AppController", null).AddComponent<AppController>();
 	}
 
 	static void BuildLoadingScreen()
@@ -84,6 +87,14 @@ public static partial class Scenes
 		screen.bnGameCenter.AddComponent<UITexture>();
 		screen.connectingOverlay = Make("ConnectingOverlay", center);
 		screen.vignette = Make("Vignette", center).transform;
+		root.SetActive(true);
+	}
+
+	/// <summary>The speech bubble editor, a scene opened on its own: the preview bubble goes under bubbleParent.</summary>
+	static void BuildSpeechBubbleTest()
+	{
+		GameObject root = Make("SpeechBubbleTest", null, false);
+		root.AddComponent<SpeechBubbleTest>().bubbleParent = Make("BubbleParent", root).transform;
 		root.SetActive(true);
 	}
 }

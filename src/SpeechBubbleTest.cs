@@ -18,6 +18,7 @@ public class SpeechBubbleTest : MonoBehaviour {
 
     private void Awake()
     {
+        DialogueCharacter.InitializeCharacters();
         characters = new Dictionary<string, DialogueCharacter>();
 
         // Every public field of type DialogueCharacter is collected, keyed by field name; that

@@ -4,6 +4,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using System.Collections;
 
 namespace UnityEngine
 {
@@ -97,7 +99,35 @@ namespace UnityEngine
 
         public static T[] LoadAll<T>(string path) where T : Object { return Array.ConvertAll(LoadAll(path, typeof(T)), o => (T)o); }
 
-        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
+        /// <summary>Forgets every loaded asset that no live object's component, nor a prefab that one of them holds,
+        /// refers to by a field; the next load reads it afresh. Prefabs stay loaded: each load gives the same one.</summary>
+        public static AsyncOperation UnloadUnusedAssets()
+        {
+            HashSet<object> used = new HashSet<object>(ReferenceEqualityComparer.Instance);
+            Stack<GameObject> gameObjects = new Stack<GameObject>(SceneRuntime.Objects());
+            foreach (Object o in s_loaded.Values)
+                if (o is GameObject prefab) gameObjects.Push(prefab);
+            while (gameObjects.Count > 0)
+            {
+                GameObject go = gameObjects.Pop();
+                if (!used.Add(go)) continue;
+                foreach (Transform child in go.transform.m_children) gameObjects.Push(child.gameObject);
+                foreach (Component c in go.m_components)
+                    for (Type t = c.GetType(); t != null && t != typeof(Component); t = t.BaseType)
+                        foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        {
+                            object v = f.GetValue(c);
+                            if (v is Object) used.Add(v);
+                            else if (v is IEnumerable items && !(v is string))
+                                foreach (object item in items) if (item is Object) used.Add(item);
+                        }
+            }
+            int unloaded = 0;
+            foreach (KeyValuePair<string, Object> p in new List<KeyValuePair<string, Object>>(s_loaded))
+                if (!(p.Value is GameObject) && !used.Contains(p.Value)) { s_loaded.Remove(p.Key); unloaded++; }
+            Debug.Log("Resources: unloaded " + unloaded + " unused assets");
+            return new AsyncOperation { isDone = true };
+        }
 
         public static void UnloadAsset(Object assetToUnload)
         {
