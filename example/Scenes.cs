@@ -19,6 +19,7 @@ public static partial class Scenes
 		// holds nothing that the scripts look up.
 		Host.RegisterScene("StoryScene", () => { });
 		Host.RegisterScene("SpeechBubbleTest", BuildSpeechBubbleTest);
+		Host.RegisterScene("DebugMenu", BuildDebugMenu);
 		Application.LoadLevel(first);
 	}
 
