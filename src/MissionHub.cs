@@ -227,6 +227,9 @@ public class MissionHub : MonoBehaviour {
 	}
 	
 	private void EnableSimulator(){
+		bnSimulator.SetActive(true);
+		arrowSimulator.gameObject.SetActive(true);
+		hub.transform.Find("Simulator").gameObject.SetActive(true);
 	}
 	
 	
