@@ -961,7 +961,7 @@ public class InGameGUI : MonoBehaviour
 
         // Torpedoes enable the rocket button only at full lock with ammo left. Other rockets rely
         // on CanFireRocket and show a lock sprite when fully locked.
-        if(ship.RocketPrefabType is Torpedo)
+        if(ship != null && ship.RocketPrefabType is Torpedo)
         {
             if(ship.RocketTargetCounter == 1 && ship.NumRockets > 0)
             {
@@ -974,7 +974,7 @@ public class InGameGUI : MonoBehaviour
                 rocketDisplayGamepad.spriteName = "GamepadMissileDisplayDisabled";
             }
         }
-        else
+        else if(ship != null)
         {
             if(ship.CanFireRocket())
             {
