@@ -20,6 +20,7 @@ public static partial class Scenes
 		Host.RegisterScene("StoryScene", () => { });
 		Host.RegisterScene("SpeechBubbleTest", BuildSpeechBubbleTest);
 		Host.RegisterScene("DebugMenu", BuildDebugMenu);
+		Host.RegisterScene("MissionSummaryScreen", BuildMissionSummaryScreen);
 		Application.LoadLevel(first);
 	}
 
