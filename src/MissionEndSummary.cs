@@ -29,7 +29,7 @@ public class MissionEndSummary : MonoBehaviour
 
 	void Start()
 	{
-			
+		CreateDirectServices();
 		UIEventListener.Get(bnTwitter).onClick += OnClick;
 		UIEventListener.Get(bnFacebook).onClick += OnClick;
 		UIEventListener.Get(bnContinue).onClick += OnClick;
@@ -49,11 +49,12 @@ public class MissionEndSummary : MonoBehaviour
 
 	void OnDestroy()
 	{
-		
+		SocialXT.PostCompleted -= OnPostCompleted;
 	}
 
 	void CreateDirectServices()
 	{
+		SocialXT.PostCompleted += OnPostCompleted;
 	}
 	
 	private void OnPostCompleted(object sender, PostCompletedEventArgs e)

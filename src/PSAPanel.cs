@@ -8,15 +8,18 @@ public class PSAPanel : MonoBehaviour {
 	public GameObject bnTwitter;
 	public GameObject bnFB;
 	protected virtual void Start() {
+		CreateDirectServices();
 		UIEventListener.Get(bnRate).onPress += this.OnButtonPressed;
 		UIEventListener.Get(bnTwitter).onPress += this.OnButtonPressed;
 		UIEventListener.Get(bnFB).onPress += this.OnButtonPressed;
 	}
 	
 	private void OnDestroy() {
+		SocialXT.PostCompleted -= OnPostCompleted;
 	}
 	
 	private void CreateDirectServices() {
+		SocialXT.PostCompleted += OnPostCompleted;
 	}
 	
 	private void OnPostCompleted(object sender, PostCompletedEventArgs e) {
