@@ -353,9 +353,10 @@ namespace UnityEngine
                 Debug.LogError("SendMessage " + name + " has no receiver!");
         }
 
+        /// <summary>As in Unity, an inactive object gets no message.</summary>
         internal static void SendMessage(GameObject go, string name, object value, bool hasValue, SendMessageOptions options)
         {
-            if (go.m_destroyed) return;
+            if (go.m_destroyed || !go.ActiveChain) return;
             NoReceiver(go, name, Deliver(go, name, value, hasValue), options);
         }
 
