@@ -548,14 +548,18 @@ public class GameStateManager : MonoBehaviour, OnStateLoadedListener {
 
     /// <summary>
     /// Receives the cloud save and stores it in saveSlots[4]. onCloudStateLoaded is raised on every
-    /// outcome, whether the load failed, succeeded or the data was unusable, except when the data
-    /// is empty or has fewer than 13 parts.
+    /// outcome, whether the load failed, succeeded, found no save or the data was unusable, except
+    /// when the data has fewer than 13 parts.
     /// </summary>
     public void OnStateLoaded(bool success, int slot, byte[] data) {
         if(success) {
             Debug.Log("################# Cloud state loaded");
             if(data == null || data.Length == 0) {
                 Debug.Log("#### No data!");
+                // An empty cloud is an answer too: listeners hide their connecting overlay.
+                if(onCloudStateLoaded != null) {
+                    onCloudStateLoaded();
+                }
                 return;
             }
 
