@@ -15,6 +15,7 @@ public static partial class Scenes
 		Host.RegisterScene(Intro, BuildIntro);
 		Host.RegisterScene("LoadingScreen", BuildLoadingScreen);
 		Host.RegisterScene("StartScreen", BuildStartScreen);
+		Host.RegisterScene("MissionHub", BuildMissionHub);
 		// The dialogue prefab brings its own objects along (DialoguePersistentPrefab); the scene
 		// holds nothing that the scripts look up.
 		Host.RegisterScene("StoryScene", () => { });

@@ -1,34 +1,79 @@
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 9: a campaign state saved to a slot comes back from PlayerPrefs after a restart.</summary>
+/// <summary>Job 9: save into a slot from the hub terminal, then load it from the title screen after a restart, through the panels' buttons.</summary>
 public class SaveGameTests
 {
-	[Fact]
-	public void ASavedSlotLoadsBackAfterARestart()
+	static T Find<T>() where T : Object
 	{
-		Host.Reset();
+		return (T)Object.FindObjectOfType(typeof(T));
+	}
+
+	[Fact]
+	public void ASlotSavedFromTheHubTerminalLoadsFromTheTitleScreenAfterARestart()
+	{
+		HubTests.ResumeToHub(6, true);
+		Play.Touch("BnData");
+		Play.Touch("BnSave");
+		LoadAndSavePanel panel = Find<LoadAndSavePanel>();
+		Assert.Equal("Save Game", panel.lblHeadline.text);
+		Assert.Equal("Empty", panel.slots[1].lblDifficulty.text);
+		Play.Touch("BnSlot1");
+		Assert.Equal("Success!", Find<Alert>().lblHeadline.text);
+		Play.Touch("BnOkay");
+		Assert.Equal("Mission:\n7", panel.slots[1].lblMission.text);
+
+		// Overwriting asks first.
+		Play.Touch("BnSlot1");
+		Assert.Equal("Please Confirm", Find<Alert>().lblHeadline.text);
+		Play.Touch("BnOkay");
+		Assert.Equal("Success!", Find<Alert>().lblHeadline.text);
+		Play.Touch("BnOkay");
+		Play.Touch("BnCancel");
+
+		Play.StartProgram();
+		Play.Touch("BnLoad");
+		panel = Find<LoadAndSavePanel>();
+		Assert.Equal("Load Game", panel.lblHeadline.text);
+		Assert.Equal("Slot 1", panel.slots[1].lblSlot.text);
+		Assert.Equal("Mission:\n7", panel.slots[1].lblMission.text);
+		Assert.Null(GameObject.Find("BnSlot2"));
+		Play.Touch("BnSlot1");
+		Host.Run(1f, Play.Frame);
+		Assert.Equal("MissionHub", Application.loadedLevelName);
+		Assert.Equal(6, GameStateManager.Instance.CurrentState.missionNumber);
+		Assert.True(GameStateManager.Instance.CurrentState.storyViewed);
+	}
+
+	[Fact]
+	public void ASignedInPlayerSavesToTheEmptyCloudSlotAndLoadsItBack()
+	{
 		PlayerPrefs.DeleteAll();
-		GameStateManager.Instance.LoadState(new GameState {
-			missionNumber = 7, difficulty = GameDifficulty.Extreme, playerKills = 31, storyViewed = true,
-			flags = new List<string> { "normalDifficultyUsed", "m31Neena" } });
-		GameStateManager.Instance.SaveCurrentState(2);
+		GameStateManager.Instance.LoadState(new GameState { missionNumber = 4, flags = new System.Collections.Generic.List<string>() });
+		GameStateManager.Instance.SaveCurrentState(0);
+		Play.StartProgram();
+		Play.Touch("BnGameCenter");
+		Play.Touch("BnResume");
+		Host.Run(1f, Play.Frame);
+		Play.Touch("BnClose");
+		Play.Touch("BnData");
+		Play.Touch("BnSave");
+		// The empty cloud answers, and the connecting overlay goes.
+		Assert.False(Find<MissionHub>().connectingOverlay.activeSelf);
+		LoadAndSavePanel panel = Find<LoadAndSavePanel>();
+		Assert.Equal("Cloud", panel.slots[4].lblSlot.text);
+		Assert.Equal("Empty", panel.slots[4].lblDifficulty.text);
+		Play.Touch("BnSlot4");
+		Assert.Equal("Success!", Find<Alert>().lblHeadline.text);
+		Assert.Contains("PlayGamesPlatform: UpdateState slot 0", Host.Log);
+		Play.Touch("BnOkay");
 
-		// Everything in the scene goes, the manager too: the next one reads the slots from PlayerPrefs.
-		Host.Reset();
-		Assert.Null(GameStateManager.Instance.GetState(1));
-		GameState? slot = GameStateManager.Instance.GetState(2);
-		Assert.True(slot.HasValue);
-		GameStateManager.Instance.LoadState(slot.Value);
-
-		GameState state = GameStateManager.Instance.CurrentState;
-		Assert.Equal(7, state.missionNumber);
-		Assert.Equal(GameDifficulty.Extreme, state.difficulty);
-		Assert.Equal(31, state.playerKills);
-		Assert.True(state.storyViewed);
-		Assert.Equal(new[] { "normalDifficultyUsed", "m31Neena" }, state.flags);
-		Assert.True(GameStateManager.Instance.CurrentStateHasFlag("m31Neena"));
-		Assert.False(string.IsNullOrEmpty(state.lastSavedDate));
+		Play.StartProgram();
+		Play.Touch("BnLoad");
+		Assert.Equal("Mission:\n5", Find<LoadAndSavePanel>().slots[4].lblMission.text);
+		Play.Touch("BnSlot4");
+		Host.Run(1f, Play.Frame);
+		Assert.Equal("MissionHub", Application.loadedLevelName);
+		Assert.Equal(4, GameStateManager.Instance.CurrentState.missionNumber);
 	}
 }
