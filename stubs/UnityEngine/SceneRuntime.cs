@@ -353,9 +353,10 @@ namespace UnityEngine
                 Debug.LogError("SendMessage " + name + " has no receiver!");
         }
 
+        /// <summary>As in Unity, an inactive object gets no message.</summary>
         internal static void SendMessage(GameObject go, string name, object value, bool hasValue, SendMessageOptions options)
         {
-            if (go.m_destroyed) return;
+            if (go.m_destroyed || !go.ActiveChain) return;
             NoReceiver(go, name, Deliver(go, name, value, hasValue), options);
         }
 
@@ -466,8 +467,10 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            foreach (GameObject go in s_objects.ToArray())
-                if (!go.m_destroyed && ReferenceEquals(go.transform.m_parent, null)) DestroyNow(go);
+            // An OnDestroy may make a new object (a singleton asked for once more): that one goes too.
+            for (int round = 0; round < 4 && s_objects.Exists(go => !go.m_destroyed); round++)
+                foreach (GameObject go in s_objects.ToArray())
+                    if (!go.m_destroyed && ReferenceEquals(go.transform.m_parent, null)) DestroyNow(go);
             s_objects.Clear();
             s_components.Clear();
             s_pendingDestroy.Clear();
