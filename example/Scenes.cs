@@ -18,6 +18,7 @@ public static partial class Scenes
 		// The dialogue prefab brings its own objects along (DialoguePersistentPrefab); the scene
 		// holds nothing that the scripts look up.
 		Host.RegisterScene("StoryScene", () => { });
+		RegisterMissions();
 		Application.LoadLevel(first);
 	}
 

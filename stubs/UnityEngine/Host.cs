@@ -59,6 +59,14 @@ namespace UnityEngine
             for (int i = 0; i < frames; i++) Step(deltaTime);
         }
 
+        /// <summary>Activates the given roots as a loaded scene comes alive: all of them are active at once (so each
+        /// finds the others), then each wakes - Awake and OnEnable down its hierarchy - in the order given.</summary>
+        public static void Wake(params GameObject[] roots)
+        {
+            foreach (GameObject go in roots) go.m_activeSelf = true;
+            foreach (GameObject go in roots) SceneRuntime.SyncTree(go.transform);
+        }
+
         public static void SetKey(KeyCode key, bool held) { Input.SetKey(key, held); }
         public static void SetAxis(string name, float value) { Input.SetAxis(name, value); }
         public static void SetTouches(params Touch[] t) { Input.SetTouches(t); }

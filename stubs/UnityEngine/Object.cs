@@ -72,7 +72,14 @@ namespace UnityEngine
             if (!IsNull(go)) go.transform.root.gameObject.m_dontDestroyOnLoad = true;
         }
 
-        public static Object[] FindObjectsOfType(Type type) { return SceneRuntime.FindObjectsOfType(type).ToArray(); }
+        /// <summary>The array is of the type asked for, as Unity's is: callers cast it (BaseShip[]).</summary>
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            List<Object> found = SceneRuntime.FindObjectsOfType(type);
+            Object[] array = (Object[])Array.CreateInstance(type, found.Count);
+            found.CopyTo(array);
+            return array;
+        }
         public static Object FindObjectOfType(Type type)
         {
             List<Object> found = SceneRuntime.FindObjectsOfType(type);

@@ -149,9 +149,16 @@ namespace UnityEngine
             Call(c, "Start");
         }
 
+        /// <summary>
+        /// Sends a per-frame message to every running behaviour, the newest first, as Unity orders
+        /// behaviours that no execution order sets: a scene's scripts run before the older objects
+        /// kept across loads (InputManager adds its keys onto what the HUD set this frame).
+        /// </summary>
         static void RunAll(string message)
         {
-            foreach (Component c in s_components.ToArray())
+            Component[] all = s_components.ToArray();
+            Array.Reverse(all);
+            foreach (Component c in all)
             {
                 if (Lifecycle(c.GetType(), message) == null) continue;
                 RunStart(c);

@@ -1,7 +1,7 @@
 // Stand-in for the ObjectPool plug-in script (not the original): a small working pool written from
 // the game's calls (and src/ObjectPoolExtensions.cs). Pools are keyed by the prefab's GameObject, so
 // any component of a prefab reaches the same pool. Recycled objects are deactivated where they stand
-// and handed out again by Spawn; an object that came from no pool is destroyed on Recycle.
+// and handed out again by Spawn, woken afresh; an object that came from no pool is destroyed on Recycle.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -45,6 +45,9 @@ public static class ObjectPool
             go.transform.position = position;
             go.transform.rotation = rotation;
             go.SetActive(true);
+            // Handed out as a new copy would be: the game's shots (BaseShot, ActiveObject) set
+            // their state afresh only in Awake.
+            go.BroadcastMessage("Awake", SendMessageOptions.DontRequireReceiver);
             spawned[go] = prefab.gameObject;
             return go.GetComponent<T>();
         }
