@@ -10,8 +10,9 @@ public class MissionTests
 	/// <summary>A fresh Normal campaign at Mission10, run past the launch.</summary>
 	static Mission10 StartMission10()
 	{
-		GameStateManager.Instance.LoadState(new GameState { missionNumber = -1, flags = new List<string>() });
 		Play.StartAt("Mission10");
+		// The scene is built at the end of that frame; the mission reads the state as it starts.
+		GameStateManager.Instance.LoadState(new GameState { missionNumber = -1, flags = new List<string>() });
 		Host.Run(8f, Frame);
 		Assert.True(MainGame.Instance.Launched);
 		return (Mission10)MainGame.Instance.Mission;
@@ -24,6 +25,55 @@ public class MissionTests
 		Host.Step(Frame);
 		Host.SetKey(key, false);
 		Host.Step(Frame);
+	}
+
+	/// <summary>Holds the arrow keys that turn the player toward the point, as a player steers by keyboard.</summary>
+	static void SteerToward(Vector3 point)
+	{
+		Vector3 local = MainGame.Instance.Player.transform.InverseTransformPoint(point);
+		float angle = Mathf.Atan2(local.x, local.z) * Mathf.Rad2Deg;
+		Host.SetKey(KeyCode.RightArrow, angle > 3f);
+		Host.SetKey(KeyCode.LeftArrow, angle < -3f);
+	}
+
+	[Fact]
+	public void Mission10FlownByHeldKeysLandsAndLoadsTheHub()
+	{
+		Mission10 mission = StartMission10();
+		InGameGUI hud = MainGame.Instance.InGameGUI;
+		bool skip = false;
+		for (int frame = 0; frame < 60 * 400 && Application.loadedLevelName == "Mission10"; frame++)
+		{
+			BaseFighter player = MainGame.Instance.Player;
+			// B moves the instructor's lines on, every other frame.
+			skip = !skip && hud.CurrentMessageBubble != null;
+			Host.SetKey(KeyCode.B, skip);
+			Buoy buoy = mission.buoys.Find(b => b != null && b.gameObject.activeInHierarchy);
+			Vector3? goal = null;
+			if (mission.waypointBuoy.gameObject.activeInHierarchy && mission.waypointBuoy.enabled)
+				goal = mission.waypointBuoy.transform.position;
+			else if (buoy != null)
+				goal = buoy.transform.position;
+			else if (mission.MissionComplete)
+				goal = MainGame.Instance.Carrier.landingPoint.transform.position;
+			else if (mission.herbert.affinity == Affinity.HOSTILE)
+				goal = mission.herbert.transform.position;
+			if (goal != null && hud.shipControlsEnabled)
+				SteerToward(goal.Value);
+			// Full speed once the speed lesson allows it; fast-forward on the long legs.
+			Host.SetKey(KeyCode.UpArrow, hud.ChangeSpeedEnabled);
+			bool far = goal != null && Vector3.Distance(goal.Value, player.transform.position) > 150f && buoy == null;
+			Host.SetKey(InputManager.JOYSTICK_FFWD, far && hud.TurboEnabled);
+			// L locks the buoy on the targeting screen; Space fires when the guns are on.
+			Host.SetKey(KeyCode.L, frame % 2 == 0 && hud.targetingScreen.Target is Buoy && !hud.targetingScreen.TargetLocked);
+			Host.SetKey(KeyCode.Space, hud.GunsEnabled && (buoy != null || mission.herbert.affinity == Affinity.HOSTILE));
+			Host.Step(Frame);
+		}
+		Assert.All(mission.buoys, b => Assert.True(b == null));
+		Assert.Contains("Flurry: logEvent Tutorial-8-Herbert-Shot", Host.Log);
+		Assert.Contains("Flurry: logEvent Tutorial-9-Landing", Host.Log);
+		Host.Run(0.5f, Frame);
+		Assert.Equal("MissionHub", Application.loadedLevelName);
 	}
 
 	[Fact]
