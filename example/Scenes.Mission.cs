@@ -33,6 +33,7 @@ public static partial class Scenes
 	static void RegisterMissions()
 	{
 		Host.RegisterScene("Mission10", () => BuildMission<Mission10>(WireMission10));
+		RegisterMissions2();
 	}
 
 	/// <summary>
@@ -42,6 +43,12 @@ public static partial class Scenes
 	/// the HUD, then the mission, the ships and the rest.
 	/// </summary>
 	public static T BuildMission<T>(Action<T, MissionScene> wire) where T : BaseMission
+	{
+		return BuildMission<T, FriendlyFighterLightPlayer>(wire);
+	}
+
+	/// <summary>As <see cref="BuildMission{T}"/>, with the player flying a ship of type P.</summary>
+	public static T BuildMission<T, P>(Action<T, MissionScene> wire) where T : BaseMission where P : BaseFighter
 	{
 		MissionScene scene = new MissionScene();
 		GameObject mainGame = BuildMainGame();
@@ -67,7 +74,7 @@ public static partial class Scenes
 		// A ship's trigger reports every collider it touches to CollisionMGR, which needs an ActiveObject there.
 		scene.Carrier.landingPoint.AddComponent<ActiveObject>();
 
-		scene.Player = Ship<FriendlyFighterLightPlayer>("PlayerShip", null, "Player", 3f);
+		scene.Player = Ship<P>("PlayerShip", null, "Player", 3f);
 		Make("CrosshairSecondary", scene.Player.gameObject);
 		WeaponMounts<LaserWeapon>(scene.Player.gameObject);
 
