@@ -33,18 +33,21 @@ public static partial class Scenes
 	static void RegisterMissions()
 	{
 		Host.RegisterScene("Mission10", () => BuildMission<Mission10>(WireMission10));
+		Host.RegisterScene("SimulatorMission", BuildSimulatorMission);
+		Host.RegisterScene("AIArena", BuildAIArena);
 	}
 
 	/// <summary>
 	/// Builds a mission scene: the objects every mission scene holds, then the mission script of
 	/// type T on a root named "Mission", wired by the mission's own part. Everything is built
 	/// inactive and then wakes as a loaded scene does, all active at once: MainGame first, then
-	/// the HUD, then the mission, the ships and the rest.
+	/// the HUD, then the mission, the ships and the rest. MainGame's class is mainGameType when
+	/// given (a subclass, such as the simulator's).
 	/// </summary>
-	public static T BuildMission<T>(Action<T, MissionScene> wire) where T : BaseMission
+	public static T BuildMission<T>(Action<T, MissionScene> wire, Type mainGameType = null) where T : BaseMission
 	{
 		MissionScene scene = new MissionScene();
-		GameObject mainGame = BuildMainGame();
+		GameObject mainGame = BuildMainGame(mainGameType ?? typeof(MainGame));
 		GameObject hud = BuildHud(scene);
 
 		Make("ShotsParent", null);
@@ -92,10 +95,10 @@ public static partial class Scenes
 	}
 
 	/// <summary>MainGame with the children it looks up: atmospherics, the explosion light, the shot prefabs' parent, a light, impact sparks.</summary>
-	static GameObject BuildMainGame()
+	static GameObject BuildMainGame(Type type)
 	{
 		GameObject root = Make("MainGame", null, false);
-		root.AddComponent<MainGame>();
+		root.AddComponent(type);
 		GameObject atmospherics = Make("AtmosphericsParent", root);
 		AtomsphericsDebrisField dust = atmospherics.AddComponent<AtomsphericsDebrisField>();
 		// The dust's particle template lends its material; kept hidden.

@@ -1,0 +1,83 @@
+// Not Unity's: the host's part. The training simulator (SimulatorMission, which the hub's Simulator
+// loads) and the AI arena (AIArena, a scene opened on its own): the shared mission scene with each
+// one's own objects on top. Only the objects and paths that the scripts find are built.
+using System.Collections.Generic;
+using UnityEngine;
+
+public static partial class Scenes
+{
+	/// <summary>
+	/// The simulator: the mission scene with MainGameSimulator in MainGame's place. Applying its
+	/// environment (Environment.Apply) needs a Skybox on the main camera and an AmplifyColorEffect
+	/// under MainGame; both are added as soon as the scene has woken, before anything starts.
+	/// </summary>
+	static void BuildSimulatorMission()
+	{
+		BuildMission<SimulatorMission>(WireSimulatorMission, typeof(MainGameSimulator));
+		GameObject.Find("CamParent/CamOrigin/Camera").AddComponent<Skybox>();
+		GameObject.Find("MainGame").AddComponent<AmplifyColorEffect>();
+	}
+
+	/// <summary>
+	/// The simulator's own part: the HUD in simulator mode (renderTextureParent set, pause at the
+	/// bottom right), the player on simulator guns and rockets, the duck flying ahead of the
+	/// player and the enemy ships waiting ahead.
+	/// </summary>
+	static void WireSimulatorMission(SimulatorMission mission, MissionScene scene)
+	{
+		scene.Hud.renderTextureParent = Make("RenderTextureParent", scene.Hud.gameObject);
+		scene.Panels["TopRightAnchor"].Find("BnPause").parent = scene.Panels["BottomRightAnchor"];
+		HudTutorialArrows(scene);
+
+		// Away from the carrier, which the simulator does not launch from.
+		scene.Player.transform.position = new Vector3(0f, 0f, 300f);
+		foreach (WeaponMount mount in scene.Player.GetComponentsInChildren<WeaponMount>(true))
+			Object.DestroyImmediate(mount.gameObject);
+		WeaponMounts<LaserWeaponSimulator>(scene.Player.gameObject);
+		scene.Player.gameObject.AddComponent<SimulatorShipAdditions>();
+
+		mission.duck = Ship<FriendlyFighterLight>("Duck", null, "Player", 3f);
+		mission.duck.transform.position = new Vector3(15f, 0f, 340f);
+		WeaponMounts<LaserWeaponSimulator>(mission.duck.gameObject);
+		mission.duck.gameObject.AddComponent<DuckController>();
+		scene.Roots.Add(mission.duck.gameObject);
+
+		mission.enemyShips = new List<BaseFighter>();
+		for (int i = 0; i < 3; i++)
+		{
+			EnemyFighterMedium enemy = Ship<EnemyFighterMedium>("EnemyShip" + i, null, "Enemies", 3f);
+			enemy.affinity = Affinity.HOSTILE;
+			enemy.transform.position = new Vector3(-40f + i * 40f, 0f, 480f);
+			enemy.transform.eulerAngles = new Vector3(0f, 180f, 0f);
+			if (i % 2 == 0)
+				WeaponMounts<RayGunWeaponSimulator>(enemy.gameObject);
+			else
+				WeaponMounts<ProtonWeaponSimulator>(enemy.gameObject);
+			enemy.gameObject.AddComponent<FighterController>();
+			mission.enemyShips.Add(enemy);
+			scene.Roots.Add(enemy.gameObject);
+		}
+	}
+
+	/// <summary>
+	/// The AI arena: the mission scene with an AIArena, its two squadrons' fighter prefabs and its
+	/// target, the ship the camera follows first (the player's).
+	/// </summary>
+	static void BuildAIArena()
+	{
+		BuildMission<AIArena>((arena, scene) =>
+		{
+			arena.prefabA = (GameObject)Resources.Load("AIArena/FighterA");
+			arena.prefabB = (GameObject)Resources.Load("AIArena/FighterB");
+			arena.target = scene.Player;
+			HudTutorialArrows(scene);
+		});
+	}
+
+	/// <summary>The tutorial arrows that the HUD moves on a tablet (InGameGUI.RearrangeGUIForIPad), unused here.</summary>
+	static void HudTutorialArrows(MissionScene scene)
+	{
+		Arrow(scene.Panels["BottomLeftAnchor"].gameObject);
+		Arrow(scene.Panels["TopRightAnchor"].gameObject);
+	}
+}
