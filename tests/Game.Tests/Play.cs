@@ -38,4 +38,13 @@ static class Play
 		UICamera.Notify(go, "OnClick", null);
 		Host.Step(Frame);
 	}
+
+	/// <summary>A key pressed for one frame and let go on the next.</summary>
+	public static void Key(KeyCode key)
+	{
+		Host.SetKey(key, true);
+		Host.Step(Frame);
+		Host.SetKey(key, false);
+		Host.Step(Frame);
+	}
 }
