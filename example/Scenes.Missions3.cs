@@ -63,26 +63,24 @@ public static partial class Scenes
 			EnemyCruiser cruiser = Ship<EnemyCruiser>(name, parent, group, 45f);
 			cruiser.affinity = Affinity.HOSTILE;
 			cruiser.transform.localPosition = position;
-			cruiser.transform.localEulerAngles = new Vector3(0f, 180f, 0f);
 			cruiser.torpedoPrefab = (GameObject)Resources.Load("Ships/CapShipTorpedo/CapShipTorpedo");
 			cruiser.targetShip = target;
 			cruiser.leftTorpedoBayDoor = Make("LeftTorpedoBayDoor", cruiser.gameObject);
 			cruiser.leftTorpedoBay = Bay("LeftTorpedoBay", cruiser.gameObject, -20f);
 			cruiser.rightTorpedoBayDoor = Make("RightTorpedoBayDoor", cruiser.gameObject);
 			cruiser.rightTorpedoBay = Bay("RightTorpedoBay", cruiser.gameObject, 20f);
+			// Turned toward the carrier once its parts are in place (a part made later would keep its world rotation).
+			cruiser.transform.localEulerAngles = new Vector3(0f, 180f, 0f);
 			return cruiser;
 		}
 
+		/// <summary>A bay of three tubes at the bow, ahead of the hull's collider: a torpedo leaves it before its own colliders come on.</summary>
 		static GameObject Bay(string name, GameObject cruiser, float x)
 		{
 			GameObject bay = Make(name, cruiser);
-			bay.transform.localPosition = new Vector3(x, 0f, 0f);
+			bay.transform.localPosition = new Vector3(x, 0f, 60f);
 			for (int i = 0; i < 3; i++)
-			{
-				GameObject tube = Make("Tube" + (i + 1), bay);
-				tube.transform.localPosition = new Vector3(0f, 0f, (i - 1) * 12f);
-				tube.transform.localEulerAngles = new Vector3(0f, x < 0 ? -90f : 90f, 0f);
-			}
+				Make("Tube" + (i + 1), bay).transform.localPosition = new Vector3((i - 1) * 6f, 0f, 0f);
 			return bay;
 		}
 
@@ -211,9 +209,14 @@ public static partial class Scenes
 			dn.raygunDishOuter = Make("RaygunDishOuter", dn.raygunStemMoveable);
 			dn.raygunDish = Make("RaygunDish", dn.raygunDishOuter);
 			dn.rayInner = Model("RayInner", dn.raygunDish).gameObject;
+			dn.rayInner.transform.localEulerAngles = new Vector3(-90f, 0f, 0f);
 			dn.rayGlow = Model("RayGlow", dn.raygunDish).gameObject;
+			dn.rayGlow.transform.localEulerAngles = new Vector3(-90f, 0f, 0f);
 			dn.rayInnerMaterial = new Material((Shader)null);
 			dn.rayGlowMaterial = new Material((Shader)null);
+			// The ray gun is modelled with z up: its stem turns about z toward the target, and the
+			// ray runs down its own y axis. Turned once its parts are in place.
+			dn.raygunBase.transform.localEulerAngles = new Vector3(-90f, 0f, 0f);
 			dn.rayHitTriggerPrefab = (GameObject)Resources.Load("Ships/EnemyDreadnought/RayHitTrigger");
 			dn.raygunExplosionParent = Points("RaygunExplosionParent", dn.raygunBase);
 			// A gun weak point flashes its parent's material when hit.
