@@ -18,6 +18,7 @@ static class Program
   --key KEY@T          at T seconds, press and release a key (a KeyCode name)
   --hold KEY@T+D       at T seconds, hold a key down for D seconds
   --touch X,Y@T        at T seconds, a finger touches the screen at pixel X,Y and lifts
+  --touch X,Y>X2,Y2@T+D  ... slides to X2,Y2 on the next frame, lifts after D seconds
   --gui TEXT@T         at T seconds, click the OnGUI button that reads TEXT
   --type TEXT@T        at T seconds, type TEXT into the OnGUI text area
   --memory-warning T   at T seconds, iOS warns the app (AppController) of low memory
@@ -32,6 +33,12 @@ static class Program
 		public string Name;
 		public float For;
 	}
+
+	/// <summary>The finger on the screen (--touch).</summary>
+	static Touch finger;
+
+	/// <summary>The touches on objects due this frame, delivered in its Update phase as NGUI's camera delivers them.</summary>
+	static readonly List<Action> uiEvents = new List<Action>();
 
 	static int Main(string[] args)
 	{
@@ -60,7 +67,7 @@ static class Program
 						if (args[i - 1] == "--key" || args[i - 1] == "--hold")
 							Enum.Parse(typeof(KeyCode), at[0], true);
 						if (args[i - 1] == "--touch")
-							Array.ConvertAll(at[0].Split(','), Number);
+							Array.ConvertAll(at[0].Replace('>', ',').Split(','), Number);
 						inputs.Add(new Cue { Kind = args[i - 1], Name = at[0], At = Number(span[0]),
 							For = span.Length > 1 ? Number(span[1]) : 0f });
 						break;
@@ -88,6 +95,13 @@ static class Program
 		}
 		inputs.Sort((a, b) => a.At.CompareTo(b.At));
 
+		Host.BeforeUpdate += () =>
+		{
+			List<Action> due = new List<Action>(uiEvents);
+			uiEvents.Clear();
+			foreach (Action deliver in due)
+				deliver();
+		};
 		Scenes.Start(first);
 		string scene = null;
 		float nextStoryTap = 0f;
@@ -136,8 +150,10 @@ static class Program
 
 	/// <summary>
 	/// A key goes down now and up on the next frame, or after a span when held. A screen touch
-	/// begins now, ends on the next frame and is gone on the one after. A press goes as NGUI's
-	/// camera delivers it: OnPress(true) now, OnPress(false) and OnClick on the next frame.
+	/// begins now, slides on the next frame if it has somewhere to go, ends on the next (or after
+	/// its span) and is gone on the one after. A press goes as NGUI's
+	/// camera delivers it, in the frame's Update phase (after the Start of what the last frame
+	/// added): OnPress(true) in this frame, OnPress(false) and OnClick in the next.
 	/// </summary>
 	static void Deliver(Cue input, List<Action> releases, List<Cue> inputs)
 	{
@@ -154,15 +170,33 @@ static class Program
 					Later(inputs, new Cue { Kind = "--release", Name = input.Name, At = input.At + input.For });
 				return;
 			case "--touch":
-				float[] xy = Array.ConvertAll(input.Name.Split(','), Number);
-				Touch touch = new Touch { fingerId = 0, position = new Vector2(xy[0], xy[1]), tapCount = 1, phase = TouchPhase.Began };
-				Host.SetTouches(touch);
-				releases.Add(() =>
+				string[] path = input.Name.Split('>');
+				float[] xy = Array.ConvertAll(path[0].Split(','), Number);
+				finger = new Touch { fingerId = 0, position = new Vector2(xy[0], xy[1]), tapCount = 1, phase = TouchPhase.Began };
+				Host.SetTouches(finger);
+				Action lift = () => Deliver(new Cue { Kind = "--lift" }, releases, inputs);
+				if (path.Length > 1)
 				{
-					touch.phase = TouchPhase.Ended;
-					Host.SetTouches(touch);
-					releases.Add(() => Host.SetTouches());
-				});
+					float[] to = Array.ConvertAll(path[1].Split(','), Number);
+					releases.Add(() =>
+					{
+						finger.deltaPosition = new Vector2(to[0], to[1]) - finger.position;
+						finger.position = new Vector2(to[0], to[1]);
+						finger.phase = TouchPhase.Moved;
+						Host.SetTouches(finger);
+						if (input.For <= 0f)
+							releases.Add(lift);
+					});
+				}
+				if (input.For > 0f)
+					Later(inputs, new Cue { Kind = "--lift", Name = path[path.Length - 1], At = input.At + input.For });
+				else if (path.Length == 1)
+					releases.Add(lift);
+				return;
+			case "--lift":
+				finger.phase = TouchPhase.Ended;
+				Host.SetTouches(finger);
+				releases.Add(() => Host.SetTouches());
 				return;
 			case "--gui":
 				Host.ClickGUI(input.Name);
@@ -183,19 +217,22 @@ static class Program
 					Later(inputs, new Cue { Kind = "--foreground", Name = "", At = input.At + input.For });
 				return;
 		}
-		GameObject go = GameObject.Find(input.Name);
-		if (go == null)
+		uiEvents.Add(() =>
 		{
-			Console.WriteLine("(no active object " + input.Name + " to press)");
-			return;
-		}
-		UICamera.Notify(go, "OnPress", true);
-		releases.Add(() =>
-		{
+			GameObject go = GameObject.Find(input.Name);
 			if (go == null)
+			{
+				Console.WriteLine("(no active object " + input.Name + " to press)");
 				return;
-			UICamera.Notify(go, "OnPress", false);
-			UICamera.Notify(go, "OnClick", null);
+			}
+			UICamera.Notify(go, "OnPress", true);
+			releases.Add(() => uiEvents.Add(() =>
+			{
+				if (go == null)
+					return;
+				UICamera.Notify(go, "OnPress", false);
+				UICamera.Notify(go, "OnClick", null);
+			}));
 		});
 	}
 }

@@ -91,7 +91,7 @@ public static partial class Scenes
 		return mission;
 	}
 
-	/// <summary>MainGame with the children it looks up: atmospherics, the explosion light, the shot prefabs' parent, a light, impact sparks.</summary>
+	/// <summary>MainGame with the children it looks up: atmospherics, the explosion light, the shot prefabs' parent, a light, impact sparks, colour grading.</summary>
 	static GameObject BuildMainGame()
 	{
 		GameObject root = Make("MainGame", null, false);
@@ -107,6 +107,9 @@ public static partial class Scenes
 		Make("ShotPrefabs", root);
 		Make("DirectionalLight", root).AddComponent<Light>();
 		root.GetComponent<MainGame>().impactSparkParticleSystem = Make("ImpactSparks", root).AddComponent<ParticleSystem>();
+		// The colour grading that the settings and the environment switch, found among MainGame's
+		// children (GraphicsSettings.cs:44, Environment.cs:259).
+		root.AddComponent<AmplifyColorEffect>();
 		return root;
 	}
 
@@ -174,10 +177,16 @@ public static partial class Scenes
 		return label;
 	}
 
-	/// <summary>An NGUI image button with its sprite child (pressed by name, as the example's --press does).</summary>
+	/// <summary>
+	/// An NGUI image button with its sprite child, pressed by name (as the example's --press does)
+	/// or touched where it is: its collider (100 pixels square) is what NGUI's camera hits, on
+	/// layer 20, which the HUD's own touch test counts as a button (InGameGUI.cs:1075).
+	/// </summary>
 	static GameObject Button(string name, GameObject parent)
 	{
 		GameObject go = Make(name, parent);
+		go.layer = 20;
+		go.AddComponent<BoxCollider>().size = new Vector3(100f, 100f, 1f);
 		UIImageButton button = go.AddComponent<UIImageButton>();
 		button.target = Sprite("Background", go);
 		return go;
@@ -205,7 +214,13 @@ public static partial class Scenes
 		root.transform.position = new Vector3(0f, -10000f, 0f);
 		root.AddComponent<UIRoot>();
 		GameObject camera = Make("Camera", root);
-		camera.AddComponent<Camera>();
+		// NGUI's camera: orthographic, so that with UIRoot's scale one unit is one pixel (the HUD
+		// measures touches against its widgets' screen points in pixels), and the widgets in its
+		// plane lie between its near and far planes, where its rays hit their colliders.
+		Camera uiCamera = camera.AddComponent<Camera>();
+		uiCamera.orthographic = true;
+		uiCamera.orthographicSize = 1f;
+		uiCamera.nearClipPlane = -1f;
 		camera.AddComponent<UICamera>();
 		Make("LaunchSequencePanel", camera);
 		foreach (string anchor in new[] { "TopLeftAnchor", "TopRightAnchor", "BottomLeftAnchor", "BottomLeftAnchorGamepad", "BottomRightAnchor", "BottomRightAnchorGamepad" })

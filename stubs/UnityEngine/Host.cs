@@ -17,6 +17,10 @@ namespace UnityEngine
         /// <summary>Raised once per fixed step, after FixedUpdate (Physics subscribes).</summary>
         public static event Action FixedStep;
 
+        /// <summary>Raised once per frame after Start and the fixed steps, just before Update: where the host
+        /// delivers UI events, as NGUI's camera does from its own Update.</summary>
+        public static event Action BeforeUpdate;
+
         /// <summary>Where Resources.Load reads; default "Resources" beside the running assembly.</summary>
         public static string ResourcesFolder
         {
@@ -48,7 +52,7 @@ namespace UnityEngine
             SceneRuntime.s_loaders[name] = loader;
         }
 
-        /// <summary>One frame: input edges, Start, fixed steps (FixedUpdate, FixedStep), Update, invokes, coroutines,
+        /// <summary>One frame: input edges, Start, fixed steps (FixedUpdate, FixedStep), BeforeUpdate, Update, invokes, coroutines,
         /// LateUpdate, then the end of the frame (WaitForEndOfFrame, due destroys, LoadLevel).</summary>
         public static void Step(float deltaTime) { SceneRuntime.Step(deltaTime); }
 
@@ -84,6 +88,14 @@ namespace UnityEngine
         {
             foreach (GameObject go in new List<GameObject>(SceneRuntime.Objects()))
                 SceneRuntime.SendMessage(go, message, value, true, SendMessageOptions.DontRequireReceiver);
+        }
+
+        internal static void RaiseBeforeUpdate()
+        {
+            Action a = BeforeUpdate;
+            if (a == null) return;
+            try { a(); }
+            catch (Exception ex) { Debug.LogException(ex); }
         }
 
         internal static void RaiseFixedStep()

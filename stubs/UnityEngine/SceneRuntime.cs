@@ -198,6 +198,7 @@ namespace UnityEngine
                 Time.deltaTime = delta;
             }
 
+            Host.RaiseBeforeUpdate();
             RunAll("Update");
             RunInvokes();
             ResumeCoroutines(ReadyInUpdate);

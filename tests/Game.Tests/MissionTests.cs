@@ -37,7 +37,7 @@ public class MissionTests
 	}
 
 	[Fact]
-	public void Mission10FlownByHeldKeysLandsAndLoadsTheHub()
+	public void Mission10FlownByKeysAndATouchLandsAndLoadsTheHub()
 	{
 		Mission10 mission = StartMission10();
 		InGameGUI hud = MainGame.Instance.InGameGUI;
@@ -64,9 +64,17 @@ public class MissionTests
 			Host.SetKey(KeyCode.UpArrow, hud.ChangeSpeedEnabled);
 			bool far = goal != null && Vector3.Distance(goal.Value, player.transform.position) > 150f && buoy == null;
 			Host.SetKey(InputManager.JOYSTICK_FFWD, far && hud.TurboEnabled);
-			// L locks the buoy on the targeting screen; Space fires when the guns are on.
+			// L locks the buoy on the targeting screen; Space fires at the buoys; for Chen a finger
+			// on the gun button (at its place on the screen) turns auto-fire on.
 			Host.SetKey(KeyCode.L, frame % 2 == 0 && hud.targetingScreen.Target is Buoy && !hud.targetingScreen.TargetLocked);
-			Host.SetKey(KeyCode.Space, hud.GunsEnabled && (buoy != null || mission.herbert.affinity == Affinity.HOSTILE));
+			Host.SetKey(KeyCode.Space, hud.GunsEnabled && buoy != null);
+			Vector2 gun = UICamera.mainCamera.WorldToScreenPoint(hud.bnFire.transform.position);
+			if (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began)
+				Host.SetTouches(new Touch { position = gun, tapCount = 1, phase = TouchPhase.Ended });
+			else if (Input.touchCount == 0 && mission.herbert.affinity == Affinity.HOSTILE && !hud.Firing)
+				Host.SetTouches(new Touch { position = gun, tapCount = 1, phase = TouchPhase.Began });
+			else
+				Host.SetTouches();
 			Host.Step(Frame);
 		}
 		Assert.All(mission.buoys, b => Assert.True(b == null));
@@ -87,6 +95,14 @@ public class MissionTests
 		Assert.NotNull(GameObject.Find("PauseScreen(Clone)/BnContinue"));
 		Host.Run(1f, Frame);
 		Assert.Equal(at, player.position);
+
+		// Settings opens in place of the menu; Back applies them and brings the menu back.
+		Play.Touch("BnSettings");
+		Assert.NotNull(GameObject.Find("SettingsPanel(Clone)"));
+		Assert.Null(GameObject.Find("PauseScreen(Clone)/BnContinue"));
+		Play.Touch("BnBack");
+		Assert.Null(GameObject.Find("SettingsPanel(Clone)"));
+		Assert.NotNull(GameObject.Find("PauseScreen(Clone)/BnContinue"));
 
 		Play.Touch("BnContinue");
 		Assert.False(MainGame.Instance.Paused);
