@@ -151,9 +151,9 @@ static class Program
 	/// <summary>
 	/// A key goes down now and up on the next frame, or after a span when held. A screen touch
 	/// begins now, slides on the next frame if it has somewhere to go, ends on the next (or after
-	/// its span) and is gone on the one after. A press goes as NGUI's
-	/// camera delivers it, in the frame's Update phase (after the Start of what the last frame
-	/// added): OnPress(true) in this frame, OnPress(false) and OnClick in the next.
+	/// its span) and is gone on the one after. A press goes as NGUI's camera delivers it, in the
+	/// frame's Update phase (after the Start of what the last frame added): OnPress(true) in this
+	/// frame, OnPress(false) and OnClick in the next.
 	/// </summary>
 	static void Deliver(Cue input, List<Action> releases, List<Cue> inputs)
 	{
