@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -45,5 +46,33 @@ public class DebugTests
 		Assert.Equal("StoryScene", Application.loadedLevelName);
 		Assert.NotNull(Object.FindObjectOfType(typeof(StoryMission13)));
 		Assert.Equal(2, GameStateManager.Instance.CurrentState.missionNumber);
+	}
+
+	[Fact]
+	public void InAMissionKey1MakesThePlayerInvincibleAndKey4DestroysTheLockedTarget()
+	{
+		Play.StartAt("Mission53");
+		GameStateManager.Instance.LoadState(new GameState { flags = new List<string>() });
+		GameStateManager.Instance.DebugSetupState(18);
+		Host.Run(10f, Frame);
+		Assert.True(MainGame.Instance.Launched);
+
+		DebugUtils.Invincible = false;
+		Play.Key(KeyCode.Alpha1);
+		Assert.Contains("DEBUG: Debug: Invincible ON", Host.Log);
+		BaseFighter player = MainGame.Instance.Player;
+		float armor = player.Armor;
+		player.AddDamage(1000f, Vector3.forward);
+		Assert.Equal(armor, player.Armor);
+		DebugUtils.Invincible = false;
+
+		TargetingScreen targeting = MainGame.Instance.InGameGUI.targetingScreen;
+		Combatant target = targeting.Target;
+		Assert.NotNull(target);
+		Play.Key(KeyCode.L);
+		Assert.True(targeting.TargetLocked);
+		Play.Key(KeyCode.Alpha4);
+		Host.Run(0.5f, Frame);
+		Assert.True(target == null);
 	}
 }
