@@ -6,16 +6,10 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-	/// <summary>
-	/// The simulator: the mission scene with MainGameSimulator in MainGame's place. Applying its
-	/// environment (Environment.Apply) needs a Skybox on the main camera and an AmplifyColorEffect
-	/// under MainGame; both are added as soon as the scene has woken, before anything starts.
-	/// </summary>
+	/// <summary>The simulator: the mission scene with MainGameSimulator in MainGame's place.</summary>
 	static void BuildSimulatorMission()
 	{
-		BuildMission<SimulatorMission>(WireSimulatorMission, typeof(MainGameSimulator));
-		GameObject.Find("CamParent/CamOrigin/Camera").AddComponent<Skybox>();
-		GameObject.Find("MainGame").AddComponent<AmplifyColorEffect>();
+		BuildMission<SimulatorMission, FriendlyFighterLightPlayer>(WireSimulatorMission, typeof(MainGameSimulator));
 	}
 
 	/// <summary>
@@ -27,7 +21,6 @@ public static partial class Scenes
 	{
 		scene.Hud.renderTextureParent = Make("RenderTextureParent", scene.Hud.gameObject);
 		scene.Panels["TopRightAnchor"].Find("BnPause").parent = scene.Panels["BottomRightAnchor"];
-		HudTutorialArrows(scene);
 
 		// Away from the carrier, which the simulator does not launch from.
 		scene.Player.transform.position = new Vector3(0f, 0f, 300f);
@@ -70,14 +63,6 @@ public static partial class Scenes
 			arena.prefabA = (GameObject)Resources.Load("AIArena/FighterA");
 			arena.prefabB = (GameObject)Resources.Load("AIArena/FighterB");
 			arena.target = scene.Player;
-			HudTutorialArrows(scene);
 		});
-	}
-
-	/// <summary>The tutorial arrows that the HUD moves on a tablet (InGameGUI.RearrangeGUIForIPad), unused here.</summary>
-	static void HudTutorialArrows(MissionScene scene)
-	{
-		Arrow(scene.Panels["BottomLeftAnchor"].gameObject);
-		Arrow(scene.Panels["TopRightAnchor"].gameObject);
 	}
 }
