@@ -22,6 +22,7 @@ public static partial class Scenes
 		Host.RegisterScene("SpeechBubbleTest", BuildSpeechBubbleTest);
 		Host.RegisterScene("DebugMenu", BuildDebugMenu);
 		Host.RegisterScene("MissionSummaryScreen", BuildMissionSummaryScreen);
+		Host.RegisterScene("LandingScreen", BuildLandingScreen);
 		RegisterMissions();
 		Application.LoadLevel(first);
 	}
