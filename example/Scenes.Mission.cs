@@ -33,6 +33,7 @@ public static partial class Scenes
 	static void RegisterMissions()
 	{
 		Host.RegisterScene("Mission10", () => BuildMission<Mission10>(WireMission10));
+		RegisterMissions1();
 	}
 
 	/// <summary>
@@ -42,6 +43,12 @@ public static partial class Scenes
 	/// the HUD, then the mission, the ships and the rest.
 	/// </summary>
 	public static T BuildMission<T>(Action<T, MissionScene> wire) where T : BaseMission
+	{
+		return BuildMission<T, FriendlyFighterLightPlayer>(wire);
+	}
+
+	/// <summary>As <see cref="BuildMission{T}"/>, with the player flying a ship of type P.</summary>
+	public static T BuildMission<T, P>(Action<T, MissionScene> wire) where T : BaseMission where P : BaseFighter
 	{
 		MissionScene scene = new MissionScene();
 		GameObject mainGame = BuildMainGame();
@@ -67,7 +74,7 @@ public static partial class Scenes
 		// A ship's trigger reports every collider it touches to CollisionMGR, which needs an ActiveObject there.
 		scene.Carrier.landingPoint.AddComponent<ActiveObject>();
 
-		scene.Player = Ship<FriendlyFighterLightPlayer>("PlayerShip", null, "Player", 3f);
+		scene.Player = Ship<P>("PlayerShip", null, "Player", 3f);
 		Make("CrosshairSecondary", scene.Player.gameObject);
 		WeaponMounts<LaserWeapon>(scene.Player.gameObject);
 
@@ -107,6 +114,8 @@ public static partial class Scenes
 		Make("ShotPrefabs", root);
 		Make("DirectionalLight", root).AddComponent<Light>();
 		root.GetComponent<MainGame>().impactSparkParticleSystem = Make("ImpactSparks", root).AddComponent<ParticleSystem>();
+		// Environment.Apply sets the colour grading that it finds under MainGame.
+		root.AddComponent<AmplifyColorEffect>();
 		return root;
 	}
 
@@ -155,6 +164,8 @@ public static partial class Scenes
 		behaviour.camOrigin = Make("CamOrigin", parent);
 		GameObject camera = Make("Camera", behaviour.camOrigin);
 		behaviour.cam = camera.AddComponent<Camera>();
+		// Environment.Apply sets the sky on the main camera.
+		camera.AddComponent<Skybox>();
 		camera.AddComponent<BuckRogersCamera>();
 		return parent;
 	}
@@ -245,6 +256,7 @@ public static partial class Scenes
 		// Top right: pause and the targeting screen.
 		GameObject topRight = scene.Panels["TopRightAnchor"].gameObject;
 		Button("BnPause", topRight);
+		Arrow(topRight);
 		GameObject targeting = Make("TargetingScreen", topRight);
 		Make("ModelParent", targeting);
 		Make("Background", targeting);
@@ -261,6 +273,8 @@ public static partial class Scenes
 		GameObject bottomLeft = scene.Panels["BottomLeftAnchor"].gameObject;
 		Label("LblNotification", bottomLeft);
 		Button("BnFFWD", bottomLeft);
+		// The fast-forward's and (top right) the targeting screen's tutorial arrows, which the HUD moves on tablets.
+		Arrow(bottomLeft);
 		GameObject joypad = Make("Joypad", bottomLeft);
 		joypad.layer = 19;
 		joypad.AddComponent<BoxCollider>();
@@ -367,11 +381,11 @@ public static partial class Scenes
 		mission.introSpeechBubble = bubble.GetComponent<SpeechBubble>();
 
 		mission.arrowJoypad = Arrow(scene.Panels["BottomLeftAnchor"].gameObject);
-		mission.arrowFWD = Arrow(scene.Panels["BottomLeftAnchor"].gameObject);
+		mission.arrowFWD = scene.Panels["BottomLeftAnchor"].Find("TutorialArrow").GetComponent<TutorialArrow>();
 		mission.arrowSpeedGauge = Arrow(scene.Panels["BottomRightAnchor"].gameObject);
 		mission.arrowTurbo = Arrow(scene.Panels["BottomRightAnchor"].gameObject);
 		mission.arrowGuns = Arrow(scene.Panels["BottomRightAnchor"].gameObject);
-		mission.arrowTargetScreen = Arrow(scene.Panels["TopRightAnchor"].gameObject);
+		mission.arrowTargetScreen = scene.Panels["TopRightAnchor"].Find("TutorialArrow").GetComponent<TutorialArrow>();
 		mission.arrowRadar = Arrow(scene.Panels["TopLeftAnchor"].gameObject);
 	}
 }

@@ -1,0 +1,298 @@
+// Not Unity's: the host's part. The first campaign missions' own objects (Mission11Tutorial to
+// Mission22Satellite), added to the shared mission scene (Scenes.Mission.cs): what each mission
+// script wires in its inspector fields, finds by name (waypoints, event triggers) or by wing group
+// (the groups named in OnGroupDestroyed), and the ships those hold. The carrier is the shared
+// scene's CarrierShip, moved under the mission's carrierParent where the script moves that parent.
+using System.Collections.Generic;
+using UnityEngine;
+
+public static partial class Scenes
+{
+	static void RegisterMissions1()
+	{
+		Host.RegisterScene("Mission11Tutorial", () => BuildMission<Mission11Tutorial>(WireMission11));
+		Host.RegisterScene("Mission12", () => BuildMission<Mission12>(WireMission12));
+		Host.RegisterScene("Mission13Shuttle", () => BuildMission<Mission13>(WireMission13));
+		Host.RegisterScene("Mission14", () => BuildMission<Mission14>(WireMission14));
+		Host.RegisterScene("Mission21", () => BuildMission<Mission21, FriendlyFighterMediumPlayer>(WireMission21));
+		Host.RegisterScene("Mission22Satellite", () => BuildMission<Mission22Satellite, FriendlyFighterMediumPlayer>(WireMission22));
+	}
+
+	/// <summary>The builders that the first missions share: fighters and wings, waypoints, triggers, debris fields.</summary>
+	static class Early
+	{
+		/// <summary>A fighter with its guns W and the AI controller C, in wing group <paramref name="group"/>.</summary>
+		public static T Fighter<T, C, W>(string name, GameObject parent, string group, Affinity affinity, Vector3 position)
+			where T : BaseFighter where C : BaseShipAIController where W : BaseWeapon
+		{
+			T ship = Ship<T>(name, parent, group, 3f);
+			ship.affinity = affinity;
+			ship.transform.localPosition = position;
+			WeaponMounts<W>(ship.gameObject);
+			ship.gameObject.AddComponent<C>();
+			return ship;
+		}
+
+		/// <summary>A fighter flying with the player: in the player's wing group, a root of its own.</summary>
+		public static T Wingman<T, C, W>(string name, MissionScene scene, Vector3 position)
+			where T : BaseFighter where C : BaseShipAIController where W : BaseWeapon
+		{
+			T ship = Fighter<T, C, W>(name, null, scene.Player.GetComponent<WingGroupMember>().groupID, Affinity.FRIENDLY, position);
+			scene.Roots.Add(ship.gameObject);
+			return ship;
+		}
+
+		/// <summary>Hostile fighters of one wing group side by side, 20 apart, around <paramref name="position"/>.</summary>
+		public static List<T> Wing<T, C>(string name, GameObject parent, string group, Vector3 position, int count)
+			where T : BaseFighter where C : BaseShipAIController
+		{
+			List<T> ships = new List<T>();
+			for (int i = 0; i < count; i++)
+				ships.Add(Fighter<T, C, LaserWeapon>(name + (i + 1), parent, group, Affinity.HOSTILE, position + new Vector3((i - (count - 1) / 2f) * 20f, 0f, 0f)));
+			return ships;
+		}
+
+		/// <summary>A waypoint under the mission's objects, shown or hidden at the start.</summary>
+		public static Waypoint Waypoint(string name, GameObject parent, string description, Vector3 position, bool active)
+		{
+			Waypoint waypoint = MakeWaypoint(name, parent, description, position);
+			waypoint.transform.localPosition = position;
+			waypoint.gameObject.SetActive(active);
+			return waypoint;
+		}
+
+		/// <summary>A trigger sphere that the mission knows by reference or by its name.</summary>
+		public static T Trigger<T>(string name, GameObject parent, Vector3 position, float radius, bool active) where T : MonoBehaviour
+		{
+			GameObject go = Make(name, parent, active);
+			go.transform.localPosition = position;
+			SphereCollider sphere = go.AddComponent<SphereCollider>();
+			sphere.isTrigger = true;
+			sphere.radius = radius;
+			T trigger = go.AddComponent<T>();
+			go.AddComponent<ActiveObject>().mainBehaviour = trigger;
+			return trigger;
+		}
+
+		/// <summary>An asteroid field: spawns asteroids around the player within radius of it.</summary>
+		public static DebrisField Asteroids(string name, GameObject parent, Vector3 position, float radius)
+		{
+			GameObject go = Make(name, parent);
+			go.transform.localPosition = position;
+			DebrisField field = go.AddComponent<DebrisField>();
+			field.radius = radius;
+			field.debrisPrefab = (GameObject)Resources.Load("Debris/Asteroid/Asteroid");
+			return field;
+		}
+
+		/// <summary>Moves the shared carrier under a parent of its own, which the mission moves, hides and shows.</summary>
+		public static GameObject CarrierParent(MissionScene scene)
+		{
+			GameObject parent = Make("CarrierParent", scene.Root);
+			scene.Carrier.transform.parent = parent.transform;
+			return parent;
+		}
+
+		/// <summary>An empty point, as the AI's route and the trail are made of.</summary>
+		public static GameObject Point(string name, GameObject parent, Vector3 position)
+		{
+			GameObject go = Make(name, parent);
+			go.transform.localPosition = position;
+			return go;
+		}
+	}
+
+	/// <summary>
+	/// Mission11Tutorial: Herbert (the duck) flies with the player to Waypoint Gamma, where the
+	/// freighter Civet waits to be escorted to Discordia; three Raptors (group Enemies) wait hidden;
+	/// the home waypoint by the carrier shows at the end.
+	/// </summary>
+	static void WireMission11(Mission11Tutorial mission, MissionScene scene)
+	{
+		GameObject root = scene.Root;
+		mission.duck = Early.Wingman<FriendlyFighterLight, WingmanAIController, LaserWeaponHerbert>("Herbert", scene, new Vector3(30f, 0f, 120f));
+		mission.waypointCivet = Early.Waypoint("WaypointGamma", root, "Waypoint Gamma", new Vector3(0f, 0f, 700f), true);
+		mission.waypointHome = Early.Waypoint("WaypointHome", root, "Discordia", new Vector3(0f, 0f, -200f), false);
+
+		FriendlyFreighter civet = Ship<FriendlyFreighter>("Civet", root, "Civet", 30f);
+		civet.transform.localPosition = new Vector3(80f, 0f, 760f);
+		civet.gameObject.AddComponent<FreighterController>().waypoints.Add(Early.Point("CivetRoute", root, new Vector3(150f, 0f, 0f)).transform);
+		mission.freighter = civet.gameObject;
+
+		// Each enemy is shown by itself (EnableEnemies), so each waits hidden.
+		mission.enemyShips = new List<BaseFighter>();
+		foreach (EnemyFighterScout raptor in Early.Wing<EnemyFighterScout, FighterController>("Raptor", root, "Enemies", new Vector3(-280f, 0f, 600f), 3))
+		{
+			raptor.gameObject.SetActive(false);
+			mission.enemyShips.Add(raptor);
+		}
+	}
+
+	/// <summary>
+	/// Mission12: Herbert (DuckController) shows the barrel roll; the satellite group, which the
+	/// mission turns to the player's heading, holds Waypoint XS-1 with the satellite to inspect, an
+	/// asteroid field on the way, the ion trail beyond it with a second asteroid field, and the
+	/// trigger at the trail's end; the enemy fleet and its two fighter waves (groups 1 and 2, three on
+	/// Hard in the second) wait hidden; the carrier sits under carrierParent.
+	/// </summary>
+	static void WireMission12(Mission12 mission, MissionScene scene)
+	{
+		GameObject root = scene.Root;
+		mission.carrierParent = Early.CarrierParent(scene);
+		mission.duckAI = Early.Wingman<FriendlyFighterLight, DuckController, LaserWeaponHerbert>("Herbert", scene, new Vector3(30f, 0f, 120f)).GetComponent<DuckController>();
+
+		mission.waypointParent = Make("WaypointParent", root, false);
+		mission.waypointBuoy = Early.Waypoint("WaypointXS1", mission.waypointParent, "XS-1", new Vector3(0f, 0f, 700f), true);
+		ImmoveableBuoy satellite = Ship<ImmoveableBuoy>("SatelliteXS1", mission.waypointParent, "Satellite", 8f);
+		satellite.transform.localPosition = new Vector3(0f, 0f, 720f);
+		satellite.gameObject.AddComponent<Inspectable>();
+		mission.buoyToInspect = satellite.gameObject;
+		mission.asteroidField = Early.Asteroids("AsteroidField", mission.waypointParent, new Vector3(0f, 0f, 350f), 150f);
+
+		// The ion trail: from the satellite out to the fleet, with the trigger at its end.
+		mission.trailGO = Make("Trail", mission.waypointParent);
+		mission.trailGO.AddComponent<LineRenderer>().sharedMaterial = new Material((Shader)null);
+		mission.trail = mission.trailGO.AddComponent<ParticleTrail>();
+		mission.trail.vertices = new List<GameObject>();
+		Vector3[] bends = { new Vector3(0f, 0f, 720f), new Vector3(200f, 0f, 1100f), new Vector3(150f, 0f, 1500f), new Vector3(300f, 0f, 1900f) };
+		for (int i = 0; i < bends.Length; i++)
+			mission.trail.vertices.Add(Early.Point("TrailPoint" + (i + 1), mission.trailGO, bends[i]));
+		mission.asteroidField2 = Early.Asteroids("AsteroidField2", mission.waypointParent, new Vector3(200f, 0f, 1500f), 300f);
+		mission.enemyFleetTrigger = Early.Trigger<EventTrigger>("EnemyFleetTrigger", mission.waypointParent, bends[bends.Length - 1], 60f, false);
+
+		mission.enemyFleetParent = Make("EnemyFleet", root, false);
+		for (int i = 0; i < 2; i++)
+		{
+			EnemyFreighter freighter = Ship<EnemyFreighter>("EnemyFreighter" + (i + 1), mission.enemyFleetParent, "Fleet", 30f);
+			freighter.affinity = Affinity.HOSTILE;
+			freighter.transform.localPosition = new Vector3(80f + i * 120f, 0f, 1200f);
+		}
+		mission.enemyFighterParent = Make("EnemyFighters", root, false);
+		Early.Wing<EnemyFighterScout, FighterController>("Raptor", mission.enemyFighterParent, "1", new Vector3(0f, 0f, 250f), 2);
+		mission.enemyFighterParent2 = Make("EnemyFighters2", root, false);
+		List<EnemyFighterScout> second = Early.Wing<EnemyFighterScout, FighterController>("Raptor", mission.enemyFighterParent2, "2", new Vector3(0f, 0f, -250f), 3);
+		second[2].GetComponent<WingGroupMember>().useAtDifficulty = GameDifficulty.Hard;
+	}
+
+	/// <summary>
+	/// Mission13Shuttle: the shuttle flies its route to the jump point with Jacques and Herbert as its
+	/// escort (wing group Shuttle; the script hands both to the player's group, "player"); the shuttle
+	/// sets off the first wave's trigger; three waves (groups 1 to 3) wait hidden; the carrier's
+	/// waypoint for the way home.
+	/// </summary>
+	static void WireMission13(Mission13 mission, MissionScene scene)
+	{
+		GameObject root = scene.Root;
+		// The wing group that the script hands the wingmen to (Mission13.cs:128).
+		scene.Player.GetComponent<WingGroupMember>().groupID = "player";
+		mission.carrierParent = Early.CarrierParent(scene);
+
+		FriendlyShuttle shuttle = Ship<FriendlyShuttle>("Shuttle", root, "Shuttle", 8f);
+		shuttle.transform.localPosition = new Vector3(0f, 0f, 220f);
+		shuttle.gameObject.AddComponent<FreighterController>().waypoints.Add(Early.Point("JumpPoint", root, new Vector3(0f, 0f, 1800f)).transform);
+		mission.shuttle = shuttle;
+		mission.jacques = Early.Fighter<FriendlyFighterLight, WingmanAIController, LaserWeapon>("Jacques", root, "Shuttle", Affinity.FRIENDLY, new Vector3(-30f, 0f, 200f));
+		mission.duck = Early.Fighter<FriendlyFighterLight, WingmanAIController, LaserWeaponHerbert>("Herbert", root, "Shuttle", Affinity.FRIENDLY, new Vector3(30f, 0f, 200f));
+		mission.arrowSpeedGauge = Arrow(scene.Panels["BottomRightAnchor"].gameObject);
+		mission.arrowComm = Arrow(scene.Panels["BottomRightAnchor"].gameObject);
+
+		EventTriggerNPC trigger = Early.Trigger<EventTriggerNPC>("FirstWaveTrigger", root, new Vector3(0f, 0f, 700f), 60f, true);
+		trigger.npcThatTriggersEvent = shuttle;
+		mission.firstWaveTrigger = trigger;
+		mission.firstWave = Make("FirstWave", root, false);
+		Early.Wing<EnemyFighterMedium, EnemyMediumAIController>("Tackycephalos", mission.firstWave, "1", new Vector3(0f, 0f, 1100f), 2);
+		mission.secondWave = Make("SecondWave", root, false);
+		Early.Wing<EnemyFighterScout, FighterController>("Raptor", mission.secondWave, "2", new Vector3(0f, 0f, 250f), 3);
+		mission.thirdWave = Make("ThirdWave", root, false);
+		Early.Wing<EnemyFighterScout, FighterController>("Raptor", mission.thirdWave, "3", new Vector3(0f, 0f, 250f), 3);
+		mission.waypointCarrier = Early.Waypoint("WaypointCarrier", root, "Discordia", Vector3.zero, false).gameObject;
+	}
+
+	/// <summary>
+	/// Mission14: three hidden waves (groups 1 to 3) of Triferocious torpedo ships, which go for
+	/// Discordia, with Raptors; the carrier's waypoint; the landing point closed until the last wave
+	/// is gone (EnableLandingPoint opens it).
+	/// </summary>
+	static void WireMission14(Mission14 mission, MissionScene scene)
+	{
+		GameObject root = scene.Root;
+		scene.Carrier.landingPoint.GetComponent<Collider>().enabled = false;
+		mission.wave1 = Wave14("Wave1", root, "1", new Vector3(0f, 0f, 900f), scene.Carrier);
+		mission.wave2 = Wave14("Wave2", root, "2", new Vector3(-800f, 0f, 300f), scene.Carrier);
+		mission.wave3 = Wave14("Wave3", root, "3", new Vector3(800f, 0f, -300f), scene.Carrier);
+		mission.waypointCarrier = Early.Waypoint("WaypointCarrier", root, "Discordia", new Vector3(0f, 0f, -200f), false).gameObject;
+	}
+
+	/// <summary>A hidden wave: two torpedo ships set on the carrier and two Raptors, in one wing group.</summary>
+	static GameObject Wave14(string name, GameObject root, string group, Vector3 position, FriendlyCarrier carrier)
+	{
+		GameObject wave = Make(name, root, false);
+		foreach (EnemyTorpedoBoat boat in Early.Wing<EnemyTorpedoBoat, FighterController>("Triferocious", wave, group, position, 2))
+			boat.GetComponent<FighterController>().specificsToDestroy.Add(carrier);
+		Early.Wing<EnemyFighterScout, FighterController>("Raptor", wave, group, position + new Vector3(0f, 0f, 60f), 2);
+		return wave;
+	}
+
+	/// <summary>
+	/// Mission21: the three point patrol in a Leghorn with Jacques: Waypoint1 shown, Waypoint2 past
+	/// EnemyTrigger2 and the asteroids, Waypoint3, the home waypoint; six Raptors (group 1) at
+	/// Waypoint1, a second wave (group 2) at the trigger, and the Tackycephalos to scan (group 3, one
+	/// more on Hard), whom Jacques does not harm until they are scanned.
+	/// </summary>
+	static void WireMission21(Mission21 mission, MissionScene scene)
+	{
+		GameObject root = scene.Root;
+		mission.arrowFWD = scene.Panels["BottomLeftAnchor"].Find("TutorialArrow").GetComponent<TutorialArrow>();
+		Early.Waypoint("Waypoint1", root, "Waypoint Alpha", new Vector3(0f, 0f, 700f), true);
+		mission.waypoint2 = Early.Waypoint("Waypoint2", root, "Waypoint Beta", new Vector3(700f, 0f, 1300f), false).gameObject;
+		mission.waypoint3 = Early.Waypoint("Waypoint3", root, "Waypoint Gamma", new Vector3(0f, 0f, 1900f), false).gameObject;
+		mission.waypointHome = Early.Waypoint("WaypointHome", root, "Discordia", new Vector3(0f, 0f, -200f), false).gameObject;
+		Early.Trigger<EventTrigger>("EnemyTrigger2", root, new Vector3(350f, 0f, 1000f), 80f, true);
+		mission.asteroids = Early.Asteroids("Asteroids", root, new Vector3(550f, 0f, 1150f), 200f);
+
+		mission.wave1Parent = Make("Wave1", root, false);
+		Early.Wing<EnemyFighterScout, FighterController>("Raptor", mission.wave1Parent, "1", new Vector3(0f, 0f, 1000f), 6);
+		mission.wave2Parent = Make("Wave2", root, false);
+		Early.Wing<EnemyFighterScout, FighterController>("Raptor", mission.wave2Parent, "2", new Vector3(600f, 0f, 1000f), 3);
+		mission.wave3Parent = Make("Wave3", root, false);
+		List<EnemyFighterMedium> scan = Early.Wing<EnemyFighterMedium, EnemyMediumAIController>("Tackycephalos", mission.wave3Parent, "3", new Vector3(0f, 0f, 250f), 3);
+		scan[2].GetComponent<WingGroupMember>().useAtDifficulty = GameDifficulty.Hard;
+
+		FriendlyFighterMedium jacques = Early.Wingman<FriendlyFighterMedium, WingmanAIController, LaserWeapon>("Jacques", scene, new Vector3(30f, 0f, 120f));
+		mission.jacquesAI = jacques.GetComponent<WingmanAIController>();
+		mission.shipsToInspect = new List<Inspectable>();
+		foreach (EnemyFighterMedium ship in scan)
+		{
+			mission.shipsToInspect.Add(ship.gameObject.AddComponent<Inspectable>());
+			mission.jacquesAI.specificsToNotHarm.Add(ship);
+		}
+	}
+
+	/// <summary>
+	/// Mission22Satellite: Jacques in his Leghorn; the jump points; the first wave (group 1) and
+	/// the relay's parts, each brought to the player: Waypoint2, the relay (EnemySatellite) with its
+	/// second wave (group 2), and Waypoint3, the jump point home; the carrier under carrierParent.
+	/// </summary>
+	static void WireMission22(Mission22Satellite mission, MissionScene scene)
+	{
+		GameObject root = scene.Root;
+		mission.carrierParent = Early.CarrierParent(scene);
+		mission.jacques = Early.Wingman<FriendlyFighterMedium, WingmanAIController, LaserWeapon>("Jacques", scene, new Vector3(30f, 0f, 120f));
+		mission.jumpPoint1 = Early.Waypoint("JumpPoint1", root, "Jump Point", Vector3.zero, false);
+		mission.jumpPoint2 = Early.Waypoint("JumpPoint2", root, "Jump Point", Vector3.zero, false);
+		mission.waypointCarrier = Early.Waypoint("WaypointCarrier", root, "Discordia", new Vector3(0f, 0f, -200f), false).gameObject;
+
+		mission.firstWave = Make("FirstWave", root, false);
+		Early.Wing<EnemyFighterScout, FighterController>("Raptor", mission.firstWave, "1", new Vector3(0f, 0f, 300f), 3);
+		mission.waypoint2Parent = Make("Waypoint2Parent", root, false);
+		Early.Waypoint("Waypoint2", mission.waypoint2Parent, "Comm Relay", new Vector3(0f, 0f, 700f), true);
+		mission.satelliteParent = Make("SatelliteParent", root, false);
+		EnemySatellite relay = Ship<EnemySatellite>("EnemySatellite", mission.satelliteParent, "Relay", 10f);
+		relay.affinity = Affinity.HOSTILE;
+		relay.transform.localPosition = new Vector3(0f, 0f, 200f);
+		mission.secondWave = Make("SecondWave", root, false);
+		Early.Wing<EnemyFighterScout, FighterController>("Raptor", mission.secondWave, "2", new Vector3(0f, 0f, 300f), 3);
+		mission.waypoint3Parent = Make("Waypoint3Parent", root, false);
+		Early.Waypoint("Waypoint3", mission.waypoint3Parent, "Jump Point", new Vector3(0f, 0f, 500f), true);
+	}
+}
