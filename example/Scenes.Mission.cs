@@ -33,6 +33,7 @@ public static partial class Scenes
 	static void RegisterMissions()
 	{
 		Host.RegisterScene("Mission10", () => BuildMission<Mission10>(WireMission10));
+		RegisterMissions1();
 		RegisterMissions3();
 		Host.RegisterScene("SimulatorMission", BuildSimulatorMission);
 		Host.RegisterScene("AIArena", BuildAIArena);
