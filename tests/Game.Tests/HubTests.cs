@@ -8,6 +8,8 @@ public class HubTests
 	/// <summary>A game saved in slot 0, then the program's start, Resume on the title screen, and the hub.</summary>
 	internal static void ResumeToHub(int missionNumber, bool storyViewed)
 	{
+		// No manager from an earlier run may write its slots back.
+		Host.Reset();
 		PlayerPrefs.DeleteAll();
 		GameStateManager.Instance.LoadState(new GameState {
 			missionNumber = missionNumber, storyViewed = storyViewed, flags = new List<string>() });

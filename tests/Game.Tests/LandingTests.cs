@@ -16,6 +16,8 @@ public class LandingTests
 	/// <summary>The program started afresh with no saved game, signed in to Google Play on the title screen.</summary>
 	static void StartSignedIn()
 	{
+		// No manager from an earlier run may write its slots back.
+		Host.Reset();
 		PlayerPrefs.DeleteAll();
 		Play.StartProgram();
 		Play.Touch("BnGameCenter");

@@ -48,6 +48,8 @@ public class SaveGameTests
 	[Fact]
 	public void ASignedInPlayerSavesToTheEmptyCloudSlotAndLoadsItBack()
 	{
+		// No manager from an earlier run may write its slots back.
+		Host.Reset();
 		PlayerPrefs.DeleteAll();
 		GameStateManager.Instance.LoadState(new GameState { missionNumber = 4, flags = new System.Collections.Generic.List<string>() });
 		GameStateManager.Instance.SaveCurrentState(0);

@@ -21,6 +21,8 @@ public class StartTests
 	[Fact]
 	public void StartShowsTheTitleScreenWithResumeAndLoadOnlyForASave()
 	{
+		// No manager from an earlier run may write its slots back.
+		Host.Reset();
 		PlayerPrefs.DeleteAll();
 		StartProgram();
 		Assert.NotNull(GameObject.Find("BnStart"));
