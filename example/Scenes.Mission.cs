@@ -33,7 +33,11 @@ public static partial class Scenes
 	static void RegisterMissions()
 	{
 		Host.RegisterScene("Mission10", () => BuildMission<Mission10>(WireMission10));
+		RegisterMissions1();
 		RegisterMissions2();
+		RegisterMissions3();
+		Host.RegisterScene("SimulatorMission", BuildSimulatorMission);
+		Host.RegisterScene("AIArena", BuildAIArena);
 	}
 
 	/// <summary>
@@ -47,11 +51,14 @@ public static partial class Scenes
 		return BuildMission<T, FriendlyFighterLightPlayer>(wire);
 	}
 
-	/// <summary>As <see cref="BuildMission{T}"/>, with the player flying a ship of type P.</summary>
-	public static T BuildMission<T, P>(Action<T, MissionScene> wire) where T : BaseMission where P : BaseFighter
+	/// <summary>
+	/// As <see cref="BuildMission{T}"/>, with the player flying a ship of type P, and MainGame of
+	/// class mainGameType when given (a subclass, such as the simulator's).
+	/// </summary>
+	public static T BuildMission<T, P>(Action<T, MissionScene> wire, Type mainGameType = null) where T : BaseMission where P : BaseFighter
 	{
 		MissionScene scene = new MissionScene();
-		GameObject mainGame = BuildMainGame();
+		GameObject mainGame = BuildMainGame(mainGameType ?? typeof(MainGame));
 		GameObject hud = BuildHud(scene);
 
 		Make("ShotsParent", null);
@@ -98,11 +105,11 @@ public static partial class Scenes
 		return mission;
 	}
 
-	/// <summary>MainGame with the children it looks up: atmospherics, the explosion light, the shot prefabs' parent, a light, impact sparks.</summary>
-	static GameObject BuildMainGame()
+	/// <summary>MainGame with the children it looks up: atmospherics, the explosion light, the shot prefabs' parent, a light, impact sparks, colour grading.</summary>
+	static GameObject BuildMainGame(Type type)
 	{
 		GameObject root = Make("MainGame", null, false);
-		root.AddComponent<MainGame>();
+		root.AddComponent(type);
 		GameObject atmospherics = Make("AtmosphericsParent", root);
 		AtomsphericsDebrisField dust = atmospherics.AddComponent<AtomsphericsDebrisField>();
 		// The dust's particle template lends its material; kept hidden.
@@ -114,6 +121,9 @@ public static partial class Scenes
 		Make("ShotPrefabs", root);
 		Make("DirectionalLight", root).AddComponent<Light>();
 		root.GetComponent<MainGame>().impactSparkParticleSystem = Make("ImpactSparks", root).AddComponent<ParticleSystem>();
+		// The colour grading that the settings and the environment switch, found among MainGame's
+		// children (GraphicsSettings.cs:44, Environment.cs:259).
+		root.AddComponent<AmplifyColorEffect>();
 		return root;
 	}
 
@@ -162,6 +172,8 @@ public static partial class Scenes
 		behaviour.camOrigin = Make("CamOrigin", parent);
 		GameObject camera = Make("Camera", behaviour.camOrigin);
 		behaviour.cam = camera.AddComponent<Camera>();
+		// Environment.Apply sets the sky on the main camera.
+		camera.AddComponent<Skybox>();
 		camera.AddComponent<BuckRogersCamera>();
 		return parent;
 	}
@@ -181,10 +193,16 @@ public static partial class Scenes
 		return label;
 	}
 
-	/// <summary>An NGUI image button with its sprite child (pressed by name, as the example's --press does).</summary>
+	/// <summary>
+	/// An NGUI image button with its sprite child, pressed by name (as the example's --press does)
+	/// or touched where it is: its collider (100 pixels square) is what NGUI's camera hits, on
+	/// layer 20, which the HUD's own touch test counts as a button (InGameGUI.cs:1075).
+	/// </summary>
 	static GameObject Button(string name, GameObject parent)
 	{
 		GameObject go = Make(name, parent);
+		go.layer = 20;
+		go.AddComponent<BoxCollider>().size = new Vector3(100f, 100f, 1f);
 		UIImageButton button = go.AddComponent<UIImageButton>();
 		button.target = Sprite("Background", go);
 		return go;
@@ -212,7 +230,13 @@ public static partial class Scenes
 		root.transform.position = new Vector3(0f, -10000f, 0f);
 		root.AddComponent<UIRoot>();
 		GameObject camera = Make("Camera", root);
-		camera.AddComponent<Camera>();
+		// NGUI's camera: orthographic, so that with UIRoot's scale one unit is one pixel (the HUD
+		// measures touches against its widgets' screen points in pixels), and the widgets in its
+		// plane lie between its near and far planes, where its rays hit their colliders.
+		Camera uiCamera = camera.AddComponent<Camera>();
+		uiCamera.orthographic = true;
+		uiCamera.orthographicSize = 1f;
+		uiCamera.nearClipPlane = -1f;
 		camera.AddComponent<UICamera>();
 		Make("LaunchSequencePanel", camera);
 		foreach (string anchor in new[] { "TopLeftAnchor", "TopRightAnchor", "BottomLeftAnchor", "BottomLeftAnchorGamepad", "BottomRightAnchor", "BottomRightAnchorGamepad" })
@@ -252,6 +276,7 @@ public static partial class Scenes
 		// Top right: pause and the targeting screen.
 		GameObject topRight = scene.Panels["TopRightAnchor"].gameObject;
 		Button("BnPause", topRight);
+		Arrow(topRight);
 		GameObject targeting = Make("TargetingScreen", topRight);
 		Make("ModelParent", targeting);
 		Make("Background", targeting);
@@ -268,6 +293,8 @@ public static partial class Scenes
 		GameObject bottomLeft = scene.Panels["BottomLeftAnchor"].gameObject;
 		Label("LblNotification", bottomLeft);
 		Button("BnFFWD", bottomLeft);
+		// The fast-forward's and (top right) the targeting screen's tutorial arrows, which the HUD moves on tablets.
+		Arrow(bottomLeft);
 		GameObject joypad = Make("Joypad", bottomLeft);
 		joypad.layer = 19;
 		joypad.AddComponent<BoxCollider>();
@@ -374,11 +401,11 @@ public static partial class Scenes
 		mission.introSpeechBubble = bubble.GetComponent<SpeechBubble>();
 
 		mission.arrowJoypad = Arrow(scene.Panels["BottomLeftAnchor"].gameObject);
-		mission.arrowFWD = Arrow(scene.Panels["BottomLeftAnchor"].gameObject);
+		mission.arrowFWD = scene.Panels["BottomLeftAnchor"].Find("TutorialArrow").GetComponent<TutorialArrow>();
 		mission.arrowSpeedGauge = Arrow(scene.Panels["BottomRightAnchor"].gameObject);
 		mission.arrowTurbo = Arrow(scene.Panels["BottomRightAnchor"].gameObject);
 		mission.arrowGuns = Arrow(scene.Panels["BottomRightAnchor"].gameObject);
-		mission.arrowTargetScreen = Arrow(scene.Panels["TopRightAnchor"].gameObject);
+		mission.arrowTargetScreen = scene.Panels["TopRightAnchor"].Find("TutorialArrow").GetComponent<TutorialArrow>();
 		mission.arrowRadar = Arrow(scene.Panels["TopLeftAnchor"].gameObject);
 	}
 }

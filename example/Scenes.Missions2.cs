@@ -26,16 +26,6 @@ public static partial class Scenes
 		/// <summary>The mine prefab that the mine fields are made of.</summary>
 		public const string MinePrefab = "Debris/Mine/Mine";
 
-		/// <summary>
-		/// The HUD's tutorial arrows, which it moves beside fast-forward and the targeting screen on a
-		/// tablet (InGameGUI.cs:190, 209): one under the bottom left panel, one under the top right.
-		/// </summary>
-		public static void HudArrows(MissionScene scene)
-		{
-			Arrow(scene.Panels["BottomLeftAnchor"].gameObject);
-			Arrow(scene.Panels["TopRightAnchor"].gameObject);
-		}
-
 		/// <summary>A group of objects that the mission shows later: under the mission's root, hidden.</summary>
 		public static GameObject Hidden(string name, MissionScene scene)
 		{
@@ -189,7 +179,6 @@ public static partial class Scenes
 	/// </summary>
 	static void WireMission23(Mission23Freighters mission, MissionScene scene)
 	{
-		Mid.HudArrows(scene);
 		Mid.Waypoint("Waypoint1", scene, "Waypoint Alpha", new Vector3(0f, 0f, 700f), true);
 		mission.firstWave = Mid.Hidden("FirstWave", scene);
 		Mid.Swarm("Swarm", mission.firstWave, "Wave1", new Vector3(150f, 0f, 950f));
@@ -218,7 +207,6 @@ public static partial class Scenes
 	/// </summary>
 	static void WireMission24(Mission24CapShip mission, MissionScene scene)
 	{
-		Mid.HudArrows(scene);
 		mission.waypoint1 = Mid.Waypoint("Waypoint1", scene, "Waypoint Alpha", new Vector3(0f, 0f, 600f), true).gameObject;
 		mission.swarm = Mid.Swarm("Swarm", scene.Root, "1", new Vector3(200f, 0f, 900f)).gameObject;
 		mission.swarm.SetActive(false);
@@ -255,7 +243,6 @@ public static partial class Scenes
 	/// </summary>
 	static void WireMission31(Mission31 mission, MissionScene scene)
 	{
-		Mid.HudArrows(scene);
 		mission.waypoint1 = Mid.Waypoint("Waypoint1", scene, "Waypoint Epsilon", new Vector3(0f, 0f, 700f), true).gameObject;
 		mission.waypoint2 = Mid.Waypoint("Waypoint2", scene, "Waypoint Sigma", new Vector3(-500f, 0f, 1200f), false).gameObject;
 
@@ -279,7 +266,6 @@ public static partial class Scenes
 	/// </summary>
 	static void WireMission32(Mission32 mission, MissionScene scene)
 	{
-		Mid.HudArrows(scene);
 		mission.waypoint1 = Mid.Waypoint("Waypoint1", scene, "Waypoint Epsilon", new Vector3(0f, 0f, 700f), true).gameObject;
 		mission.waypoint2 = Mid.Waypoint("Waypoint2", scene, "Waypoint Sigma", new Vector3(500f, 0f, 1200f), false).gameObject;
 
@@ -306,7 +292,6 @@ public static partial class Scenes
 	/// </summary>
 	static void WireMission33(Mission33 mission, MissionScene scene)
 	{
-		Mid.HudArrows(scene);
 		mission.waypoint1 = Mid.Waypoint("Waypoint1", scene, "Stella Maris", new Vector3(0f, 0f, 450f), true).gameObject;
 
 		BaseShip shuttle = Mid.Loose(Mid.Hull<FriendlyShuttle>("Shuttle", null, "Shuttle", Affinity.FRIENDLY, new Vector3(40f, 0f, 500f), 0f, 11f), scene);
@@ -350,7 +335,6 @@ public static partial class Scenes
 	/// </summary>
 	static void WireMission34(Mission34 mission, MissionScene scene)
 	{
-		Mid.HudArrows(scene);
 		mission.waypoint1 = Mid.Waypoint("Waypoint1", scene, "Waypoint Alpha", new Vector3(0f, 0f, 700f), true).gameObject;
 		mission.waypoint2 = Mid.Waypoint("Waypoint2", scene, "Waypoint Gamma", new Vector3(-600f, 0f, 1300f), false).gameObject;
 
@@ -390,7 +374,6 @@ public static partial class Scenes
 	/// </summary>
 	static void WireMission41(Mission41 mission, MissionScene scene)
 	{
-		Mid.HudArrows(scene);
 		mission.waypoint1 = Mid.Waypoint("Waypoint1", scene, "Waypoint Alpha", Vector3.zero, false).gameObject;
 		mission.waypoint2 = Mid.Waypoint("Waypoint2", scene, "Waypoint Gamma", Vector3.zero, false).gameObject;
 
@@ -417,7 +400,6 @@ public static partial class Scenes
 	/// </summary>
 	static void WireMission42(Mission42 mission, MissionScene scene)
 	{
-		Mid.HudArrows(scene);
 		mission.waypoint1 = Mid.Waypoint("Waypoint1", scene, "Waypoint Alpha", new Vector3(0f, 0f, 1200f), true).gameObject;
 		Mid.Trigger<EventTrigger>("WP1Trigger", scene.Root, new Vector3(0f, 0f, 600f), 120f);
 		mission.waypoint2 = Mid.Waypoint("Waypoint2", scene, "Waypoint Alpha", Vector3.zero, false).gameObject;
