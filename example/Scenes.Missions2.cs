@@ -2,7 +2,8 @@
 // Mission42), added on top of the shared mission scene (Scenes.Mission.cs): each mission's
 // inspector fields, its ships, waypoints, triggers and debris fields, named and wired as its script
 // finds them. The player flies the ship that the mission's report names (Leghorn, Sparrow MK2,
-// Tucan); the carrier sits at the origin and the player launches northwards (+z) from it.
+// Tucan), the Sparrow MK2 with its proton cannons; the carrier sits at the origin and the player
+// launches northwards (+z) from it.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -50,14 +51,25 @@ public static partial class Scenes
 			return ship;
 		}
 
-		/// <summary>A fighter S with its two laser mounts, flown by the AI controller C.</summary>
-		public static S Fighter<S, C>(string name, GameObject parent, string group, Affinity affinity, Vector3 position, float heading = 0f)
-			where S : BaseShip where C : BaseShipAIController
+		/// <summary>A fighter S with its two gun mounts of weapon W, flown by the AI controller C.</summary>
+		public static S Fighter<S, C, W>(string name, GameObject parent, string group, Affinity affinity, Vector3 position, float heading = 0f)
+			where S : BaseShip where C : BaseShipAIController where W : BaseWeapon
 		{
 			S ship = Hull<S>(name, parent, group, affinity, position, heading, 3f);
-			WeaponMounts<LaserWeapon>(ship.gameObject);
+			WeaponMounts<W>(ship.gameObject);
 			ship.gameObject.AddComponent<C>();
 			return ship;
+		}
+
+		/// <summary>
+		/// Gives the player's ship guns of weapon W in place of the shared scene's lasers: the Sparrow
+		/// MK2 "carries a pair of proton cannons" (Mission31Briefing.cs:105).
+		/// </summary>
+		public static void Rearm<W>(MissionScene scene) where W : BaseWeapon
+		{
+			foreach (WeaponMount mount in scene.Player.GetComponentsInChildren<WeaponMount>(true))
+				Object.DestroyImmediate(mount.gameObject);
+			WeaponMounts<W>(scene.Player.gameObject);
 		}
 
 		/// <summary>Several hostile fighters of one wing group, 20 apart, side by side around a point.</summary>
@@ -67,7 +79,7 @@ public static partial class Scenes
 			for (int i = 0; i < count; i++)
 			{
 				Vector3 at = position + Quaternion.Euler(0f, heading, 0f) * new Vector3((i - (count - 1) / 2f) * 20f, 0f, -10f * (i % 2));
-				ships.Add(Fighter<S, EnemyMediumAIController>(name + (i + 1), parent, group, Affinity.HOSTILE, at, heading));
+				ships.Add(Fighter<S, EnemyMediumAIController, LaserWeapon>(name + (i + 1), parent, group, Affinity.HOSTILE, at, heading));
 			}
 			return ships;
 		}
@@ -75,8 +87,10 @@ public static partial class Scenes
 		/// <summary>
 		/// A hostile swarm: its invisible, untargetable leader, which spawns its agents (a prefab) around
 		/// itself as it starts. The leader has no collider of its own, so no shot or ship can touch it.
+		/// Each script raises the agents' number above Normal (Mission23Freighters.cs:27,
+		/// Mission24CapShip.cs:47, Mission31.cs:56, Mission41.cs:31-33), so on Normal it is one fewer.
 		/// </summary>
-		public static EnemyFighterSwarmVirtualLeader Swarm(string name, GameObject parent, string group, Vector3 position)
+		public static EnemyFighterSwarmVirtualLeader Swarm(string name, GameObject parent, string group, Vector3 position, int agents)
 		{
 			GameObject go = Make(name, parent, parent != null);
 			go.transform.localPosition = position;
@@ -87,6 +101,7 @@ public static partial class Scenes
 			go.AddComponent<ActiveObject>().mainBehaviour = leader;
 			go.AddComponent<WingGroupMember>().groupID = group;
 			go.AddComponent<SwarmLeaderController>();
+			leader.numAgents = agents;
 			return leader;
 		}
 
@@ -181,7 +196,7 @@ public static partial class Scenes
 	{
 		Mid.Waypoint("Waypoint1", scene, "Waypoint Alpha", new Vector3(0f, 0f, 700f), true);
 		mission.firstWave = Mid.Hidden("FirstWave", scene);
-		Mid.Swarm("Swarm", mission.firstWave, "Wave1", new Vector3(150f, 0f, 950f));
+		Mid.Swarm("Swarm", mission.firstWave, "Wave1", new Vector3(150f, 0f, 950f), 5);
 		mission.waypoint2 = Mid.Waypoint("Waypoint2", scene, "Waypoint Omicron", new Vector3(400f, 0f, 1400f), false).gameObject;
 
 		// Placed at the player as the player reaches Waypoint2: the freighters lie ahead of the player.
@@ -198,30 +213,32 @@ public static partial class Scenes
 	}
 
 	/// <summary>
-	/// Mission24CapShip: Jacques' bomber (a Tucan, flown by its FighterController) flies in the
-	/// player's wing. Waypoint1 brings in a Terrordactyl swarm (group 1) and Waypoint2; Waypoint2
-	/// shows the cruiser EnemyCruiser with its escort (group Escort1) ahead. The cruiser is scanned by
-	/// flying close; then the bomber goes in with its torpedoes, and the second wave (group Escort2)
-	/// launches from the cruiser. The mine field between the cruiser and home shows when the cruiser
-	/// is destroyed.
+	/// Mission24CapShip, laid out as its briefing tells it: the cruiser lies north, beyond Waypoint
+	/// Beta, with a mine field on the straight line to it, so the flight detours west via Waypoint
+	/// Alpha. Jacques' bomber (a Tucan, flown by its FighterController) flies in the player's wing.
+	/// Waypoint1 brings in a Terrordactyl swarm (group 1) and Waypoint2; Waypoint2 shows the cruiser
+	/// EnemyCruiser with its escort (group Escort1). The cruiser is scanned by flying close; then the
+	/// bomber goes in with its torpedoes, and the second wave (group Escort2) launches from the
+	/// cruiser. The mine field shows when the cruiser is destroyed, in the way home.
 	/// </summary>
 	static void WireMission24(Mission24CapShip mission, MissionScene scene)
 	{
-		mission.waypoint1 = Mid.Waypoint("Waypoint1", scene, "Waypoint Alpha", new Vector3(0f, 0f, 600f), true).gameObject;
-		mission.swarm = Mid.Swarm("Swarm", scene.Root, "1", new Vector3(200f, 0f, 900f)).gameObject;
+		mission.waypoint1 = Mid.Waypoint("Waypoint1", scene, "Waypoint Alpha", new Vector3(-600f, 0f, 800f), true).gameObject;
+		mission.swarm = Mid.Swarm("Swarm", scene.Root, "1", new Vector3(-450f, 0f, 1050f), 5).gameObject;
 		mission.swarm.SetActive(false);
-		mission.waypoint2 = Mid.Waypoint("Waypoint2", scene, "Waypoint Beta", new Vector3(0f, 0f, 1300f), false).gameObject;
+		mission.waypoint2 = Mid.Waypoint("Waypoint2", scene, "Waypoint Beta", new Vector3(0f, 0f, 1500f), false).gameObject;
 
 		FriendlyBomber bomber = Mid.Loose(Mid.Hull<FriendlyBomber>("Jacques", null, "Player", Affinity.FRIENDLY, new Vector3(40f, 0f, 200f), 0f, 4.5f), scene);
 		WeaponMounts<LaserWeapon>(bomber.gameObject);
 		mission.bomber = bomber;
 		mission.bomberAI = bomber.gameObject.AddComponent<FighterController>();
 
-		Vector3 cruiserAt = new Vector3(0f, 0f, 1900f);
+		// Jacques stops 800 from the cruiser; its escort waits ahead of it.
+		Vector3 cruiserAt = new Vector3(0f, 0f, 2100f);
 		mission.cruiserParent = Mid.Hidden("CruiserParent", scene);
 		EnemyCruiser cruiser = Mid.Hull<EnemyCruiser>("EnemyCruiser", mission.cruiserParent, "Cruiser", Affinity.HOSTILE, cruiserAt, 180f, 45f);
-		Inspectable scan = cruiser.gameObject.AddComponent<Inspectable>();
-		scan.inspectionDistanceThreshold = 110f;
+		// Scanned from outside its hull, which is 45 across the middle.
+		cruiser.gameObject.AddComponent<Inspectable>().inspectionDistanceThreshold = 110f;
 		mission.enemyCruiser = cruiser;
 		Mid.Wing<EnemyFighterMedium>("Escort", mission.cruiserParent, "Escort1", cruiserAt + new Vector3(0f, 0f, -150f), 2, 180f);
 
@@ -229,7 +246,7 @@ public static partial class Scenes
 		mission.wave2Parent = Mid.Hidden("Wave2", scene);
 		Mid.Wing<EnemyFighterMedium>("Launched", mission.wave2Parent, "Escort2", cruiserAt + new Vector3(0f, 0f, -60f), 3, 180f);
 
-		DebrisField mines = Mid.Field<DebrisField>("MineField", scene, new Vector3(0f, 0f, 900f), 450f, 12);
+		DebrisField mines = Mid.Field<DebrisField>("MineField", scene, new Vector3(0f, 0f, 1000f), 500f, 12);
 		mines.debrisPrefab = (GameObject)Resources.Load(Mid.MinePrefab);
 		mission.mineField = mines.gameObject;
 
@@ -243,18 +260,19 @@ public static partial class Scenes
 	/// </summary>
 	static void WireMission31(Mission31 mission, MissionScene scene)
 	{
+		Mid.Rearm<ProtonWeapon>(scene);
 		mission.waypoint1 = Mid.Waypoint("Waypoint1", scene, "Waypoint Epsilon", new Vector3(0f, 0f, 700f), true).gameObject;
 		mission.waypoint2 = Mid.Waypoint("Waypoint2", scene, "Waypoint Sigma", new Vector3(-500f, 0f, 1200f), false).gameObject;
 
-		mission.neena = Mid.Loose(Mid.Fighter<FriendlyFighterLightMK2, WingmanAIController>("Neena", null, "Player", Affinity.FRIENDLY, new Vector3(40f, 0f, 200f)), scene);
+		mission.neena = Mid.Loose(Mid.Fighter<FriendlyFighterLightMK2, WingmanAIController, ProtonWeapon>("Neena", null, "Player", Affinity.FRIENDLY, new Vector3(40f, 0f, 200f)), scene);
 
 		mission.wave1Parent = Mid.Hidden("Wave1", scene);
 		Mid.Wing<EnemyFighterScout>("Raptor", mission.wave1Parent, "1", new Vector3(0f, 0f, 1000f), 3, 180f);
 		mission.wave2Parent = Mid.Hidden("Wave2", scene);
-		Mid.Swarm("Swarm2a", mission.wave2Parent, "2a", new Vector3(-700f, 0f, 1450f));
-		Mid.Swarm("Swarm2b", mission.wave2Parent, "2b", new Vector3(-300f, 0f, 1450f));
+		Mid.Swarm("Swarm2a", mission.wave2Parent, "2a", new Vector3(-700f, 0f, 1450f), 3);
+		Mid.Swarm("Swarm2b", mission.wave2Parent, "2b", new Vector3(-300f, 0f, 1450f), 3);
 		mission.wave3Parent = Mid.Hidden("Wave3", scene);
-		Mid.Swarm("Swarm3", mission.wave3Parent, "3", new Vector3(-500f, 0f, 900f));
+		Mid.Swarm("Swarm3", mission.wave3Parent, "3", new Vector3(-500f, 0f, 900f), 3);
 
 		mission.waypointHome = Mid.Waypoint("WaypointHome", scene, "Discordia", new Vector3(0f, 0f, -200f), false).gameObject;
 	}
@@ -266,10 +284,11 @@ public static partial class Scenes
 	/// </summary>
 	static void WireMission32(Mission32 mission, MissionScene scene)
 	{
+		Mid.Rearm<ProtonWeapon>(scene);
 		mission.waypoint1 = Mid.Waypoint("Waypoint1", scene, "Waypoint Epsilon", new Vector3(0f, 0f, 700f), true).gameObject;
 		mission.waypoint2 = Mid.Waypoint("Waypoint2", scene, "Waypoint Sigma", new Vector3(500f, 0f, 1200f), false).gameObject;
 
-		mission.neena = Mid.Loose(Mid.Fighter<FriendlyFighterLightMK2, WingmanAIController>("Neena", null, "Player", Affinity.FRIENDLY, new Vector3(40f, 0f, 200f)), scene);
+		mission.neena = Mid.Loose(Mid.Fighter<FriendlyFighterLightMK2, WingmanAIController, ProtonWeapon>("Neena", null, "Player", Affinity.FRIENDLY, new Vector3(40f, 0f, 200f)), scene);
 
 		mission.wave1Parent = Mid.Hidden("Wave1", scene);
 		Mid.Wing<EnemyFighterMedium>("Tackycephalos", mission.wave1Parent, "1", new Vector3(0f, 0f, 1000f), 3, 180f);
@@ -277,7 +296,7 @@ public static partial class Scenes
 		mission.listeningPostParent = Mid.Hidden("ListeningPostParent", scene);
 		Vector3 post = new Vector3(800f, 0f, 1500f);
 		mission.listeningPost = Mid.Hull<EnemyListeningPost>("ListeningPost", mission.listeningPostParent, "ListeningPost", Affinity.HOSTILE, post, 0f, 10f);
-		mission.enemyAce = Mid.Fighter<EnemyFighterScoutAce, EnemyMediumAIController>("BaronOdious", mission.listeningPostParent, "Enemies", Affinity.HOSTILE, post + new Vector3(-60f, 0f, -80f), 225f);
+		mission.enemyAce = Mid.Fighter<EnemyFighterScoutAce, EnemyMediumAIController, LaserWeapon>("BaronOdious", mission.listeningPostParent, "Enemies", Affinity.HOSTILE, post + new Vector3(-60f, 0f, -80f), 225f);
 		Mid.Wing<EnemyFighterScout>("Raptor", mission.listeningPostParent, "Enemies", post + new Vector3(-100f, 0f, -120f), 2, 225f);
 
 		mission.waypointHome = Mid.Waypoint("WaypointHome", scene, "Discordia", new Vector3(0f, 0f, -200f), false).gameObject;
@@ -335,10 +354,11 @@ public static partial class Scenes
 	/// </summary>
 	static void WireMission34(Mission34 mission, MissionScene scene)
 	{
+		Mid.Rearm<ProtonWeapon>(scene);
 		mission.waypoint1 = Mid.Waypoint("Waypoint1", scene, "Waypoint Alpha", new Vector3(0f, 0f, 700f), true).gameObject;
 		mission.waypoint2 = Mid.Waypoint("Waypoint2", scene, "Waypoint Gamma", new Vector3(-600f, 0f, 1300f), false).gameObject;
 
-		mission.genghis = Mid.Loose(Mid.Fighter<FriendlyFighterMedium, WingmanAIController>("Genghis", null, "Player", Affinity.FRIENDLY, new Vector3(40f, 0f, 200f)), scene);
+		mission.genghis = Mid.Loose(Mid.Fighter<FriendlyFighterMedium, WingmanAIController, LaserWeapon>("Genghis", null, "Player", Affinity.FRIENDLY, new Vector3(40f, 0f, 200f)), scene);
 
 		// Placed at the player, turned as the player is: the shuttles stand ahead, waiting for orders.
 		mission.shuttleParent = Make("ShuttleParent", scene.Root);
@@ -377,7 +397,7 @@ public static partial class Scenes
 		mission.waypoint1 = Mid.Waypoint("Waypoint1", scene, "Waypoint Alpha", Vector3.zero, false).gameObject;
 		mission.waypoint2 = Mid.Waypoint("Waypoint2", scene, "Waypoint Gamma", Vector3.zero, false).gameObject;
 
-		mission.wingman = Mid.Loose(Mid.Fighter<FriendlyFighterLightMK2, WingmanAIController>("Specter", null, "Player", Affinity.FRIENDLY, new Vector3(-40f, 0f, 200f)), scene);
+		mission.wingman = Mid.Loose(Mid.Fighter<FriendlyFighterLightMK2, WingmanAIController, ProtonWeapon>("Specter", null, "Player", Affinity.FRIENDLY, new Vector3(-40f, 0f, 200f)), scene);
 
 		mission.cruiser = Mid.Loose(Mid.Hull<EnemyCruiser>("EnemyCruiser", null, "Cruiser", Affinity.HOSTILE, new Vector3(600f, 0f, 2300f), 200f, 45f), scene);
 
@@ -386,10 +406,10 @@ public static partial class Scenes
 		Mid.Wing<EnemyFighterMedium>("TackycephalosA", mission.wave1Parent, "1", new Vector3(-120f, 0f, 250f), 2, 160f);
 		Mid.Wing<EnemyFighterMedium>("TackycephalosB", mission.wave1Parent, "1", new Vector3(120f, 0f, 250f), 2, 200f);
 		mission.wave2Parent = Mid.Hidden("Wave2", scene);
-		Mid.Swarm("Swarm2a", mission.wave2Parent, "2a", new Vector3(-200f, 0f, 220f));
-		Mid.Swarm("Swarm2b", mission.wave2Parent, "2b", new Vector3(200f, 0f, 220f));
+		Mid.Swarm("Swarm2a", mission.wave2Parent, "2a", new Vector3(-200f, 0f, 220f), 4);
+		Mid.Swarm("Swarm2b", mission.wave2Parent, "2b", new Vector3(200f, 0f, 220f), 4);
 		mission.wave3Parent = Mid.Hidden("Wave3", scene);
-		Mid.Swarm("Swarm3", mission.wave3Parent, "3", new Vector3(0f, 0f, -250f));
+		Mid.Swarm("Swarm3", mission.wave3Parent, "3", new Vector3(0f, 0f, -250f), 5);
 	}
 
 	/// <summary>
@@ -400,12 +420,13 @@ public static partial class Scenes
 	/// </summary>
 	static void WireMission42(Mission42 mission, MissionScene scene)
 	{
+		Mid.Rearm<ProtonWeapon>(scene);
 		mission.waypoint1 = Mid.Waypoint("Waypoint1", scene, "Waypoint Alpha", new Vector3(0f, 0f, 1200f), true).gameObject;
 		Mid.Trigger<EventTrigger>("WP1Trigger", scene.Root, new Vector3(0f, 0f, 600f), 120f);
 		mission.waypoint2 = Mid.Waypoint("Waypoint2", scene, "Waypoint Alpha", Vector3.zero, false).gameObject;
 		mission.waypoint3 = Mid.Waypoint("Waypoint3", scene, "Waypoint Beta", Vector3.zero, false).gameObject;
 
-		mission.wingman = Mid.Loose(Mid.Fighter<FriendlyFighterLightMK2, WingmanAIController>("Specter", null, "Player", Affinity.FRIENDLY, new Vector3(-40f, 0f, 200f)), scene).gameObject;
+		mission.wingman = Mid.Loose(Mid.Fighter<FriendlyFighterLightMK2, WingmanAIController, ProtonWeapon>("Specter", null, "Player", Affinity.FRIENDLY, new Vector3(-40f, 0f, 200f)), scene).gameObject;
 
 		ShipWreckageField wrecks = Mid.Field<ShipWreckageField>("ShipWreckField", scene, Vector3.zero, 300f, 15);
 		wrecks.debrisPrefabs = new[] { (GameObject)Resources.Load("Debris/ShipWreck/ShipWreckDebris") };
@@ -416,7 +437,7 @@ public static partial class Scenes
 		Mid.Wing<EnemyTorpedoBoat>("Triferocious", mission.torpedoboatsParent, "Torpedoboats", new Vector3(0f, 0f, 300f), 3, 180f);
 		mission.militaryParent = Mid.Hidden("Military", scene);
 		for (int i = 0; i < 3; i++)
-			Mid.Fighter<FriendlyFighterElite, FighterController>("Delta" + (i + 1), mission.militaryParent, "Delta", Affinity.FRIENDLY, new Vector3((i - 1) * 25f, 0f, -40f));
+			Mid.Fighter<FriendlyFighterElite, FighterController, LaserWeapon>("Delta" + (i + 1), mission.militaryParent, "Delta", Affinity.FRIENDLY, new Vector3((i - 1) * 25f, 0f, -40f));
 		mission.freightersParent = Mid.Hidden("Freighters", scene);
 		foreach (float x in new[] { -80f, 80f })
 			Mid.Hull<EnemyFreighter>(x < 0 ? "Freighter1" : "Freighter2", mission.freightersParent, "Freighter", Affinity.HOSTILE, new Vector3(x, 0f, 300f), 90f, 40f);
