@@ -314,7 +314,9 @@ public static partial class Scenes
 		mission.waypoint1 = Mid.Waypoint("Waypoint1", scene, "Stella Maris", new Vector3(0f, 0f, 450f), true).gameObject;
 
 		BaseShip shuttle = Mid.Loose(Mid.Hull<FriendlyShuttle>("Shuttle", null, "Shuttle", Affinity.FRIENDLY, new Vector3(40f, 0f, 500f), 0f, 11f), scene);
+		// Off until StartShuttle turns it on; its hints as FreighterController.cs:11 wants them.
 		FreighterController pilot = shuttle.gameObject.AddComponent<FreighterController>();
+		pilot.hintDontAvoidCollisions = pilot.hintDontEvadeFire = pilot.hintDontChangeState = true;
 		pilot.enabled = false;
 		mission.shuttle = shuttle;
 
@@ -423,7 +425,8 @@ public static partial class Scenes
 		Mid.Rearm<ProtonWeapon>(scene);
 		mission.waypoint1 = Mid.Waypoint("Waypoint1", scene, "Waypoint Alpha", new Vector3(0f, 0f, 1200f), true).gameObject;
 		Mid.Trigger<EventTrigger>("WP1Trigger", scene.Root, new Vector3(0f, 0f, 600f), 120f);
-		mission.waypoint2 = Mid.Waypoint("Waypoint2", scene, "Waypoint Alpha", Vector3.zero, false).gameObject;
+		// Waypoint2 marks where the torpedo boats come in; the script names no place for it.
+		mission.waypoint2 = Mid.Waypoint("Waypoint2", scene, "Waypoint", Vector3.zero, false).gameObject;
 		mission.waypoint3 = Mid.Waypoint("Waypoint3", scene, "Waypoint Beta", Vector3.zero, false).gameObject;
 
 		mission.wingman = Mid.Loose(Mid.Fighter<FriendlyFighterLightMK2, WingmanAIController, ProtonWeapon>("Specter", null, "Player", Affinity.FRIENDLY, new Vector3(-40f, 0f, 200f)), scene).gameObject;
