@@ -9,13 +9,8 @@ public static partial class Scenes
 	/// </summary>
 	static void BuildMissionSummaryScreen()
 	{
-		// Built inactive and wired before it wakes, as a loaded scene is.
-		GameObject root = Make("MissionSummaryScreen", null, false);
-		GameObject camera = Make("Camera", root);
-		camera.AddComponent<Camera>();
-		camera.AddComponent<UICamera>();
-		GameObject anchor = Make("Anchor", camera);
-		anchor.AddComponent<UIAnchor>();
+		GameObject camera, anchor;
+		GameObject root = UIScene("MissionSummaryScreen", out camera, out anchor);
 
 		MissionSummaryScreen screen = root.AddComponent<MissionSummaryScreen>();
 		screen.uiRoot = anchor.transform;

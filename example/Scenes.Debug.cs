@@ -6,12 +6,8 @@ public static partial class Scenes
 	/// <summary>TestMenu lays its entry buttons out under buttonParent, on the UI camera.</summary>
 	static void BuildDebugMenu()
 	{
-		GameObject root = Make("DebugMenu", null, false);
-		GameObject camera = Make("Camera", root);
-		camera.AddComponent<Camera>();
-		camera.AddComponent<UICamera>();
-		GameObject anchor = Make("Anchor", camera);
-		anchor.AddComponent<UIAnchor>();
+		GameObject camera, anchor;
+		GameObject root = UIScene("DebugMenu", out camera, out anchor);
 		root.AddComponent<TestMenu>().buttonParent = Make("Buttons", anchor).transform;
 		root.SetActive(true);
 	}

@@ -12,13 +12,9 @@ public static partial class Scenes
 	/// </summary>
 	static void BuildMissionHub()
 	{
-		GameObject root = Make("MissionHub", null, false);
+		GameObject camera, anchor;
+		GameObject root = UIScene("MissionHub", out camera, out anchor);
 		MissionHub hub = root.AddComponent<MissionHub>();
-		GameObject camera = Make("Camera", root);
-		camera.AddComponent<Camera>();
-		camera.AddComponent<UICamera>();
-		GameObject anchor = Make("Anchor", camera);
-		anchor.AddComponent<UIAnchor>();
 
 		hub.hub = Make("Hub", anchor);
 		Make("Simulator", hub.hub);

@@ -10,13 +10,8 @@ public static partial class Scenes
 	/// </summary>
 	static void BuildLandingScreen()
 	{
-		// Built inactive and wired before it wakes, as a loaded scene is.
-		GameObject root = Make("LandingScreen", null, false);
-		GameObject camera = Make("Camera", root);
-		camera.AddComponent<Camera>();
-		camera.AddComponent<UICamera>();
-		GameObject anchor = Make("Anchor", camera);
-		anchor.AddComponent<UIAnchor>();
+		GameObject camera, anchor;
+		GameObject root = UIScene("LandingScreen", out camera, out anchor);
 
 		LandingScreen screen = root.AddComponent<LandingScreen>();
 		screen.uiRoot = anchor.transform;

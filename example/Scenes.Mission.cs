@@ -408,4 +408,46 @@ public static partial class Scenes
 		mission.arrowTargetScreen = scene.Panels["TopRightAnchor"].Find("TutorialArrow").GetComponent<TutorialArrow>();
 		mission.arrowRadar = Arrow(scene.Panels["TopLeftAnchor"].gameObject);
 	}
+
+	/// <summary>Small parts that the missions' own scenes share.</summary>
+	static class Parts
+	{
+		/// <summary>A trigger sphere that the mission knows by its name (or by reference).</summary>
+		public static T Trigger<T>(string name, GameObject parent, Vector3 position, float radius, bool active = true) where T : MonoBehaviour
+		{
+			GameObject go = Make(name, parent, active);
+			go.transform.localPosition = position;
+			SphereCollider sphere = go.AddComponent<SphereCollider>();
+			sphere.isTrigger = true;
+			sphere.radius = radius;
+			T trigger = go.AddComponent<T>();
+			go.AddComponent<ActiveObject>().mainBehaviour = trigger;
+			return trigger;
+		}
+
+		/// <summary>A waypoint placed under the mission's objects, shown or hidden at the start.</summary>
+		public static Waypoint Waypoint(string name, GameObject parent, string description, Vector3 position, bool active)
+		{
+			Waypoint waypoint = MakeWaypoint(name, parent, description, position);
+			waypoint.transform.localPosition = position;
+			waypoint.gameObject.SetActive(active);
+			return waypoint;
+		}
+
+		/// <summary>Moves the shared carrier under a parent of its own, which the mission moves, hides and shows.</summary>
+		public static GameObject CarrierParent(MissionScene scene)
+		{
+			GameObject parent = Make("CarrierParent", scene.Root);
+			scene.Carrier.transform.parent = parent.transform;
+			return parent;
+		}
+
+		/// <summary>An empty object at a place: a route point, a spawn or launch point.</summary>
+		public static GameObject Point(string name, GameObject parent, Vector3 position)
+		{
+			GameObject go = Make(name, parent);
+			go.transform.localPosition = position;
+			return go;
+		}
+	}
 }

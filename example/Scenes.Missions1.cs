@@ -52,28 +52,6 @@ public static partial class Scenes
 			return ships;
 		}
 
-		/// <summary>A waypoint under the mission's objects, shown or hidden at the start.</summary>
-		public static Waypoint Waypoint(string name, GameObject parent, string description, Vector3 position, bool active)
-		{
-			Waypoint waypoint = MakeWaypoint(name, parent, description, position);
-			waypoint.transform.localPosition = position;
-			waypoint.gameObject.SetActive(active);
-			return waypoint;
-		}
-
-		/// <summary>A trigger sphere that the mission knows by reference or by its name.</summary>
-		public static T Trigger<T>(string name, GameObject parent, Vector3 position, float radius, bool active) where T : MonoBehaviour
-		{
-			GameObject go = Make(name, parent, active);
-			go.transform.localPosition = position;
-			SphereCollider sphere = go.AddComponent<SphereCollider>();
-			sphere.isTrigger = true;
-			sphere.radius = radius;
-			T trigger = go.AddComponent<T>();
-			go.AddComponent<ActiveObject>().mainBehaviour = trigger;
-			return trigger;
-		}
-
 		/// <summary>An asteroid field: spawns asteroids around the player within radius of it.</summary>
 		public static DebrisField Asteroids(string name, GameObject parent, Vector3 position, float radius)
 		{
@@ -83,22 +61,6 @@ public static partial class Scenes
 			field.radius = radius;
 			field.debrisPrefab = (GameObject)Resources.Load("Debris/Asteroid/Asteroid");
 			return field;
-		}
-
-		/// <summary>Moves the shared carrier under a parent of its own, which the mission moves, hides and shows.</summary>
-		public static GameObject CarrierParent(MissionScene scene)
-		{
-			GameObject parent = Make("CarrierParent", scene.Root);
-			scene.Carrier.transform.parent = parent.transform;
-			return parent;
-		}
-
-		/// <summary>An empty point, as the AI's route and the trail are made of.</summary>
-		public static GameObject Point(string name, GameObject parent, Vector3 position)
-		{
-			GameObject go = Make(name, parent);
-			go.transform.localPosition = position;
-			return go;
 		}
 	}
 
@@ -111,12 +73,12 @@ public static partial class Scenes
 	{
 		GameObject root = scene.Root;
 		mission.duck = Early.Wingman<FriendlyFighterLight, WingmanAIController, LaserWeaponHerbert>("Herbert", scene, new Vector3(30f, 0f, 120f));
-		mission.waypointCivet = Early.Waypoint("WaypointGamma", root, "Waypoint Gamma", new Vector3(0f, 0f, 700f), true);
-		mission.waypointHome = Early.Waypoint("WaypointHome", root, "Discordia", new Vector3(0f, 0f, -200f), false);
+		mission.waypointCivet = Parts.Waypoint("WaypointGamma", root, "Waypoint Gamma", new Vector3(0f, 0f, 700f), true);
+		mission.waypointHome = Parts.Waypoint("WaypointHome", root, "Discordia", new Vector3(0f, 0f, -200f), false);
 
 		FriendlyFreighter civet = Ship<FriendlyFreighter>("Civet", root, "Civet", 30f);
 		civet.transform.localPosition = new Vector3(80f, 0f, 760f);
-		civet.gameObject.AddComponent<FreighterController>().waypoints.Add(Early.Point("CivetRoute", root, new Vector3(150f, 0f, 0f)).transform);
+		civet.gameObject.AddComponent<FreighterController>().waypoints.Add(Parts.Point("CivetRoute", root, new Vector3(150f, 0f, 0f)).transform);
 		mission.freighter = civet.gameObject;
 
 		// Each enemy is shown by itself (EnableEnemies), so each waits hidden.
@@ -138,11 +100,11 @@ public static partial class Scenes
 	static void WireMission12(Mission12 mission, MissionScene scene)
 	{
 		GameObject root = scene.Root;
-		mission.carrierParent = Early.CarrierParent(scene);
+		mission.carrierParent = Parts.CarrierParent(scene);
 		mission.duckAI = Early.Wingman<FriendlyFighterLight, DuckController, LaserWeaponHerbert>("Herbert", scene, new Vector3(30f, 0f, 120f)).GetComponent<DuckController>();
 
 		mission.waypointParent = Make("WaypointParent", root, false);
-		mission.waypointBuoy = Early.Waypoint("WaypointXS1", mission.waypointParent, "XS-1", new Vector3(0f, 0f, 700f), true);
+		mission.waypointBuoy = Parts.Waypoint("WaypointXS1", mission.waypointParent, "XS-1", new Vector3(0f, 0f, 700f), true);
 		ImmoveableBuoy satellite = Ship<ImmoveableBuoy>("SatelliteXS1", mission.waypointParent, "Satellite", 8f);
 		satellite.transform.localPosition = new Vector3(0f, 0f, 720f);
 		satellite.gameObject.AddComponent<Inspectable>();
@@ -156,9 +118,9 @@ public static partial class Scenes
 		mission.trail.vertices = new List<GameObject>();
 		Vector3[] bends = { new Vector3(0f, 0f, 720f), new Vector3(200f, 0f, 1100f), new Vector3(150f, 0f, 1500f), new Vector3(300f, 0f, 1900f) };
 		for (int i = 0; i < bends.Length; i++)
-			mission.trail.vertices.Add(Early.Point("TrailPoint" + (i + 1), mission.trailGO, bends[i]));
+			mission.trail.vertices.Add(Parts.Point("TrailPoint" + (i + 1), mission.trailGO, bends[i]));
 		mission.asteroidField2 = Early.Asteroids("AsteroidField2", mission.waypointParent, new Vector3(200f, 0f, 1500f), 300f);
-		mission.enemyFleetTrigger = Early.Trigger<EventTrigger>("EnemyFleetTrigger", mission.waypointParent, bends[bends.Length - 1], 60f, false);
+		mission.enemyFleetTrigger = Parts.Trigger<EventTrigger>("EnemyFleetTrigger", mission.waypointParent, bends[bends.Length - 1], 60f, false);
 
 		mission.enemyFleetParent = Make("EnemyFleet", root, false);
 		for (int i = 0; i < 2; i++)
@@ -185,18 +147,18 @@ public static partial class Scenes
 		GameObject root = scene.Root;
 		// The wing group that the script hands the wingmen to (Mission13.cs:128).
 		scene.Player.GetComponent<WingGroupMember>().groupID = "player";
-		mission.carrierParent = Early.CarrierParent(scene);
+		mission.carrierParent = Parts.CarrierParent(scene);
 
 		FriendlyShuttle shuttle = Ship<FriendlyShuttle>("Shuttle", root, "Shuttle", 8f);
 		shuttle.transform.localPosition = new Vector3(0f, 0f, 220f);
-		shuttle.gameObject.AddComponent<FreighterController>().waypoints.Add(Early.Point("JumpPoint", root, new Vector3(0f, 0f, 1800f)).transform);
+		shuttle.gameObject.AddComponent<FreighterController>().waypoints.Add(Parts.Point("JumpPoint", root, new Vector3(0f, 0f, 1800f)).transform);
 		mission.shuttle = shuttle;
 		mission.jacques = Early.Fighter<FriendlyFighterLight, WingmanAIController, LaserWeapon>("Jacques", root, "Shuttle", Affinity.FRIENDLY, new Vector3(-30f, 0f, 200f));
 		mission.duck = Early.Fighter<FriendlyFighterLight, WingmanAIController, LaserWeaponHerbert>("Herbert", root, "Shuttle", Affinity.FRIENDLY, new Vector3(30f, 0f, 200f));
 		mission.arrowSpeedGauge = Arrow(scene.Panels["BottomRightAnchor"].gameObject);
 		mission.arrowComm = Arrow(scene.Panels["BottomRightAnchor"].gameObject);
 
-		EventTriggerNPC trigger = Early.Trigger<EventTriggerNPC>("FirstWaveTrigger", root, new Vector3(0f, 0f, 700f), 60f, true);
+		EventTriggerNPC trigger = Parts.Trigger<EventTriggerNPC>("FirstWaveTrigger", root, new Vector3(0f, 0f, 700f), 60f, true);
 		trigger.npcThatTriggersEvent = shuttle;
 		mission.firstWaveTrigger = trigger;
 		mission.firstWave = Make("FirstWave", root, false);
@@ -205,7 +167,7 @@ public static partial class Scenes
 		Early.Wing<EnemyFighterScout, FighterController>("Raptor", mission.secondWave, "2", new Vector3(0f, 0f, 250f), 3);
 		mission.thirdWave = Make("ThirdWave", root, false);
 		Early.Wing<EnemyFighterScout, FighterController>("Raptor", mission.thirdWave, "3", new Vector3(0f, 0f, 250f), 3);
-		mission.waypointCarrier = Early.Waypoint("WaypointCarrier", root, "Discordia", Vector3.zero, false).gameObject;
+		mission.waypointCarrier = Parts.Waypoint("WaypointCarrier", root, "Discordia", Vector3.zero, false).gameObject;
 	}
 
 	/// <summary>
@@ -220,7 +182,7 @@ public static partial class Scenes
 		mission.wave1 = Wave14("Wave1", root, "1", new Vector3(0f, 0f, 900f), scene.Carrier);
 		mission.wave2 = Wave14("Wave2", root, "2", new Vector3(-800f, 0f, 300f), scene.Carrier);
 		mission.wave3 = Wave14("Wave3", root, "3", new Vector3(800f, 0f, -300f), scene.Carrier);
-		mission.waypointCarrier = Early.Waypoint("WaypointCarrier", root, "Discordia", new Vector3(0f, 0f, -200f), false).gameObject;
+		mission.waypointCarrier = Parts.Waypoint("WaypointCarrier", root, "Discordia", new Vector3(0f, 0f, -200f), false).gameObject;
 	}
 
 	/// <summary>A hidden wave: two torpedo ships set on the carrier and two Raptors, in one wing group.</summary>
@@ -243,11 +205,11 @@ public static partial class Scenes
 	{
 		GameObject root = scene.Root;
 		mission.arrowFWD = scene.Panels["BottomLeftAnchor"].Find("TutorialArrow").GetComponent<TutorialArrow>();
-		Early.Waypoint("Waypoint1", root, "Waypoint Alpha", new Vector3(0f, 0f, 700f), true);
-		mission.waypoint2 = Early.Waypoint("Waypoint2", root, "Waypoint Beta", new Vector3(700f, 0f, 1300f), false).gameObject;
-		mission.waypoint3 = Early.Waypoint("Waypoint3", root, "Waypoint Gamma", new Vector3(0f, 0f, 1900f), false).gameObject;
-		mission.waypointHome = Early.Waypoint("WaypointHome", root, "Discordia", new Vector3(0f, 0f, -200f), false).gameObject;
-		Early.Trigger<EventTrigger>("EnemyTrigger2", root, new Vector3(350f, 0f, 1000f), 80f, true);
+		Parts.Waypoint("Waypoint1", root, "Waypoint Alpha", new Vector3(0f, 0f, 700f), true);
+		mission.waypoint2 = Parts.Waypoint("Waypoint2", root, "Waypoint Beta", new Vector3(700f, 0f, 1300f), false).gameObject;
+		mission.waypoint3 = Parts.Waypoint("Waypoint3", root, "Waypoint Gamma", new Vector3(0f, 0f, 1900f), false).gameObject;
+		mission.waypointHome = Parts.Waypoint("WaypointHome", root, "Discordia", new Vector3(0f, 0f, -200f), false).gameObject;
+		Parts.Trigger<EventTrigger>("EnemyTrigger2", root, new Vector3(350f, 0f, 1000f), 80f, true);
 		mission.asteroids = Early.Asteroids("Asteroids", root, new Vector3(550f, 0f, 1150f), 200f);
 
 		mission.wave1Parent = Make("Wave1", root, false);
@@ -276,16 +238,16 @@ public static partial class Scenes
 	static void WireMission22(Mission22Satellite mission, MissionScene scene)
 	{
 		GameObject root = scene.Root;
-		mission.carrierParent = Early.CarrierParent(scene);
+		mission.carrierParent = Parts.CarrierParent(scene);
 		mission.jacques = Early.Wingman<FriendlyFighterMedium, WingmanAIController, LaserWeapon>("Jacques", scene, new Vector3(30f, 0f, 120f));
-		mission.jumpPoint1 = Early.Waypoint("JumpPoint1", root, "Jump Point", Vector3.zero, false);
-		mission.jumpPoint2 = Early.Waypoint("JumpPoint2", root, "Jump Point", Vector3.zero, false);
-		mission.waypointCarrier = Early.Waypoint("WaypointCarrier", root, "Discordia", new Vector3(0f, 0f, -200f), false).gameObject;
+		mission.jumpPoint1 = Parts.Waypoint("JumpPoint1", root, "Jump Point", Vector3.zero, false);
+		mission.jumpPoint2 = Parts.Waypoint("JumpPoint2", root, "Jump Point", Vector3.zero, false);
+		mission.waypointCarrier = Parts.Waypoint("WaypointCarrier", root, "Discordia", new Vector3(0f, 0f, -200f), false).gameObject;
 
 		mission.firstWave = Make("FirstWave", root, false);
 		Early.Wing<EnemyFighterScout, FighterController>("Raptor", mission.firstWave, "1", new Vector3(0f, 0f, 300f), 3);
 		mission.waypoint2Parent = Make("Waypoint2Parent", root, false);
-		Early.Waypoint("Waypoint2", mission.waypoint2Parent, "Comm Relay", new Vector3(0f, 0f, 700f), true);
+		Parts.Waypoint("Waypoint2", mission.waypoint2Parent, "Comm Relay", new Vector3(0f, 0f, 700f), true);
 		mission.satelliteParent = Make("SatelliteParent", root, false);
 		EnemySatellite relay = Ship<EnemySatellite>("EnemySatellite", mission.satelliteParent, "Relay", 10f);
 		relay.affinity = Affinity.HOSTILE;
@@ -293,6 +255,6 @@ public static partial class Scenes
 		mission.secondWave = Make("SecondWave", root, false);
 		Early.Wing<EnemyFighterScout, FighterController>("Raptor", mission.secondWave, "2", new Vector3(0f, 0f, 300f), 3);
 		mission.waypoint3Parent = Make("Waypoint3Parent", root, false);
-		Early.Waypoint("Waypoint3", mission.waypoint3Parent, "Jump Point", new Vector3(0f, 0f, 500f), true);
+		Parts.Waypoint("Waypoint3", mission.waypoint3Parent, "Jump Point", new Vector3(0f, 0f, 500f), true);
 	}
 }

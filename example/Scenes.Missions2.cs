@@ -126,7 +126,7 @@ public static partial class Scenes
 			sphere.isTrigger = true;
 			sphere.radius = 1f;
 			go.AddComponent<TriggerCollider>().receiver = mine;
-			Trigger<MineArmTrigger>("ArmTrigger", go, Vector3.zero, 10f).mine = mine;
+			Parts.Trigger<MineArmTrigger>("ArmTrigger", go, Vector3.zero, 10f).mine = mine;
 			return mine;
 		}
 
@@ -163,19 +163,6 @@ public static partial class Scenes
 			sphere.radius = 5f;
 			trigger.AddComponent<TriggerCollider>().receiver = turret;
 			return turret;
-		}
-
-		/// <summary>A trigger sphere that the mission knows by its name.</summary>
-		public static T Trigger<T>(string name, GameObject parent, Vector3 position, float radius) where T : MonoBehaviour
-		{
-			GameObject go = Make(name, parent);
-			go.transform.localPosition = position;
-			SphereCollider sphere = go.AddComponent<SphereCollider>();
-			sphere.isTrigger = true;
-			sphere.radius = radius;
-			T trigger = go.AddComponent<T>();
-			go.AddComponent<ActiveObject>().mainBehaviour = trigger;
-			return trigger;
 		}
 
 		/// <summary>A ship that stands at the root of the scene and wakes with it, after the HUD.</summary>
@@ -328,7 +315,7 @@ public static partial class Scenes
 			GameObject point = Make("Point" + (i + 1), routeParent);
 			point.transform.localPosition = route[i];
 			pilot.waypoints.Add(point.transform);
-			Mid.Trigger<EventTriggerNPC>("ShuttleWP" + (i + 1), scene.Root, route[i], 20f).npcThatTriggersEvent = shuttle;
+			Parts.Trigger<EventTriggerNPC>("ShuttleWP" + (i + 1), scene.Root, route[i], 20f).npcThatTriggersEvent = shuttle;
 		}
 
 		mission.mines1 = Make("Mines1", scene.Root);
@@ -424,7 +411,7 @@ public static partial class Scenes
 	{
 		Mid.Rearm<ProtonWeapon>(scene);
 		mission.waypoint1 = Mid.Waypoint("Waypoint1", scene, "Waypoint Alpha", new Vector3(0f, 0f, 1200f), true).gameObject;
-		Mid.Trigger<EventTrigger>("WP1Trigger", scene.Root, new Vector3(0f, 0f, 600f), 120f);
+		Parts.Trigger<EventTrigger>("WP1Trigger", scene.Root, new Vector3(0f, 0f, 600f), 120f);
 		// Waypoint2 marks where the torpedo boats come in; the script names no place for it.
 		mission.waypoint2 = Mid.Waypoint("Waypoint2", scene, "Waypoint", Vector3.zero, false).gameObject;
 		mission.waypoint3 = Mid.Waypoint("Waypoint3", scene, "Waypoint Beta", Vector3.zero, false).gameObject;

@@ -100,28 +100,6 @@ public static partial class Scenes
 			return carrier;
 		}
 
-		/// <summary>A trigger sphere that the mission knows by its name (or by reference).</summary>
-		public static T Trigger<T>(string name, GameObject parent, Vector3 position, float radius, bool active = true) where T : MonoBehaviour
-		{
-			GameObject go = Make(name, parent, active);
-			go.transform.localPosition = position;
-			SphereCollider sphere = go.AddComponent<SphereCollider>();
-			sphere.isTrigger = true;
-			sphere.radius = radius;
-			T trigger = go.AddComponent<T>();
-			go.AddComponent<ActiveObject>().mainBehaviour = trigger;
-			return trigger;
-		}
-
-		/// <summary>A waypoint placed under the mission's objects, shown or hidden at the start.</summary>
-		public static Waypoint Waypoint(string name, GameObject parent, string description, Vector3 position, bool active)
-		{
-			Waypoint waypoint = MakeWaypoint(name, parent, description, position);
-			waypoint.transform.localPosition = position;
-			waypoint.gameObject.SetActive(active);
-			return waypoint;
-		}
-
 		/// <summary>A debris field of type F, spawning its prefab around the player within radius of it.</summary>
 		public static F Debris<F>(string name, GameObject parent, Vector3 position, float radius, string prefab) where F : DebrisField
 		{
@@ -133,26 +111,11 @@ public static partial class Scenes
 			return field;
 		}
 
-		/// <summary>Moves the shared carrier under a parent of its own, which the mission moves, hides and shows.</summary>
-		public static GameObject CarrierParent(MissionScene scene)
-		{
-			GameObject parent = Make("CarrierParent", scene.Root);
-			scene.Carrier.transform.parent = parent.transform;
-			return parent;
-		}
-
-		static GameObject Point(string name, GameObject parent, Vector3 position)
-		{
-			GameObject go = Make(name, parent);
-			go.transform.localPosition = position;
-			return go;
-		}
-
 		static GameObject Points(string name, GameObject parent)
 		{
 			GameObject go = Make(name, parent);
 			for (int i = 0; i < 3; i++)
-				Point("ExplosionPoint" + (i + 1), go, new Vector3((i - 1) * 20f, 0f, 0f));
+				Parts.Point("ExplosionPoint" + (i + 1), go, new Vector3((i - 1) * 20f, 0f, 0f));
 			return go;
 		}
 
@@ -166,7 +129,7 @@ public static partial class Scenes
 		/// <summary>A weak point: its collider reports to it, and the ActiveObject points at it.</summary>
 		static W Weakpoint<W>(string name, GameObject parent, Vector3 position, EnemyDreadnought owner) where W : Combatant
 		{
-			GameObject go = Point(name, parent, position);
+			GameObject go = Parts.Point(name, parent, position);
 			W weakpoint = go.AddComponent<W>();
 			weakpoint.affinity = Affinity.HOSTILE;
 			weakpoint.rootObject = owner;
@@ -239,7 +202,7 @@ public static partial class Scenes
 			dn.outerArmor = Make("OuterArmor", dn.moveableParts);
 			dn.mineLauncherExplosionParent = Points("MineLauncherExplosionParent", go);
 			dn.mineLauncher = Make("MineLauncher", go).transform;
-			dn.mineLaunchPoint = Point("MineLaunchPoint", dn.mineLauncher.gameObject, new Vector3(0f, 0f, 10f)).transform;
+			dn.mineLaunchPoint = Parts.Point("MineLaunchPoint", dn.mineLauncher.gameObject, new Vector3(0f, 0f, 10f)).transform;
 			dn.shieldGeneratorParent = Make("ShieldGenerators", go);
 			for (int i = 0; i < 3; i++)
 				Model("Model", Weakpoint<DreadnoughtShieldGenerator>("ShieldGenerator" + (i + 1), dn.shieldGeneratorParent, new Vector3((i - 1) * 50f, 0f, -30f), dn).gameObject);
@@ -280,7 +243,7 @@ public static partial class Scenes
 		Late.Wing<EnemyFighterScout, FighterController>("Raptor", mission.wave3, "Enemies3", Affinity.HOSTILE, new Vector3(250f, 0f, 690f), 3);
 		mission.bombers = Make("Bombers", root, false);
 		Late.Wing<FriendlyBomber, WingmanAIController>("Bomber", mission.bombers, "Bombers", Affinity.FRIENDLY, new Vector3(0f, 0f, 250f), 3);
-		mission.waypointHome = Late.Waypoint("WaypointHome", root, "Discordia", new Vector3(0f, 0f, -200f), false).gameObject;
+		mission.waypointHome = Parts.Waypoint("WaypointHome", root, "Discordia", new Vector3(0f, 0f, -200f), false).gameObject;
 	}
 
 	/// <summary>
@@ -291,11 +254,11 @@ public static partial class Scenes
 	static void WireMission44(Mission44 mission, MissionScene scene)
 	{
 		GameObject root = scene.Root;
-		mission.waypoint1 = Late.Waypoint("Waypoint1", root, "Waypoint Alpha", new Vector3(0f, 0f, 900f), true).gameObject;
-		mission.waypoint2 = Late.Waypoint("Waypoint2", root, "Waypoint Beta", new Vector3(800f, 0f, 450f), false).gameObject;
+		mission.waypoint1 = Parts.Waypoint("Waypoint1", root, "Waypoint Alpha", new Vector3(0f, 0f, 900f), true).gameObject;
+		mission.waypoint2 = Parts.Waypoint("Waypoint2", root, "Waypoint Beta", new Vector3(800f, 0f, 450f), false).gameObject;
 
 		mission.wave1Medium = Make("Wave1Medium", root, false);
-		EnemySpawnTrigger trigger = Late.Trigger<EnemySpawnTrigger>("EnemyTriggerMedium", root, new Vector3(0f, 0f, 400f), 120f);
+		EnemySpawnTrigger trigger = Parts.Trigger<EnemySpawnTrigger>("EnemyTriggerMedium", root, new Vector3(0f, 0f, 400f), 120f);
 		trigger.ships.AddRange(Late.Wing<EnemyFighterMedium, EnemyMediumAIController>("Tackycephalos", mission.wave1Medium, "1", Affinity.HOSTILE, Vector3.zero, 2).ToArray());
 
 		mission.cruiser1Parent = Make("Cruiser1Parent", root, false);
@@ -327,17 +290,17 @@ public static partial class Scenes
 	static void WireMission51(Mission51 mission, MissionScene scene)
 	{
 		GameObject root = scene.Root;
-		mission.carrierParent = Late.CarrierParent(scene);
-		Late.Trigger<EventTrigger>("EventTriggerRemoveDiscordia", root, new Vector3(0f, 0f, 450f), 120f);
-		mission.waypoint1 = Late.Waypoint("Waypoint1", root, "Waypoint Alpha", new Vector3(0f, 0f, 800f), true);
-		mission.waypoint2 = Late.Waypoint("Waypoint2", root, "Waypoint Beta", Vector3.zero, false);
+		mission.carrierParent = Parts.CarrierParent(scene);
+		Parts.Trigger<EventTrigger>("EventTriggerRemoveDiscordia", root, new Vector3(0f, 0f, 450f), 120f);
+		mission.waypoint1 = Parts.Waypoint("Waypoint1", root, "Waypoint Alpha", new Vector3(0f, 0f, 800f), true);
+		mission.waypoint2 = Parts.Waypoint("Waypoint2", root, "Waypoint Beta", Vector3.zero, false);
 		mission.wave1 = Make("Wave1", root, false);
 		mission.wave1.transform.localPosition = new Vector3(0f, 0f, 800f);
 		Late.Wing<EnemyFighterScout, FighterController>("Raptor", mission.wave1, "1", Affinity.HOSTILE, new Vector3(0f, 0f, 250f), 3);
 
 		mission.waypoint3Parent = Make("Waypoint3Parent", root, false);
-		mission.waypoint3 = Late.Waypoint("Waypoint3", mission.waypoint3Parent, "Satellite", new Vector3(0f, 0f, 500f), true);
-		mission.waypoint4 = Late.Waypoint("Waypoint4", mission.waypoint3Parent, "Jump Point", new Vector3(300f, 0f, 900f), true);
+		mission.waypoint3 = Parts.Waypoint("Waypoint3", mission.waypoint3Parent, "Satellite", new Vector3(0f, 0f, 500f), true);
+		mission.waypoint4 = Parts.Waypoint("Waypoint4", mission.waypoint3Parent, "Jump Point", new Vector3(300f, 0f, 900f), true);
 		mission.buoy = Ship<Buoy>("Satellite", mission.waypoint3Parent, "Satellite", 5f);
 		mission.buoy.affinity = Affinity.NEUTRAL;
 		mission.buoy.transform.localPosition = new Vector3(0f, 0f, 520f);
@@ -358,11 +321,11 @@ public static partial class Scenes
 	static void WireMission52(Mission52 mission, MissionScene scene)
 	{
 		GameObject root = scene.Root;
-		mission.carrierParent = Late.CarrierParent(scene);
+		mission.carrierParent = Parts.CarrierParent(scene);
 		mission.freighterWaypointHome = Make("FreighterWaypointHome", mission.carrierParent).transform;
-		Late.Trigger<EventTrigger>("EventTriggerRemoveDiscordia", root, new Vector3(0f, 0f, 450f), 120f);
-		mission.waypoint1 = Late.Waypoint("Waypoint1", root, "Waypoint Alpha", new Vector3(0f, 0f, 800f), true);
-		mission.waypoint2 = Late.Waypoint("Waypoint2", root, "Morning Star", Vector3.zero, false);
+		Parts.Trigger<EventTrigger>("EventTriggerRemoveDiscordia", root, new Vector3(0f, 0f, 450f), 120f);
+		mission.waypoint1 = Parts.Waypoint("Waypoint1", root, "Waypoint Alpha", new Vector3(0f, 0f, 800f), true);
+		mission.waypoint2 = Parts.Waypoint("Waypoint2", root, "Morning Star", Vector3.zero, false);
 		mission.wave1 = Make("Wave1", root, false);
 		mission.wave1.transform.localPosition = new Vector3(0f, 0f, 800f);
 		Late.Wing<EnemyFighterScout, FighterController>("Raptor", mission.wave1, "1", Affinity.HOSTILE, new Vector3(0f, 0f, 250f), 3);
@@ -376,7 +339,7 @@ public static partial class Scenes
 		mission.wave3 = Make("Wave3", root, false);
 		Late.Swarm("SwarmLeader1", mission.wave3, "3", new Vector3(-150f, 0f, 250f));
 		Late.Swarm("SwarmLeader2", mission.wave3, "3", new Vector3(150f, 0f, 250f));
-		mission.triggerFreighterWave3 = Late.Trigger<EventTriggerNPC>("TriggerFreighterWave3", root, Vector3.zero, 60f, false);
+		mission.triggerFreighterWave3 = Parts.Trigger<EventTriggerNPC>("TriggerFreighterWave3", root, Vector3.zero, 60f, false);
 		mission.triggerFreighterWave3.npcThatTriggersEvent = mission.freighter;
 	}
 
@@ -402,7 +365,7 @@ public static partial class Scenes
 		Late.Wing<EnemyTorpedoBoat, FighterController>("Triferocious", mission.wave3Torpedoships, "Torp3", Affinity.HOSTILE, new Vector3(300f, 0f, 600f), 2);
 		mission.wave4Torpedoships = Make("Wave4Torpedoships", root, false);
 		Late.Wing<EnemyTorpedoBoat, FighterController>("Triferocious", mission.wave4Torpedoships, "Torp4", Affinity.HOSTILE, new Vector3(0f, 0f, -600f), 3);
-		mission.waypointCarrier = Late.Waypoint("WaypointCarrier", root, "Discordia", new Vector3(0f, 0f, -200f), false).gameObject;
+		mission.waypointCarrier = Parts.Waypoint("WaypointCarrier", root, "Discordia", new Vector3(0f, 0f, -200f), false).gameObject;
 	}
 
 	/// <summary>
@@ -413,10 +376,10 @@ public static partial class Scenes
 	static void WireMission54(Mission54 mission, MissionScene scene)
 	{
 		GameObject root = scene.Root;
-		mission.carrierParent = Late.CarrierParent(scene);
-		Late.Trigger<EventTrigger>("EventTriggerRemoveDiscordia", root, new Vector3(0f, 0f, 350f), 120f);
-		mission.waypoint1 = Late.Waypoint("Waypoint1", root, "Jump Point", new Vector3(0f, 0f, 700f), true);
-		mission.waypoint2 = Late.Waypoint("Waypoint2", root, "Waypoint Beta", Vector3.zero, false);
+		mission.carrierParent = Parts.CarrierParent(scene);
+		Parts.Trigger<EventTrigger>("EventTriggerRemoveDiscordia", root, new Vector3(0f, 0f, 350f), 120f);
+		mission.waypoint1 = Parts.Waypoint("Waypoint1", root, "Jump Point", new Vector3(0f, 0f, 700f), true);
+		mission.waypoint2 = Parts.Waypoint("Waypoint2", root, "Waypoint Beta", Vector3.zero, false);
 		mission.peter = Late.Fighter<FriendlyFighterElite, WingmanAIController>("Peterbot", root, "Wingmen", Affinity.FRIENDLY, new Vector3(-40f, 0f, 60f));
 		mission.specter = Late.Fighter<FriendlyFighterElite, WingmanAIController>("Specter", root, "Wingmen", Affinity.FRIENDLY, new Vector3(40f, 0f, 60f));
 		mission.genghis = Late.Fighter<FriendlyBomber, WingmanAIController>("Genghis", root, "Genghis", Affinity.FRIENDLY, new Vector3(0f, 0f, 40f));
@@ -442,16 +405,16 @@ public static partial class Scenes
 	static void WireMission61(Mission61 mission, MissionScene scene)
 	{
 		GameObject root = scene.Root;
-		Late.Trigger<EventTrigger>("EventTriggerRemoveDiscordia", root, new Vector3(0f, 0f, 350f), 120f);
+		Parts.Trigger<EventTrigger>("EventTriggerRemoveDiscordia", root, new Vector3(0f, 0f, 350f), 120f);
 		mission.debris = Late.Debris<DebrisField>("Debris", root, new Vector3(0f, 0f, 600f), 250f, "Debris/ShipWreck/ShipWreckDebris");
-		mission.waypoint1 = Late.Waypoint("Waypoint1", root, "Waypoint Alpha", new Vector3(0f, 0f, 1000f), true);
+		mission.waypoint1 = Parts.Waypoint("Waypoint1", root, "Waypoint Alpha", new Vector3(0f, 0f, 1000f), true);
 		mission.wave1 = Make("Wave1", root, false);
 		mission.wave1.transform.localPosition = new Vector3(0f, 0f, 1000f);
 		Late.Wing<EnemyFighterElite, EnemyMediumAIController>("Tyrannofortress", mission.wave1, "1", Affinity.HOSTILE, new Vector3(0f, 0f, 250f), 2);
 
 		mission.wp2Parent = Make("WP2Parent", root, false);
-		mission.waypoint2 = Late.Waypoint("Waypoint2", mission.wp2Parent, "Waypoint Beta", new Vector3(0f, 0f, -900f), true);
-		Late.Trigger<EventTrigger>("EventTriggerWave2", mission.wp2Parent, new Vector3(0f, 0f, -400f), 120f);
+		mission.waypoint2 = Parts.Waypoint("Waypoint2", mission.wp2Parent, "Waypoint Beta", new Vector3(0f, 0f, -900f), true);
+		Parts.Trigger<EventTrigger>("EventTriggerWave2", mission.wp2Parent, new Vector3(0f, 0f, -400f), 120f);
 		mission.wave2 = Make("Wave2", mission.wp2Parent);
 		Late.Wing<EnemyFighterScout, FighterController>("Raptor", mission.wave2, "2", Affinity.HOSTILE, new Vector3(0f, 0f, -650f), 3);
 		mission.wave3 = Make("Wave3", mission.wp2Parent);
@@ -482,7 +445,7 @@ public static partial class Scenes
 		GameObject root = scene.Root;
 		mission.dreadnought = Late.Dreadnought("Dreadnought", root, new Vector3(0f, 0f, 700f), true);
 		mission.dreadnought.targetShip = scene.Player;
-		Late.Trigger<EventTrigger>("EventTriggerWeakpoints", root, new Vector3(0f, 0f, 450f), 150f);
+		Parts.Trigger<EventTrigger>("EventTriggerWeakpoints", root, new Vector3(0f, 0f, 450f), 150f);
 		mission.earth = Make("Earth", root, false);
 		mission.wingmen = Make("Wingmen", root, false);
 		Late.Fighter<FriendlyFighterElite, WingmanAIController>("Specter", mission.wingmen, "Wingmen", Affinity.FRIENDLY, Vector3.zero);

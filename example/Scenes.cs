@@ -36,6 +36,18 @@ public static partial class Scenes
 		return go;
 	}
 
+	/// <summary>A scene's root, built inactive to be wired before it wakes, with the UI camera and its centre anchor.</summary>
+	static GameObject UIScene(string name, out GameObject camera, out GameObject anchor)
+	{
+		GameObject root = Make(name, null, false);
+		camera = Make("Camera", root);
+		camera.AddComponent<Camera>();
+		camera.AddComponent<UICamera>();
+		anchor = Make("Anchor", camera);
+		anchor.AddComponent<UIAnchor>();
+		return root;
+	}
+
 	/// <summary>IntroBranding jitters its panel and moves on to the loading screen.</summary>
 	static void BuildIntro()
 	{
@@ -59,12 +71,8 @@ public static partial class Scenes
 	/// </summary>
 	static void BuildStartScreen()
 	{
-		GameObject root = Make("StartScreen", null, false);
-		GameObject camera = Make("Camera", root);
-		camera.AddComponent<Camera>();
-		camera.AddComponent<UICamera>();
-		GameObject center = Make("Anchor", camera);
-		center.AddComponent<UIAnchor>();
+		GameObject camera, center;
+		GameObject root = UIScene("StartScreen", out camera, out center);
 		GameObject bottomLeft = Make("AnchorBottomLeft", camera);
 		bottomLeft.AddComponent<UIAnchor>().side = UIAnchor.Side.BottomLeft;
 		GameObject bottomRight = Make("AnchorBottomRight", camera);
