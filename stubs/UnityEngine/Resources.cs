@@ -2,10 +2,10 @@
 // A .prefab file (JSON) gives a prefab template, the same object on every load; an empty placeholder file gives
 // a blank asset of the type its extension names; nothing there gives null.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using System.Collections;
 
 namespace UnityEngine
 {

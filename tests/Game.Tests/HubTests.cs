@@ -23,33 +23,28 @@ public class HubTests
 		Play.Touch("BnClose");
 	}
 
-	static T Find<T>() where T : Object
-	{
-		return (T)Object.FindObjectOfType(typeof(T));
-	}
-
 	[Fact]
 	public void TheHubShowsTheMissionAndTipDataOpensTheTerminalAndMissionLeadsToTheBriefing()
 	{
 		ResumeToHub(8, true);
-		MissionHub hub = Find<MissionHub>();
+		MissionHub hub = Play.Find<MissionHub>();
 		Assert.Equal("Fly Mission 9", hub.arrowMission.GetComponentInChildren<UILabel>().text);
 		Assert.Equal(GameStateManager.Instance.GetMissionData(8).tipText, hub.tipText.text);
 		Assert.True(hub.tipText.gameObject.activeSelf);
 		Assert.False(hub.bnPSA.activeSelf);
 
 		Play.Touch("BnData");
-		Assert.NotNull(Find<TerminalMainMenu>());
+		Assert.NotNull(Play.Find<TerminalMainMenu>());
 		Assert.False(hub.arrowMission.gameObject.activeSelf);
 		Play.Touch("BnContinue");
 		Host.Run(1f, Play.Frame);
-		Assert.Null(Find<TerminalMainMenu>());
+		Assert.Null(Play.Find<TerminalMainMenu>());
 		Assert.True(hub.arrowMission.gameObject.activeSelf);
 
 		Play.Touch("BnMission");
 		Host.Run(0.5f, Play.Frame);
 		Assert.Equal("StoryScene", Application.loadedLevelName);
-		Mission31Briefing briefing = Find<Mission31Briefing>();
+		Mission31Briefing briefing = Play.Find<Mission31Briefing>();
 		Assert.NotNull(briefing);
 		Assert.Equal("Mission31", briefing.nextScene);
 	}
@@ -60,12 +55,12 @@ public class HubTests
 		ResumeToHub(2, false);
 		Play.Touch("BnData");
 		Play.Touch("BnOptions");
-		SettingsScreen settings = Find<SettingsScreen>();
+		SettingsScreen settings = Play.Find<SettingsScreen>();
 		settings.gfxQuality.sliderValue = 0f;
 		settings.joypadSensitivity.sliderValue = 0.8f;
 		settings.difficultySlider.sliderValue = 1f;
 		Play.Touch("BnBack");
-		Assert.Null(Find<SettingsScreen>());
+		Assert.Null(Play.Find<SettingsScreen>());
 		Assert.Equal(FXLevel.Low, GraphicsSettings.CurrentFXLevel);
 		Assert.Equal(0.8f, GameStateManager.Instance.JoypadSensitivity);
 		Assert.Equal(GameDifficulty.Extreme, GameStateManager.Instance.CurrentState.difficulty);
@@ -81,7 +76,7 @@ public class HubTests
 		Host.Run(1f, Play.Frame);
 		Play.Touch("BnData");
 		Play.Touch("BnOptions");
-		settings = Find<SettingsScreen>();
+		settings = Play.Find<SettingsScreen>();
 		Assert.Equal(0f, settings.gfxQuality.sliderValue);
 		Assert.Equal(0.8f, settings.joypadSensitivity.sliderValue);
 		Assert.Equal(1f, settings.difficultySlider.sliderValue);
@@ -93,7 +88,7 @@ public class HubTests
 		ResumeToHub(2, true);
 		Play.Touch("BnData");
 		Play.Touch("BnControls");
-		ShowControlsPanel panel = Find<ShowControlsPanel>();
+		ShowControlsPanel panel = Play.Find<ShowControlsPanel>();
 		Assert.Equal("ControlsTouch", panel.imgTexture.mainTexture.name);
 		Assert.Equal("Show Gamepad Controls", GameObject.Find("BnSwitch").GetComponentInChildren<UILabel>().text);
 
@@ -105,7 +100,7 @@ public class HubTests
 
 		Play.Touch("BnClose");
 		Host.Run(0.1f, Play.Frame);
-		Assert.Null(Find<ShowControlsPanel>());
+		Assert.Null(Play.Find<ShowControlsPanel>());
 		Assert.NotNull(GameObject.Find("BnSave"));
 	}
 }

@@ -8,11 +8,6 @@ public class LandingTests
 {
 	const float Frame = Play.Frame;
 
-	static T Find<T>() where T : Object
-	{
-		return (T)Object.FindObjectOfType(typeof(T));
-	}
-
 	/// <summary>The program started afresh with no saved game, signed in to Google Play on the title screen.</summary>
 	static void StartSignedIn()
 	{
@@ -22,15 +17,6 @@ public class LandingTests
 		Play.StartProgram();
 		Play.Touch("BnGameCenter");
 		Assert.True(AchievementsWrapper.authenticated);
-	}
-
-	/// <summary>Holds the arrow keys that turn the player toward the point.</summary>
-	static void SteerToward(Vector3 point)
-	{
-		Vector3 local = MainGame.Instance.Player.transform.InverseTransformPoint(point);
-		float angle = Mathf.Atan2(local.x, local.z) * Mathf.Rad2Deg;
-		Host.SetKey(KeyCode.RightArrow, angle > 3f);
-		Host.SetKey(KeyCode.LeftArrow, angle < -3f);
 	}
 
 	/// <summary>
@@ -55,7 +41,7 @@ public class LandingTests
 			else if (mission.MissionComplete)
 				goal = MainGame.Instance.Carrier.landingPoint.transform.position;
 			if (goal != null)
-				SteerToward(goal.Value);
+				Play.SteerToward(goal.Value);
 			Host.SetKey(KeyCode.UpArrow, true);
 			Vector3 local = goal == null ? Vector3.zero : player.transform.InverseTransformPoint(goal.Value);
 			Host.SetKey(InputManager.JOYSTICK_FFWD, enemy == null && (goal == null || local.magnitude > 200f));
@@ -72,7 +58,7 @@ public class LandingTests
 		for (int i = 0; i < 300 && GameObject.Find("BnContinue") == null; i++)
 			Host.Step(Frame);
 		Host.Run(0.5f, Frame);
-		MissionEndSummary card = Find<MissionEndSummary>();
+		MissionEndSummary card = Play.Find<MissionEndSummary>();
 		Assert.NotNull(card);
 		Assert.Equal(Vector3.zero, card.transform.localPosition);
 		return card;
@@ -136,7 +122,7 @@ public class LandingTests
 		Play.Touch(card.bnContinue);
 		Host.Run(1f, Frame);
 		Assert.Equal("StoryScene", Application.loadedLevelName);
-		StoryMission14Promotion story = Find<StoryMission14Promotion>();
+		StoryMission14Promotion story = Play.Find<StoryMission14Promotion>();
 		Assert.NotNull(story);
 		Assert.Equal("MissionHub", story.nextScene);
 		Assert.Equal(4, PlayerPrefs.GetInt("slot0MissionNumber", -1));

@@ -18,24 +18,6 @@ public class MissionTests
 		return (Mission10)MainGame.Instance.Mission;
 	}
 
-	/// <summary>A key pressed for one frame.</summary>
-	static void Key(KeyCode key)
-	{
-		Host.SetKey(key, true);
-		Host.Step(Frame);
-		Host.SetKey(key, false);
-		Host.Step(Frame);
-	}
-
-	/// <summary>Holds the arrow keys that turn the player toward the point, as a player steers by keyboard.</summary>
-	static void SteerToward(Vector3 point)
-	{
-		Vector3 local = MainGame.Instance.Player.transform.InverseTransformPoint(point);
-		float angle = Mathf.Atan2(local.x, local.z) * Mathf.Rad2Deg;
-		Host.SetKey(KeyCode.RightArrow, angle > 3f);
-		Host.SetKey(KeyCode.LeftArrow, angle < -3f);
-	}
-
 	[Fact]
 	public void Mission10FlownByKeysAndATouchLandsAndLoadsTheHub()
 	{
@@ -59,7 +41,7 @@ public class MissionTests
 			else if (mission.herbert.affinity == Affinity.HOSTILE)
 				goal = mission.herbert.transform.position;
 			if (goal != null && hud.shipControlsEnabled)
-				SteerToward(goal.Value);
+				Play.SteerToward(goal.Value);
 			// Full speed once the speed lesson allows it; fast-forward on the long legs.
 			Host.SetKey(KeyCode.UpArrow, hud.ChangeSpeedEnabled);
 			bool far = goal != null && Vector3.Distance(goal.Value, player.transform.position) > 150f && buoy == null;

@@ -47,4 +47,19 @@ static class Play
 		Host.SetKey(key, false);
 		Host.Step(Frame);
 	}
+
+	/// <summary>Holds the arrow keys that turn the player toward the point, as a player steers by keyboard.</summary>
+	public static void SteerToward(Vector3 point)
+	{
+		Vector3 local = MainGame.Instance.Player.transform.InverseTransformPoint(point);
+		float angle = Mathf.Atan2(local.x, local.z) * Mathf.Rad2Deg;
+		Host.SetKey(KeyCode.RightArrow, angle > 3f);
+		Host.SetKey(KeyCode.LeftArrow, angle < -3f);
+	}
+
+	/// <summary>The live object of that type, or null.</summary>
+	public static T Find<T>() where T : Object
+	{
+		return (T)Object.FindObjectOfType(typeof(T));
+	}
 }

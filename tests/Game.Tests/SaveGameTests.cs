@@ -4,36 +4,31 @@ using Xunit;
 /// <summary>Job 9: save into a slot from the hub terminal, then load it from the title screen after a restart, through the panels' buttons.</summary>
 public class SaveGameTests
 {
-	static T Find<T>() where T : Object
-	{
-		return (T)Object.FindObjectOfType(typeof(T));
-	}
-
 	[Fact]
 	public void ASlotSavedFromTheHubTerminalLoadsFromTheTitleScreenAfterARestart()
 	{
 		HubTests.ResumeToHub(6, true);
 		Play.Touch("BnData");
 		Play.Touch("BnSave");
-		LoadAndSavePanel panel = Find<LoadAndSavePanel>();
+		LoadAndSavePanel panel = Play.Find<LoadAndSavePanel>();
 		Assert.Equal("Save Game", panel.lblHeadline.text);
 		Assert.Equal("Empty", panel.slots[1].lblDifficulty.text);
 		Play.Touch("BnSlot1");
-		Assert.Equal("Success!", Find<Alert>().lblHeadline.text);
+		Assert.Equal("Success!", Play.Find<Alert>().lblHeadline.text);
 		Play.Touch("BnOkay");
 		Assert.Equal("Mission:\n7", panel.slots[1].lblMission.text);
 
 		// Overwriting asks first.
 		Play.Touch("BnSlot1");
-		Assert.Equal("Please Confirm", Find<Alert>().lblHeadline.text);
+		Assert.Equal("Please Confirm", Play.Find<Alert>().lblHeadline.text);
 		Play.Touch("BnOkay");
-		Assert.Equal("Success!", Find<Alert>().lblHeadline.text);
+		Assert.Equal("Success!", Play.Find<Alert>().lblHeadline.text);
 		Play.Touch("BnOkay");
 		Play.Touch("BnCancel");
 
 		Play.StartProgram();
 		Play.Touch("BnLoad");
-		panel = Find<LoadAndSavePanel>();
+		panel = Play.Find<LoadAndSavePanel>();
 		Assert.Equal("Load Game", panel.lblHeadline.text);
 		Assert.Equal("Slot 1", panel.slots[1].lblSlot.text);
 		Assert.Equal("Mission:\n7", panel.slots[1].lblMission.text);
@@ -61,18 +56,18 @@ public class SaveGameTests
 		Play.Touch("BnData");
 		Play.Touch("BnSave");
 		// The empty cloud answers, and the connecting overlay goes.
-		Assert.False(Find<MissionHub>().connectingOverlay.activeSelf);
-		LoadAndSavePanel panel = Find<LoadAndSavePanel>();
+		Assert.False(Play.Find<MissionHub>().connectingOverlay.activeSelf);
+		LoadAndSavePanel panel = Play.Find<LoadAndSavePanel>();
 		Assert.Equal("Cloud", panel.slots[4].lblSlot.text);
 		Assert.Equal("Empty", panel.slots[4].lblDifficulty.text);
 		Play.Touch("BnSlot4");
-		Assert.Equal("Success!", Find<Alert>().lblHeadline.text);
+		Assert.Equal("Success!", Play.Find<Alert>().lblHeadline.text);
 		Assert.Contains("PlayGamesPlatform: UpdateState slot 0", Host.Log);
 		Play.Touch("BnOkay");
 
 		Play.StartProgram();
 		Play.Touch("BnLoad");
-		Assert.Equal("Mission:\n5", Find<LoadAndSavePanel>().slots[4].lblMission.text);
+		Assert.Equal("Mission:\n5", Play.Find<LoadAndSavePanel>().slots[4].lblMission.text);
 		Play.Touch("BnSlot4");
 		Host.Run(1f, Play.Frame);
 		Assert.Equal("MissionHub", Application.loadedLevelName);

@@ -7,24 +7,14 @@ public class StartTests
 {
 	const float Frame = Play.Frame;
 
-	static void StartProgram()
-	{
-		Play.StartProgram();
-		Assert.Equal("StartScreen", Application.loadedLevelName);
-	}
-
-	static void Touch(string name)
-	{
-		Play.Touch(name);
-	}
-
 	[Fact]
 	public void StartShowsTheTitleScreenWithResumeAndLoadOnlyForASave()
 	{
 		// No manager from an earlier run may write its slots back.
 		Host.Reset();
 		PlayerPrefs.DeleteAll();
-		StartProgram();
+		Play.StartProgram();
+		Assert.Equal("StartScreen", Application.loadedLevelName);
 		Assert.NotNull(GameObject.Find("BnStart"));
 		Assert.NotNull(GameObject.Find("BnCredits"));
 		Assert.Null(GameObject.Find("BnResume"));
@@ -33,7 +23,8 @@ public class StartTests
 
 		GameStateManager.Instance.LoadState(new GameState { missionNumber = 2, flags = new List<string>() });
 		GameStateManager.Instance.SaveCurrentState(0);
-		StartProgram();
+		Play.StartProgram();
+		Assert.Equal("StartScreen", Application.loadedLevelName);
 		Assert.NotNull(GameObject.Find("BnResume"));
 		Assert.NotNull(GameObject.Find("BnLoad"));
 	}
@@ -41,10 +32,11 @@ public class StartTests
 	[Fact]
 	public void NormalStartsAFreshCampaignThatPlaysTheIntroStoryThenLoadsMission10()
 	{
-		StartProgram();
-		Touch("BnStart");
+		Play.StartProgram();
+		Assert.Equal("StartScreen", Application.loadedLevelName);
+		Play.Touch("BnStart");
 		Host.Run(1f, Frame);
-		Touch("BnNormal");
+		Play.Touch("BnNormal");
 		GameState state = GameStateManager.Instance.CurrentState;
 		Assert.Equal(GameDifficulty.Normal, state.difficulty);
 		Assert.Equal(-1, state.missionNumber);
@@ -56,7 +48,7 @@ public class StartTests
 		// Each line waits for a tap; the story ends on its own after the last one.
 		for (int i = 0; i < 200 && GameObject.Find("ClickHandler") != null; i++)
 		{
-			Touch("ClickHandler");
+			Play.Touch("ClickHandler");
 			Host.Run(0.5f, Frame);
 		}
 		Host.Run(0.5f, Frame);
@@ -67,8 +59,9 @@ public class StartTests
 	[Fact]
 	public void TheGooglePlayButtonSignsInShowsTheAchievementsAndLetsProgressThrough()
 	{
-		StartProgram();
-		Touch("BnGameCenter");
+		Play.StartProgram();
+		Assert.Equal("StartScreen", Application.loadedLevelName);
+		Play.Touch("BnGameCenter");
 		Assert.True(AchievementsWrapper.authenticated);
 		Assert.False(((StartScreen)Object.FindObjectOfType(typeof(StartScreen))).connectingOverlay.activeSelf);
 		Assert.Contains("PlayGamesPlatform: ShowAchievementsUI", Host.Log);
