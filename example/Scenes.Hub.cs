@@ -14,6 +14,13 @@ public static partial class Scenes
 	{
 		GameObject camera, anchor;
 		GameObject root = UIScene("MissionHub", out camera, out anchor);
+		// As the HUD's: one unit one pixel, the panels in the camera's range, so that a touch
+		// reaches the settings sliders' colliders where they are on the screen.
+		root.AddComponent<UIRoot>();
+		Camera uiCamera = camera.GetComponent<Camera>();
+		uiCamera.orthographic = true;
+		uiCamera.orthographicSize = 1f;
+		uiCamera.nearClipPlane = -1f;
 		MissionHub hub = root.AddComponent<MissionHub>();
 
 		hub.hub = Make("Hub", anchor);

@@ -55,14 +55,16 @@ public class HubTests
 		ResumeToHub(2, false);
 		Play.Touch("BnData");
 		Play.Touch("BnOptions");
-		SettingsScreen settings = Play.Find<SettingsScreen>();
-		settings.gfxQuality.sliderValue = 0f;
-		settings.joypadSensitivity.sliderValue = 0.8f;
-		settings.difficultySlider.sliderValue = 1f;
+		Host.Run(0.5f, Play.Frame);
+		// The panel (three quarters size) is centred on the 1024x768 screen; its sliders run from
+		// x 455.75 to 808.25: graphics at y 272, sensitivity at 511.5, difficulty at 421.5.
+		Slide(new Vector2(460f, 272f), new Vector2(460f, 272f));
+		Slide(new Vector2(500f, 511.5f), new Vector2(737.75f, 511.5f));
+		Slide(new Vector2(800f, 421.5f), new Vector2(800f, 421.5f));
 		Play.Touch("BnBack");
 		Assert.Null(Play.Find<SettingsScreen>());
 		Assert.Equal(FXLevel.Low, GraphicsSettings.CurrentFXLevel);
-		Assert.Equal(0.8f, GameStateManager.Instance.JoypadSensitivity);
+		Assert.Equal(0.8f, GameStateManager.Instance.JoypadSensitivity, 3);
 		Assert.Equal(GameDifficulty.Extreme, GameStateManager.Instance.CurrentState.difficulty);
 
 		// The difficulty belongs to the campaign, kept with it when the game saves: here the
@@ -76,10 +78,22 @@ public class HubTests
 		Host.Run(1f, Play.Frame);
 		Play.Touch("BnData");
 		Play.Touch("BnOptions");
-		settings = Play.Find<SettingsScreen>();
+		SettingsScreen settings = Play.Find<SettingsScreen>();
 		Assert.Equal(0f, settings.gfxQuality.sliderValue);
-		Assert.Equal(0.8f, settings.joypadSensitivity.sliderValue);
+		Assert.Equal(0.8f, settings.joypadSensitivity.sliderValue, 3);
 		Assert.Equal(1f, settings.difficultySlider.sliderValue);
+	}
+
+	/// <summary>A finger down on the screen, moved to a second point on the next frame, then lifted.</summary>
+	static void Slide(Vector2 from, Vector2 to)
+	{
+		Host.SetTouches(new Touch { position = from, phase = TouchPhase.Began });
+		Host.Step(Play.Frame);
+		Host.SetTouches(new Touch { position = to, deltaPosition = to - from, phase = TouchPhase.Moved });
+		Host.Step(Play.Frame);
+		Host.SetTouches(new Touch { position = to, phase = TouchPhase.Ended });
+		Host.Step(Play.Frame);
+		Host.SetTouches();
 	}
 
 	[Fact]

@@ -1,7 +1,8 @@
 // Stand-in for NGUI's UICamera: the component on a UI camera that turns input into UI events.
 // Events are messages sent to the object (and copied to genericEventHandler): a mouse or touch
-// press on a collider sends OnPress(true) and selects it, the release sends OnPress(false) and,
-// over the same object, OnClick; the arrow keys send OnKey(key) to the selected object (which
+// press on a collider sends OnPress(true) and selects it, a touch that moves sends OnDrag(delta)
+// to what it pressed, the release sends OnPress(false) and, over the same object, OnClick; while a
+// touch's press or drag is sent, currentCamera and lastTouchPosition tell where it is; the arrow keys send OnKey(key) to the selected object (which
 // UIButtonKeys and UISlider act on); a submit key presses and clicks the selected object.
 // Nothing is drawn.
 using System.Collections.Generic;
@@ -14,6 +15,12 @@ public class UICamera : MonoBehaviour
 
 	/// <summary>Receives a copy of every event sent through Notify.</summary>
 	public static GameObject genericEventHandler;
+
+	/// <summary>The camera sending a pointer's OnPress or OnDrag, else null.</summary>
+	public static Camera currentCamera;
+
+	/// <summary>The screen position of the pointer whose event was sent last.</summary>
+	public static Vector2 lastTouchPosition;
 
 	public KeyCode submitKey0 = KeyCode.Return;
 	public KeyCode submitKey1 = KeyCode.JoystickButton0;
@@ -131,6 +138,8 @@ public class UICamera : MonoBehaviour
 				Touch touch = Input.GetTouch(i);
 				if (touch.phase == TouchPhase.Began)
 					PointerDown(touch.fingerId, touch.position);
+				else if (touch.phase == TouchPhase.Moved)
+					PointerMove(touch.fingerId, touch.position, touch.deltaPosition);
 				else if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
 					PointerUp(touch.fingerId, touch.position, touch.phase == TouchPhase.Ended);
 			}
@@ -146,7 +155,23 @@ public class UICamera : MonoBehaviour
 		if (go == null) return;
 		mPressed[id] = go;
 		selectedObject = go;
-		Notify(go, "OnPress", true);
+		NotifyAt(go, "OnPress", true, screenPos);
+	}
+
+	void PointerMove (int id, Vector3 screenPos, Vector2 delta)
+	{
+		GameObject go;
+		if (mPressed.TryGetValue(id, out go) && go != null)
+			NotifyAt(go, "OnDrag", delta, screenPos);
+	}
+
+	/// <summary>Sends a pointer's event with currentCamera and lastTouchPosition set while it goes.</summary>
+	void NotifyAt (GameObject go, string funcName, object obj, Vector3 screenPos)
+	{
+		lastTouchPosition = screenPos;
+		currentCamera = GetComponent<Camera>();
+		Notify(go, funcName, obj);
+		currentCamera = null;
 	}
 
 	void PointerUp (int id, Vector3 screenPos, bool canClick)

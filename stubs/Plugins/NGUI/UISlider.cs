@@ -1,6 +1,7 @@
-// Stand-in for NGUI's UISlider: a value from 0 to 1, optionally in steps, changed by code or,
-// while selected, by the left and right arrow keys. Each change calls onValueChange. Nothing is
-// drawn.
+// Stand-in for NGUI's UISlider: a value from 0 to 1, optionally in steps, changed by code, by a
+// touch that presses or drags it (where the finger is along its BoxCollider's length, from the
+// left end at 0 to the right end at 1) or, while selected, by the left and right arrow keys. Each
+// change calls onValueChange. Nothing is drawn.
 using UnityEngine;
 
 public class UISlider : MonoBehaviour
@@ -26,6 +27,32 @@ public class UISlider : MonoBehaviour
 			mValue = v;
 			if (onValueChange != null) onValueChange(v);
 		}
+	}
+
+	void OnPress (bool pressed)
+	{
+		if (pressed) SetFromTouch();
+	}
+
+	void OnDrag (Vector2 delta)
+	{
+		SetFromTouch();
+	}
+
+	/// <summary>
+	/// Projects the touch, in the UI camera's screen space, onto the line from the collider's left
+	/// end to its right end. Presses that no touch sent (keys, or by name) leave the value.
+	/// </summary>
+	void SetFromTouch ()
+	{
+		Camera cam = UICamera.currentCamera;
+		BoxCollider box = GetComponent<BoxCollider>();
+		if (!enabled || cam == null || box == null) return;
+		Vector3 half = new Vector3(box.size.x * 0.5f, 0f, 0f);
+		Vector2 left = cam.WorldToScreenPoint(transform.TransformPoint(box.center - half));
+		Vector2 along = (Vector2)cam.WorldToScreenPoint(transform.TransformPoint(box.center + half)) - left;
+		if (along.sqrMagnitude > 0f)
+			sliderValue = Vector2.Dot(UICamera.lastTouchPosition - left, along) / along.sqrMagnitude;
 	}
 
 	void OnKey (KeyCode key)
