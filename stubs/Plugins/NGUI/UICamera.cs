@@ -2,9 +2,9 @@
 // Events are messages sent to the object (and copied to genericEventHandler): a mouse or touch
 // press on a collider sends OnPress(true) and selects it, a touch that moves sends OnDrag(delta)
 // to what it pressed, the release sends OnPress(false) and, over the same object, OnClick; while a
-// touch's press or drag is sent, currentCamera and lastTouchPosition tell where it is; the arrow keys send OnKey(key) to the selected object (which
-// UIButtonKeys and UISlider act on); a submit key presses and clicks the selected object.
-// Nothing is drawn.
+// touch's press or drag is sent, currentCamera and lastTouchPosition tell where it is (UISlider
+// reads them); the arrow keys send OnKey(key) to the selected object (which UIButtonKeys and
+// UISlider act on); a submit key presses and clicks the selected object. Nothing is drawn.
 using System.Collections.Generic;
 using UnityEngine;
 
