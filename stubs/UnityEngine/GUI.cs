@@ -1,7 +1,8 @@
 // Part of the stand-in for Unity's engine (not Unity's code): the immediate-mode GUI draws
 // nothing. A button reports a click, and a text area an edit, only when the host has queued one
 // (Host.ClickGUI and Host.TypeGUI); otherwise buttons stay unclicked and text areas
-// hand their text back unchanged.
+// hand their text back unchanged. The copy buffer keeps its text in memory and logs what is copied
+// (Debug.Log).
 using System;
 using System.Collections.Generic;
 
@@ -86,8 +87,14 @@ namespace UnityEngine
         /// <summary>The control with keyboard focus; 0 for none.</summary>
         public static int keyboardControl;
 
-        /// <summary>The clipboard (kept in memory).</summary>
-        internal static string systemCopyBuffer { get; set; } = "";
+        static string copyBuffer = "";
+
+        /// <summary>The clipboard (kept in memory); what is copied is written to the log.</summary>
+        internal static string systemCopyBuffer
+        {
+            get { return copyBuffer; }
+            set { copyBuffer = value; Debug.Log("GUIUtility.systemCopyBuffer " + value); }
+        }
 
         /// <summary>The state object of a control, made on first use and kept for its id.</summary>
         public static object GetStateObject(Type t, int controlID)

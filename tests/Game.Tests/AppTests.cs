@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -20,9 +19,8 @@ public class AppTests
 
 		Host.ClickGUI("Story line to Clipboard");
 		Host.Step(Play.Frame);
-		// Read as the editor writes it: GUIUtility's hidden copy buffer.
-		string copied = (string)typeof(GUIUtility).GetProperty("systemCopyBuffer", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-		Assert.Equal("yield return StartCoroutine( \"Say\", new object[] {DialogueCharacter.HERBERT, \"Hey \\\"you\\\"\\nthere\"});", copied);
+		// The copy buffer logs what the editor copies.
+		Assert.Contains("GUIUtility.systemCopyBuffer yield return StartCoroutine( \"Say\", new object[] {DialogueCharacter.HERBERT, \"Hey \\\"you\\\"\\nthere\"});", Host.Log);
 	}
 
 	[Fact]
