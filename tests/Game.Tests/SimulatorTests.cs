@@ -26,10 +26,8 @@ public class SimulatorTests
 		BaseFighter player = MainGame.Instance.Player;
 		BaseFighter enemy = mission.enemyShips[0];
 		GameObject bnRocket = GameObject.Find("BnRocket");
-		bool hit = false;
 		for (int frame = 0; frame < 60 * 30 && enemy != null; frame++)
 		{
-			hit |= Damaged(enemy);
 			Vector3 local = player.transform.InverseTransformPoint(enemy.transform.position);
 			float angle = Mathf.Atan2(local.x, local.z) * Mathf.Rad2Deg;
 			Host.SetKey(KeyCode.RightArrow, angle > 3f);
@@ -39,9 +37,10 @@ public class SimulatorTests
 				UICamera.Notify(bnRocket, "OnPress", true);
 			Host.Step(Frame);
 		}
-		// Hit, then gone in a simulator explosion.
-		Assert.True(hit);
+		// The player's shot destroyed it (not the duck's): the game counts the player's kill, then
+		// the ship is gone in a simulator explosion.
 		Assert.True(enemy == null);
+		Assert.Equal("Combatant destroyed: EnemyShip0", Host.Log[Host.Log.IndexOf("Player shot one down!") + 1]);
 		Assert.NotNull(GameObject.Find("ExplosionMediumSim(Clone)"));
 		Assert.Equal(2, MainGame.Instance.HostileShips.Count);
 		Host.SetKey(KeyCode.Space, false);
@@ -79,15 +78,6 @@ public class SimulatorTests
 		Assert.Equal(2, second.FindAll(f => f.GetComponent<WingGroupMember>().groupID == "A").Count);
 		Assert.Equal(2, second.FindAll(f => f.GetComponent<WingGroupMember>().groupID == "B").Count);
 		Assert.DoesNotContain(second, f => first.Contains(f));
-	}
-
-	/// <summary>Whether a ship has lost armour or shield strength.</summary>
-	static bool Damaged(BaseShip ship)
-	{
-		for (int i = 0; i < ship.Shields.NumShields; i++)
-			if (ship.Shields.GetShield(i) < ship.Shields.GetShieldMax(i))
-				return true;
-		return ship.Armor < ship.MaxArmor;
 	}
 
 	/// <summary>The fighters in play: active and not cleared away.</summary>
