@@ -14,6 +14,9 @@ public static partial class Scenes
 	/// <summary>The model that the targeting screen shows for a ship.</summary>
 	const string TargetModel = "InGameGUI/TargetModels/TargetModel";
 
+	/// <summary>The model that the targeting screen shows for a capital ship: with its phase shield.</summary>
+	const string TargetModelCapital = "InGameGUI/TargetModels/TargetModelCapital";
+
 	/// <summary>
 	/// What a mission's own part gets to wire: the shared objects that mission scripts refer to.
 	/// Objects added by the mission belong under <see cref="Root"/> (hidden ones stay hidden).
@@ -130,7 +133,7 @@ public static partial class Scenes
 	/// <summary>
 	/// A ship as the game finds one: the ship script on a root (active, unless under an inactive
 	/// parent), its ActiveObject, a WingGroupMember, the model, a trigger sphere child that reports
-	/// to the ship, and the model the targeting screen shows.
+	/// to the ship, and the model the targeting screen shows (a capital ship's shows its phase shield).
 	/// </summary>
 	public static T Ship<T>(string name, GameObject parent, string groupID, float radius) where T : BaseShip
 	{
@@ -138,7 +141,7 @@ public static partial class Scenes
 		GameObject model = Make("ShipModel", go);
 		T ship = go.AddComponent<T>();
 		ship.shipModel = model;
-		ship.targetModelPrefab = (GameObject)Resources.Load(TargetModel);
+		ship.targetModelPrefab = (GameObject)Resources.Load(ship is CapitalShip ? TargetModelCapital : TargetModel);
 		go.AddComponent<ActiveObject>().mainBehaviour = ship;
 		go.AddComponent<WingGroupMember>().groupID = groupID;
 		GameObject trigger = Make("Collider", go);

@@ -94,8 +94,9 @@ public static partial class Scenes
 	/// Mission12: Herbert (DuckController) shows the barrel roll; the satellite group, which the
 	/// mission turns to the player's heading, holds Waypoint XS-1 with the satellite to inspect, an
 	/// asteroid field on the way, the ion trail beyond it with a second asteroid field, and the
-	/// trigger at the trail's end; the enemy fleet and its two fighter waves (groups 1 and 2, three on
-	/// Hard in the second) wait hidden; the carrier sits under carrierParent.
+	/// trigger at the trail's end; the enemy fleet (its ships jump out ten seconds after it shows)
+	/// and its two fighter waves (groups 1 and 2, three on Hard in the second) wait hidden; the
+	/// carrier sits under carrierParent.
 	/// </summary>
 	static void WireMission12(Mission12 mission, MissionScene scene)
 	{
@@ -128,6 +129,8 @@ public static partial class Scenes
 			EnemyFreighter freighter = Ship<EnemyFreighter>("EnemyFreighter" + (i + 1), mission.enemyFleetParent, "Fleet", 30f);
 			freighter.affinity = Affinity.HOSTILE;
 			freighter.transform.localPosition = new Vector3(80f + i * 120f, 0f, 1200f);
+			JumpOutAfterTimeController pilot = freighter.gameObject.AddComponent<JumpOutAfterTimeController>();
+			pilot.hintDontAvoidCollisions = pilot.hintDontEvadeFire = pilot.hintDontChangeState = true;
 		}
 		mission.enemyFighterParent = Make("EnemyFighters", root, false);
 		Early.Wing<EnemyFighterScout, FighterController>("Raptor", mission.enemyFighterParent, "1", new Vector3(0f, 0f, 250f), 2);

@@ -214,7 +214,7 @@ public static partial class Scenes
 			dn.targetScreenDummy = dummy.AddComponent<DreadnoughtTargetDummy>();
 			dn.targetScreenDummy.shipModel = Make("ShipModel", dummy);
 			dn.targetScreenDummy.affinity = Affinity.HOSTILE;
-			dn.targetScreenDummy.targetModelPrefab = (GameObject)Resources.Load(TargetModel);
+			dn.targetScreenDummy.targetModelPrefab = (GameObject)Resources.Load(TargetModelCapital);
 			dummy.AddComponent<ActiveObject>().mainBehaviour = dn.targetScreenDummy;
 
 			dn.enemyFightersParent = Make("EnemyFighters", go);

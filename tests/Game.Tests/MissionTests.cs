@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 6, 7 and 8's failure: Mission10 flown, paused and lost, in the example's mission scene.</summary>
+/// <summary>Jobs 6, 7 and 8's failure: Mission10 flown, its shield screen hit, paused and lost, in the example's mission scene.</summary>
 public class MissionTests
 {
 	const float Frame = Play.Frame;
@@ -64,6 +64,22 @@ public class MissionTests
 		Assert.Contains("Flurry: logEvent Tutorial-9-Landing", Host.Log);
 		Host.Run(0.5f, Frame);
 		Assert.Equal("MissionHub", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void AHitShowsOnTheShieldScreensSectionAndArmour()
+	{
+		StartMission10();
+		BaseFighter player = MainGame.Instance.Player;
+		Transform model = MainGame.Instance.InGameGUI.shieldScreen.transform.Find("ShieldScreenLight(Clone)");
+		UISprite front = model.Find("Shield0").GetComponent<UISprite>(), hull = model.Find("ShieldScreenShip").GetComponent<UISprite>();
+		Assert.Equal(Constants.SHIELD_COLORS[3], front.color);
+		Assert.Equal(Constants.SHIELD_COLORS[3], hull.color);
+		// From ahead: the front section's 40 gone, 10 on the armour's 30.
+		player.AddDamage(50f, player.transform.forward);
+		Host.Step(Frame);
+		Assert.Equal(Constants.SHIELD_COLORS[0], front.color);
+		Assert.Equal(Constants.SHIELD_COLORS[2], hull.color);
 	}
 
 	[Fact]
