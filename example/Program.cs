@@ -23,7 +23,8 @@ static class Program
   --type TEXT@T        at T seconds, type TEXT into the OnGUI text area
   --memory-warning T   at T seconds, iOS warns the app (AppController) of low memory
   --background T+D     at T seconds, the app goes to the background for D seconds
-  --scene NAME         start at scene NAME instead of the intro (AIArena, SpeechBubbleTest)
+  --scene NAME         start at scene NAME instead of the intro (AIArena, SpeechBubbleTest,
+                       MissionTest1, MissionTest2)
   --tap-story [S]      every S seconds (default 1), tap the story's ClickHandler when it is there";
 
 	class Cue

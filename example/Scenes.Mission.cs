@@ -38,6 +38,8 @@ public static partial class Scenes
 		RegisterMissions3();
 		Host.RegisterScene("SimulatorMission", BuildSimulatorMission);
 		Host.RegisterScene("AIArena", BuildAIArena);
+		Host.RegisterScene("MissionTest1", () => BuildMission<MissionTest1>(WireMissionTest1));
+		Host.RegisterScene("MissionTest2", () => BuildMission<MissionTest2>((mission, scene) => { }));
 	}
 
 	/// <summary>

@@ -154,7 +154,6 @@ public static partial class Scenes
 			GameObject go = dn.gameObject;
 			go.SetActive(active);
 			dn.affinity = Affinity.HOSTILE;
-			go.transform.localPosition = position;
 			dn.firstPartCollider = go.transform.Find("Collider").gameObject;
 			dn.secondPartCollider = Make("SecondPartCollider", go);
 			SphereCollider second = dn.secondPartCollider.AddComponent<SphereCollider>();
@@ -221,6 +220,8 @@ public static partial class Scenes
 			dn.enemyFighterPrefab = (GameObject)Resources.Load("Ships/EnemyFighterScout/EnemyFighterScout");
 			dn.minePrefab = (GameObject)Resources.Load("Ships/EnemyDreadnought/DreadnoughtMine");
 			dn.mineParent = Make("Mines", go).transform;
+			// Placed once its parts are in place (a part made later would keep its world position).
+			go.transform.localPosition = position;
 			return dn;
 		}
 	}
@@ -233,6 +234,7 @@ public static partial class Scenes
 	static void WireMission43(Mission43 mission, MissionScene scene)
 	{
 		GameObject root = scene.Root;
+		scene.Carrier.landingPoint.GetComponent<Collider>().enabled = false;
 		mission.cruiser1 = Late.Cruiser("Cruiser1", root, "Cruiser1", new Vector3(-200f, 0f, 700f), scene.Carrier);
 		mission.cruiser2 = Late.Cruiser("Cruiser2", root, "Cruiser2", new Vector3(250f, 0f, 750f), scene.Carrier);
 		mission.cruiser2.gameObject.SetActive(false);
@@ -273,7 +275,7 @@ public static partial class Scenes
 		mission.cruiser2b = Late.Cruiser("Cruiser2b", mission.cruiser2Parent, "Cruiser2", new Vector3(200f, 0f, 350f), null);
 		Late.Swarm("SwarmLeader", mission.cruiser2Parent, "Swarm2", new Vector3(0f, 0f, 250f));
 
-		mission.wingman = Late.Fighter<FriendlyFighterMedium, WingmanAIController>("Specter", root, "Specter", Affinity.FRIENDLY, new Vector3(40f, 0f, 60f));
+		mission.wingman = Late.Fighter<FriendlyFighterMedium, WingmanAIController>("Specter", root, "Player", Affinity.FRIENDLY, new Vector3(40f, 0f, 60f));
 		mission.shipWreckField = Late.Debris<ShipWreckageField>("ShipWreckField", root, new Vector3(400f, 0f, 700f), 250f, "Debris/ShipWreck/ShipWreckDebris").gameObject;
 		mission.shipWreckField.GetComponent<ShipWreckageField>().debrisPrefabs = new[] { mission.shipWreckField.GetComponent<ShipWreckageField>().debrisPrefab };
 
@@ -291,6 +293,9 @@ public static partial class Scenes
 	{
 		GameObject root = scene.Root;
 		mission.carrierParent = Parts.CarrierParent(scene);
+		// On the way home the script holds the carrier about 89 below the player's plane while the
+		// player is over its stern (Mission51.cs:260-267): the landing point sits that much higher.
+		scene.Carrier.landingPoint.transform.localPosition = new Vector3(0f, 89f, -150f);
 		Parts.Trigger<EventTrigger>("EventTriggerRemoveDiscordia", root, new Vector3(0f, 0f, 450f), 120f);
 		mission.waypoint1 = Parts.Waypoint("Waypoint1", root, "Waypoint Alpha", new Vector3(0f, 0f, 800f), true);
 		mission.waypoint2 = Parts.Waypoint("Waypoint2", root, "Waypoint Beta", Vector3.zero, false);
@@ -351,6 +356,7 @@ public static partial class Scenes
 	static void WireMission53(Mission53 mission, MissionScene scene)
 	{
 		GameObject root = scene.Root;
+		scene.Carrier.landingPoint.GetComponent<Collider>().enabled = false;
 		mission.wave1Escort = Make("Wave1Escort", root);
 		Late.Wing<EnemyFighterMediumAce, EnemyMediumAIController>("HorrendousSister", mission.wave1Escort, "Escort1", Affinity.HOSTILE, new Vector3(0f, 0f, 550f), 2);
 		mission.wave1Torpedoships = Make("Wave1Torpedoships", root);
@@ -380,9 +386,9 @@ public static partial class Scenes
 		Parts.Trigger<EventTrigger>("EventTriggerRemoveDiscordia", root, new Vector3(0f, 0f, 350f), 120f);
 		mission.waypoint1 = Parts.Waypoint("Waypoint1", root, "Jump Point", new Vector3(0f, 0f, 700f), true);
 		mission.waypoint2 = Parts.Waypoint("Waypoint2", root, "Waypoint Beta", Vector3.zero, false);
-		mission.peter = Late.Fighter<FriendlyFighterElite, WingmanAIController>("Peterbot", root, "Wingmen", Affinity.FRIENDLY, new Vector3(-40f, 0f, 60f));
-		mission.specter = Late.Fighter<FriendlyFighterElite, WingmanAIController>("Specter", root, "Wingmen", Affinity.FRIENDLY, new Vector3(40f, 0f, 60f));
-		mission.genghis = Late.Fighter<FriendlyBomber, WingmanAIController>("Genghis", root, "Genghis", Affinity.FRIENDLY, new Vector3(0f, 0f, 40f));
+		mission.peter = Late.Fighter<FriendlyFighterElite, WingmanAIController>("Peterbot", root, "Player", Affinity.FRIENDLY, new Vector3(-40f, 0f, 60f));
+		mission.specter = Late.Fighter<FriendlyFighterElite, WingmanAIController>("Specter", root, "Player", Affinity.FRIENDLY, new Vector3(40f, 0f, 60f));
+		mission.genghis = Late.Fighter<FriendlyBomber, WingmanAIController>("Genghis", root, "Player", Affinity.FRIENDLY, new Vector3(0f, 0f, 40f));
 
 		mission.cruiserParent = Make("CruiserParent", root, false);
 		Late.Cruiser("Cruiser", mission.cruiserParent, "Cruiser", new Vector3(-400f, 0f, 350f), null);
@@ -429,9 +435,9 @@ public static partial class Scenes
 	{
 		GameObject root = scene.Root;
 		mission.dreadnought = Late.Dreadnought("Dreadnought", root, Vector3.zero, false);
-		mission.genghis = Late.Fighter<FriendlyBomber, WingmanAIController>("Genghis", root, "Wingmen", Affinity.FRIENDLY, new Vector3(-40f, 0f, 60f));
-		mission.specter = Late.Fighter<FriendlyFighterElite, WingmanAIController>("Specter", root, "Wingmen", Affinity.FRIENDLY, new Vector3(40f, 0f, 60f));
-		mission.jacques = Late.Fighter<FriendlyBomber, WingmanAIController>("Jacques", root, "Wingmen", Affinity.FRIENDLY, new Vector3(0f, 0f, 40f));
+		mission.genghis = Late.Fighter<FriendlyBomber, WingmanAIController>("Genghis", root, "Player", Affinity.FRIENDLY, new Vector3(-40f, 0f, 60f));
+		mission.specter = Late.Fighter<FriendlyFighterElite, WingmanAIController>("Specter", root, "Player", Affinity.FRIENDLY, new Vector3(40f, 0f, 60f));
+		mission.jacques = Late.Fighter<FriendlyBomber, WingmanAIController>("Jacques", root, "Player", Affinity.FRIENDLY, new Vector3(0f, 0f, 40f));
 		mission.wingmen = new List<BaseShip> { mission.genghis, mission.specter, mission.jacques };
 	}
 
@@ -448,7 +454,7 @@ public static partial class Scenes
 		Parts.Trigger<EventTrigger>("EventTriggerWeakpoints", root, new Vector3(0f, 0f, 450f), 150f);
 		mission.earth = Make("Earth", root, false);
 		mission.wingmen = Make("Wingmen", root, false);
-		Late.Fighter<FriendlyFighterElite, WingmanAIController>("Specter", mission.wingmen, "Wingmen", Affinity.FRIENDLY, Vector3.zero);
-		Late.Fighter<FriendlyBomber, WingmanAIController>("Genghis", mission.wingmen, "Wingmen", Affinity.FRIENDLY, Vector3.zero);
+		Late.Fighter<FriendlyFighterElite, WingmanAIController>("Specter", mission.wingmen, "Player", Affinity.FRIENDLY, Vector3.zero);
+		Late.Fighter<FriendlyBomber, WingmanAIController>("Genghis", mission.wingmen, "Player", Affinity.FRIENDLY, Vector3.zero);
 	}
 }

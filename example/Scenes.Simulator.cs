@@ -1,6 +1,7 @@
 // Not Unity's: the host's part. The training simulator (SimulatorMission, which the hub's Simulator
-// loads) and the AI arena (AIArena, a scene opened on its own): the shared mission scene with each
-// one's own objects on top. Only the objects and paths that the scripts find are built.
+// loads), the AI arena and the test missions (AIArena, MissionTest1 and MissionTest2, scenes opened
+// on their own): the shared mission scene with each one's own objects on top. Only the objects and
+// paths that the scripts find are built.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -64,5 +65,21 @@ public static partial class Scenes
 			arena.prefabB = (GameObject)Resources.Load("AIArena/FighterB");
 			arena.target = scene.Player;
 		});
+	}
+
+	/// <summary>
+	/// MissionTest1: straight ahead, the trigger that sends in two Raptors (EnemyTriggerDart) and
+	/// Waypoint1; beyond them the trigger that sends in two Tackycephalos (EnemyTriggerTestShip) and
+	/// Waypoint2, where the mission is complete. The jumps between them are the player's.
+	/// </summary>
+	static void WireMissionTest1(MissionTest1 mission, MissionScene scene)
+	{
+		GameObject root = scene.Root;
+		EnemySpawnTrigger dart = Parts.Trigger<EnemySpawnTrigger>("EnemyTriggerDart", root, new Vector3(0f, 0f, 450f), 120f);
+		dart.ships.AddRange(Late.Wing<EnemyFighterScout, FighterController>("Raptor", root, "Dart", Affinity.HOSTILE, Vector3.zero, 2).ToArray());
+		mission.waypoints.Add(Parts.Waypoint("Waypoint1", root, "Waypoint Alpha", new Vector3(0f, 0f, 1300f), true));
+		EnemySpawnTrigger test = Parts.Trigger<EnemySpawnTrigger>("EnemyTriggerTestShip", root, new Vector3(0f, 0f, 1800f), 120f);
+		test.ships.AddRange(Late.Wing<EnemyFighterMedium, EnemyMediumAIController>("Tackycephalos", root, "TestShip", Affinity.HOSTILE, Vector3.zero, 2).ToArray());
+		mission.waypoints.Add(Parts.Waypoint("Waypoint2", root, "Waypoint Beta", new Vector3(0f, 0f, 2600f), false));
 	}
 }
