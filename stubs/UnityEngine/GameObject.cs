@@ -18,10 +18,6 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
 
         internal GameObject(string name, bool template)
         {
@@ -83,18 +79,10 @@ namespace UnityEngine
             foreach (Transform c in t.m_children) SetFlagRecursively(c, state);
         }
 
-        public bool CompareTag(string tag) { return this.tag == tag; }
-
         // ---- components ----
 
         public Component AddComponent(Type componentType) { return SceneRuntime.AddComponent(this, componentType); }
         public T AddComponent<T>() where T : Component { return (T)SceneRuntime.AddComponent(this, typeof(T)); }
-        public Component AddComponent(string className)
-        {
-            Type t = TypeFinder.Find(className);
-            if (t == null) { Debug.LogError("AddComponent: class '" + className + "' not found"); return null; }
-            return AddComponent(t);
-        }
 
         internal IEnumerable<Component> LiveComponents()
         {
@@ -109,12 +97,6 @@ namespace UnityEngine
             return null;
         }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in m_components)
-                if (!c.m_destroyed && (c.GetType().Name == type || c.GetType().FullName == type)) return c;
-            return null;
-        }
 
         public Component[] GetComponents(Type type)
         {
@@ -131,8 +113,6 @@ namespace UnityEngine
             return all.Length > 0 ? all[0] : null;
         }
         public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
-
-        public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
         public Component[] GetComponentsInChildren(Type type, bool includeInactive)
         {
             List<Component> r = new List<Component>();
@@ -151,43 +131,13 @@ namespace UnityEngine
             foreach (Transform child in t.m_children) Collect(child, type, includeInactive, r);
         }
 
-        public Component GetComponentInParent(Type type)
-        {
-            for (Transform t = m_transform; t != null; t = t.m_parent)
-            {
-                if (!t.m_gameObject.ActiveChain) continue;
-                Component c = t.m_gameObject.GetComponent(type);
-                if (c != null) return c;
-            }
-            return null;
-        }
-        public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
-        public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            List<T> r = new List<T>();
-            for (Transform t = m_transform; t != null; t = t.m_parent)
-            {
-                if (!includeInactive && !t.m_gameObject.ActiveChain) continue;
-                foreach (Component c in t.m_gameObject.GetComponents(typeof(T))) r.Add((T)(object)c);
-            }
-            return r.ToArray();
-        }
-
         // ---- messages ----
 
         public void SendMessage(string methodName) { SceneRuntime.SendMessage(this, methodName, null, false, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value) { SceneRuntime.SendMessage(this, methodName, value, true, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, SendMessageOptions options) { SceneRuntime.SendMessage(this, methodName, null, false, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options) { SceneRuntime.SendMessage(this, methodName, value, true, options); }
-        public void SendMessageUpwards(string methodName) { SceneRuntime.SendMessageUpwards(this, methodName, null, false, SendMessageOptions.RequireReceiver); }
-        public void SendMessageUpwards(string methodName, object value) { SceneRuntime.SendMessageUpwards(this, methodName, value, true, SendMessageOptions.RequireReceiver); }
-        public void SendMessageUpwards(string methodName, SendMessageOptions options) { SceneRuntime.SendMessageUpwards(this, methodName, null, false, options); }
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { SceneRuntime.SendMessageUpwards(this, methodName, value, true, options); }
-        public void BroadcastMessage(string methodName) { SceneRuntime.BroadcastMessage(this, methodName, null, false, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, object parameter) { SceneRuntime.BroadcastMessage(this, methodName, parameter, true, SendMessageOptions.RequireReceiver); }
         public void BroadcastMessage(string methodName, SendMessageOptions options) { SceneRuntime.BroadcastMessage(this, methodName, null, false, options); }
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { SceneRuntime.BroadcastMessage(this, methodName, parameter, true, options); }
 
         // ---- finding ----
 
@@ -211,21 +161,6 @@ namespace UnityEngine
             foreach (GameObject go in SceneRuntime.Objects())
                 if (go.name == name && go.activeInHierarchy) return go;
             return null;
-        }
-
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (GameObject go in SceneRuntime.Objects())
-                if (go.tag == tag && go.activeInHierarchy) return go;
-            return null;
-        }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> r = new List<GameObject>();
-            foreach (GameObject go in SceneRuntime.Objects())
-                if (go.tag == tag && go.activeInHierarchy) r.Add(go);
-            return r.ToArray();
         }
     }
 }

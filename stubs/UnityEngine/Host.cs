@@ -72,10 +72,7 @@ namespace UnityEngine
         }
 
         public static void SetKey(KeyCode key, bool held) { Input.SetKey(key, held); }
-        public static void SetAxis(string name, float value) { Input.SetAxis(name, value); }
         public static void SetTouches(params Touch[] t) { Input.SetTouches(t); }
-        public static void SetMouse(Vector3 pos, int button, bool held) { Input.SetMouse(pos, button, held); }
-        public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
 
         /// <summary>The next GUI button drawn with this text reports a click.</summary>
         public static void ClickGUI(string text) { GUI.Click(text); }

@@ -91,12 +91,6 @@ namespace UnityEngine
 
         public void SetVector(string propertyName, Vector4 value) { vectors[propertyName] = value; }
 
-        public Vector4 GetVector(string propertyName)
-        {
-            Vector4 value;
-            return vectors.TryGetValue(propertyName, out value) ? value : Vector4.zero;
-        }
-
         public void SetTexture(string propertyName, Texture value) { textures[propertyName] = value; }
 
         public Texture GetTexture(string propertyName)

@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine (part of the UnityEngine stand-in): MonoBehaviour - coroutines, Invoke and print.
+// Stand-in for Unity's engine (part of the UnityEngine stand-in): MonoBehaviour - coroutines and Invoke.
 // The lifecycle messages (Awake, OnEnable, Start, Update, ...) are called by SceneRuntime through reflection.
 using System;
 using System.Collections;
@@ -13,21 +13,14 @@ namespace UnityEngine
         {
             public string method;
             public float time;
-            public float repeatRate;
-            public bool repeating;
         }
 
         [NonSerialized] internal readonly List<Coroutine> m_coroutines = new List<Coroutine>();
         [NonSerialized] internal readonly List<Invocation> m_invokes = new List<Invocation>();
 
-        public bool useGUILayout { get; set; } = true;
-
-        public static void print(object message) { Debug.Log(message); }
-
         // ---- coroutines ----
 
         public Coroutine StartCoroutine(IEnumerator routine) { return StartCoroutine(routine, null); }
-        public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine, null); }
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 
         /// <summary>Starts the coroutine method of that name, passing value when it takes one argument.</summary>
@@ -58,23 +51,6 @@ namespace UnityEngine
             return c;
         }
 
-        public void StopCoroutine(string methodName)
-        {
-            foreach (Coroutine c in m_coroutines.ToArray())
-                if (c.methodName == methodName) SceneRuntime.Finish(c);
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in m_coroutines.ToArray())
-                if (ReferenceEquals(c.routine, routine)) SceneRuntime.Finish(c);
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null && ReferenceEquals(routine.owner, this)) SceneRuntime.Finish(routine);
-        }
-
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in m_coroutines.ToArray()) SceneRuntime.Finish(c);
@@ -87,14 +63,6 @@ namespace UnityEngine
             m_invokes.Add(new Invocation { method = methodName, time = Time.time + time });
         }
 
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            m_invokes.Add(new Invocation { method = methodName, time = Time.time + time, repeatRate = repeatRate, repeating = true });
-        }
-
         public void CancelInvoke() { m_invokes.Clear(); }
-        public void CancelInvoke(string methodName) { m_invokes.RemoveAll(i => i.method == methodName); }
-        public bool IsInvoking() { return m_invokes.Count > 0; }
-        public bool IsInvoking(string methodName) { return m_invokes.Exists(i => i.method == methodName); }
     }
 }

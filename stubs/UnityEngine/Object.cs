@@ -21,10 +21,6 @@ namespace UnityEngine
         internal virtual string GetName() { return m_name; }
         internal virtual void SetName(string value) { m_name = value; }
 
-        public HideFlags hideFlags { get; set; }
-
-        public int GetInstanceID() { return m_id; }
-
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
         internal static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.m_destroyed; }
@@ -56,10 +52,7 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) { SceneRuntime.Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t) { SceneRuntime.Destroy(obj, t); }
-        public static void DestroyObject(Object obj) { SceneRuntime.Destroy(obj, 0f); }
-        public static void DestroyObject(Object obj, float t) { SceneRuntime.Destroy(obj, t); }
         public static void DestroyImmediate(Object obj) { SceneRuntime.DestroyNow(obj); }
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { SceneRuntime.DestroyNow(obj); }
 
         public static Object Instantiate(Object original) { return Cloner.Instantiate(original, null, null); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Instantiate(original, position, rotation); }
@@ -85,8 +78,6 @@ namespace UnityEngine
             List<Object> found = SceneRuntime.FindObjectsOfType(type);
             return found.Count > 0 ? found[0] : null;
         }
-        public static Object[] FindSceneObjectsOfType(Type type) { return FindObjectsOfType(type); }
         public static T[] FindObjectsOfType<T>() where T : Object { return SceneRuntime.FindObjectsOfType(typeof(T)).ConvertAll(o => (T)o).ToArray(); }
-        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
     }
 }

@@ -83,7 +83,6 @@ namespace UnityEngine
             object v;
             return Values.TryGetValue(key, out v) && v is int i ? i : defaultValue;
         }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
         public static float GetFloat(string key, float defaultValue)
         {
             object v;

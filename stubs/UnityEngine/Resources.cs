@@ -78,27 +78,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
-
-        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-
-        public static Object[] LoadAll(string path, Type systemTypeInstance)
-        {
-            List<Object> r = new List<Object>();
-            string dir = Path.Combine(Host.ResourcesFolder, path.Replace('\\', '/'));
-            if (!Directory.Exists(dir)) return r.ToArray();
-            List<string> files = new List<string>(Directory.GetFiles(dir, "*", SearchOption.AllDirectories));
-            files.Sort(string.CompareOrdinal);
-            foreach (string f in files)
-            {
-                Object o = Fit(LoadFile(f), systemTypeInstance);
-                if (o != null) r.Add(o);
-            }
-            return r.ToArray();
-        }
-
-        public static T[] LoadAll<T>(string path) where T : Object { return Array.ConvertAll(LoadAll(path, typeof(T)), o => (T)o); }
-
         /// <summary>Forgets every loaded asset that no live object's component, nor a prefab that one of them holds,
         /// refers to by a field; the next load reads it afresh. Prefabs stay loaded: each load gives the same one.</summary>
         public static AsyncOperation UnloadUnusedAssets()
@@ -127,12 +106,6 @@ namespace UnityEngine
                 if (!(p.Value is GameObject) && !used.Contains(p.Value)) { s_loaded.Remove(p.Key); unloaded++; }
             Debug.Log("Resources: unloaded " + unloaded + " unused assets");
             return new AsyncOperation { isDone = true };
-        }
-
-        public static void UnloadAsset(Object assetToUnload)
-        {
-            foreach (KeyValuePair<string, Object> p in new List<KeyValuePair<string, Object>>(s_loaded))
-                if (ReferenceEquals(p.Value, assetToUnload)) s_loaded.Remove(p.Key);
         }
 
         internal static void Reset() { s_loaded.Clear(); }

@@ -194,7 +194,6 @@ namespace UnityEngine
                 Time.deltaTime = Time.fixedDeltaTime;
                 RunAll("FixedUpdate");
                 Host.RaiseFixedStep();
-                ResumeCoroutines(c => c.waitFor is WaitForFixedUpdate);
                 Time.deltaTime = delta;
             }
 
@@ -216,8 +215,7 @@ namespace UnityEngine
         {
             if (Time.frameCount <= c.yieldFrame) return false;
             object w = c.waitFor;
-            if (w is WaitForEndOfFrame || w is WaitForFixedUpdate) return false;
-            if (w is WaitForSeconds) return Time.time >= c.resumeTime;
+            if (w is WaitForEndOfFrame) return false;
             if (w is Coroutine other) return other.done;
             if (w is AsyncOperation op) return op.isDone;
             return true;
@@ -252,7 +250,6 @@ namespace UnityEngine
                 if (current is IEnumerator nested) { c.stack.Push(nested); continue; }
                 c.waitFor = current;
                 c.yieldFrame = Time.frameCount;
-                if (current is WaitForSeconds w) c.resumeTime = Time.time + w.seconds;
                 return;
             }
         }
@@ -275,8 +272,7 @@ namespace UnityEngine
                 {
                     if (mb.m_destroyed) break;
                     if (inv.time > Time.time || !mb.m_invokes.Contains(inv)) continue;
-                    if (inv.repeating) inv.time += Math.Max(inv.repeatRate, 1e-5f);
-                    else mb.m_invokes.Remove(inv);
+                    mb.m_invokes.Remove(inv);
                     MethodInfo m = FindMethod(mb.GetType(), inv.method, null, false);
                     if (m == null) { Debug.LogError("Trying to Invoke method: " + mb.GetType().Name + "." + inv.method + " couldn't be called."); continue; }
                     Invoke(mb, m, null, false);
@@ -366,14 +362,6 @@ namespace UnityEngine
         {
             if (go.m_destroyed || !go.ActiveChain) return;
             NoReceiver(go, name, Deliver(go, name, value, hasValue), options);
-        }
-
-        internal static void SendMessageUpwards(GameObject go, string name, object value, bool hasValue, SendMessageOptions options)
-        {
-            bool received = false;
-            for (Transform t = go.transform; !ReferenceEquals(t, null); t = t.m_parent)
-                received |= Deliver(t.m_gameObject, name, value, hasValue);
-            NoReceiver(go, name, received, options);
         }
 
         internal static void BroadcastMessage(GameObject go, string name, object value, bool hasValue, SendMessageOptions options)

@@ -21,13 +21,6 @@ namespace UnityEngine
         /// <summary>A blank texture, as a placeholder art file gives: no pixels.</summary>
         internal Texture2D() { }
 
-        public Texture2D(int width, int height)
-        {
-            m_Width = width;
-            m_Height = height;
-            pixels = new Color[width * height];
-        }
-
         /// <summary>
         /// The pixel at (x, y), counted from the bottom left; coordinates outside the texture
         /// repeat it. A texture without pixels reads clear.
@@ -40,27 +33,11 @@ namespace UnityEngine
             y = ((y % m_Height) + m_Height) % m_Height;
             return pixels[y * m_Width + x];
         }
-
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x < 0 || y < 0 || x >= m_Width || y >= m_Height)
-                return;
-            pixels[y * m_Width + x] = color;
-        }
-
-        /// <summary>Uploads the pixels in Unity; here they are read directly.</summary>
-        public void Apply() { }
     }
 
     public class RenderTexture : Texture
     {
         internal RenderTexture() { }
-
-        public RenderTexture(int width, int height, int depth)
-        {
-            m_Width = width;
-            m_Height = height;
-        }
     }
 
     public class Cubemap : Texture

@@ -12,11 +12,8 @@ namespace UnityEngine
         public static float smoothDeltaTime { get; internal set; }
         public static float fixedTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
         public static int frameCount { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
-        public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
-        public static int captureFramerate { get; set; }
         internal static float levelLoadTime;
 
         public static float timeScale

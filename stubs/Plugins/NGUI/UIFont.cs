@@ -10,8 +10,6 @@ public class UIFont : MonoBehaviour
 	public enum SymbolStyle
 	{
 		None,
-		Uncolored,
-		Colored,
 	}
 
 	/// <summary>Advance of one character, in line heights.</summary>

@@ -7,20 +7,13 @@ public abstract class UIWidget : MonoBehaviour
 {
 	public enum Pivot
 	{
-		TopLeft,
-		Top,
-		TopRight,
 		Left,
 		Center,
 		Right,
-		BottomLeft,
-		Bottom,
-		BottomRight,
 	}
 
 	Color mColor = Color.white;
 	Pivot mPivot = Pivot.Center;
-	int mDepth = 0;
 
 	public Color color
 	{
@@ -38,11 +31,5 @@ public abstract class UIWidget : MonoBehaviour
 	{
 		get { return mPivot; }
 		set { mPivot = value; }
-	}
-
-	public int depth
-	{
-		get { return mDepth; }
-		set { mDepth = value; }
 	}
 }

@@ -23,11 +23,6 @@ public static class ObjectPool
         return Spawn(prefab, Vector3.zero, Quaternion.identity);
     }
 
-    public static T Spawn<T>(T prefab, Vector3 position) where T : Component
-    {
-        return Spawn(prefab, position, Quaternion.identity);
-    }
-
     /// <summary>Reuses an idle instance of the prefab's pool, or makes a new one, at the position and rotation, active.</summary>
     public static T Spawn<T>(T prefab, Vector3 position, Quaternion rotation) where T : Component
     {

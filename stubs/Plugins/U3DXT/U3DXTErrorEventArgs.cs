@@ -6,11 +6,6 @@ namespace U3DXT.Core
 {
     public class U3DXTErrorEventArgs : EventArgs
     {
-        public U3DXTErrorEventArgs(string description)
-        {
-            this.description = description;
-        }
-
         public string description { get; private set; }
     }
 }
