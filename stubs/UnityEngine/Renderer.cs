@@ -44,12 +44,14 @@ namespace UnityEngine
 
         /// <summary>
         /// This renderer's own copy of its first material, made on first use, so that changing it
-        /// leaves the other users of the shared material alone.
+        /// leaves the other users of the shared material alone. A renderer with none gets a blank
+        /// one (the game sets a new renderer's texture through it).
         /// </summary>
         public Material material
         {
             get
             {
+                if (m_Materials.Length == 0) sharedMaterial = new Material();
                 Material[] all = materials;
                 return all.Length > 0 ? all[0] : null;
             }
