@@ -15,12 +15,7 @@ namespace UnityEngine
 
         static readonly Dictionary<string, string> s_assetTypes = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
         {
-            { ".png", "Texture2D" }, { ".jpg", "Texture2D" }, { ".jpeg", "Texture2D" }, { ".tga", "Texture2D" }, { ".psd", "Texture2D" },
-            { ".mat", "Material" }, { ".wav", "AudioClip" }, { ".mp3", "AudioClip" }, { ".ogg", "AudioClip" }, { ".aif", "AudioClip" },
-            { ".txt", "TextAsset" }, { ".bytes", "TextAsset" }, { ".json", "TextAsset" }, { ".xml", "TextAsset" }, { ".csv", "TextAsset" },
-            { ".shader", "Shader" }, { ".asset", "ScriptableObject" }, { ".mesh", "Mesh" }, { ".fbx", "Mesh" }, { ".obj", "Mesh" },
-            { ".anim", "AnimationClip" }, { ".ttf", "Font" }, { ".fontsettings", "Font" }, { ".physicmaterial", "PhysicMaterial" },
-            { ".rendertexture", "RenderTexture" }, { ".cubemap", "Cubemap" },
+            { ".png", "Texture2D" }, { ".mat", "Material" }, { ".wav", "AudioClip" }, { ".cubemap", "Cubemap" },
         };
 
         static IEnumerable<string> Files(string path)
