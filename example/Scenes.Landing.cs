@@ -1,24 +1,27 @@
-// Not Unity's: the host's part. The scene that a mission's landing loads (MainGame.GoToLandingScreen):
-// the hangar behind a tinted overlay, and the root that the report card goes under.
+// Not Unity's: the host's part. The scenes that show a card over the hangar: LandingScreen, which a
+// mission's landing loads (MainGame.GoToLandingScreen), and MissionSummaryScreen, which a briefing's
+// "Skip to summary" loads: the hangar behind a tinted overlay, and the root that the card goes under.
 using UnityEngine;
 
 public static partial class Scenes
 {
 	/// <summary>
-	/// LandingScreen: the UI camera with the root that the report card (MissionEndSummary) goes
-	/// under, the hangar background with its texture, and the overlay that fades the scene in.
+	/// The scene named after its script T (LandingScreen or MissionSummaryScreen): the UI camera with
+	/// the root that the card (MissionEndSummary, the summary card) goes under, the hangar background
+	/// with its texture, and the overlay that fades the scene in.
 	/// </summary>
-	static void BuildLandingScreen()
+	static void BuildCardScreen<T>() where T : MonoBehaviour
 	{
 		GameObject camera, anchor;
-		GameObject root = UIScene("LandingScreen", out camera, out anchor);
+		GameObject root = UIScene(typeof(T).Name, out camera, out anchor);
 
-		LandingScreen screen = root.AddComponent<LandingScreen>();
+		// The two scripts have the same fields and no common base.
+		dynamic screen = root.AddComponent<T>();
 		screen.uiRoot = anchor.transform;
-		screen.background = Make("Background", anchor);
-		Make("Texture", screen.background).AddComponent<UITexture>();
-		screen.tintedOverlay = Make("TintedOverlay", camera);
-		screen.tintedOverlay.AddComponent<MeshRenderer>().sharedMaterial = Resources.Load("Story/TintedOverlay") as Material;
+		GameObject background = screen.background = Make("Background", anchor);
+		Make("Texture", background).AddComponent<UITexture>();
+		GameObject overlay = screen.tintedOverlay = Make("TintedOverlay", camera);
+		overlay.AddComponent<MeshRenderer>().sharedMaterial = Resources.Load("Story/TintedOverlay") as Material;
 		root.SetActive(true);
 	}
 }

@@ -73,18 +73,8 @@ public static partial class Scenes
 		touch.AddComponent<TouchHandler>();
 		touch.AddComponent<TouchInputManager>();
 
-		// The carrier the player launches from and lands on: spawn point ahead, landing point astern.
-		scene.Carrier = Ship<FriendlyCarrier>("CarrierShip", null, "Discordia", 50f);
-		scene.Carrier.playerSpawnPoint = Make("PlayerSpawnPoint", scene.Carrier.gameObject);
-		scene.Carrier.playerSpawnPoint.transform.localPosition = new Vector3(0f, 0f, 80f);
-		scene.Carrier.landingPoint = Make("LandingPoint", scene.Carrier.gameObject);
-		scene.Carrier.landingPoint.transform.localPosition = new Vector3(0f, 0f, -150f);
-		SphereCollider landing = scene.Carrier.landingPoint.AddComponent<SphereCollider>();
-		landing.isTrigger = true;
-		landing.radius = 40f;
-		scene.Carrier.landingPoint.AddComponent<LandingPoint>();
-		// A ship's trigger reports every collider it touches to CollisionMGR, which needs an ActiveObject there.
-		scene.Carrier.landingPoint.AddComponent<ActiveObject>();
+		// The carrier the player launches from and lands on.
+		scene.Carrier = Parts.Carrier("CarrierShip", null);
 
 		scene.Player = Ship<P>("PlayerShip", null, "Player", 3f);
 		Make("CrosshairSecondary", scene.Player.gameObject);
@@ -358,29 +348,13 @@ public static partial class Scenes
 		return root;
 	}
 
-	/// <summary>A waypoint: its marker arrow, the trigger sphere the player flies into, its ActiveObject.</summary>
-	public static Waypoint MakeWaypoint(string name, GameObject parent, string description, Vector3 position)
-	{
-		GameObject go = Make(name, parent, false);
-		go.transform.position = position;
-		Waypoint waypoint = go.AddComponent<Waypoint>();
-		waypoint.description = description;
-		waypoint.arrowParentTransform = Make("ArrowParent", go).transform;
-		waypoint.arrowTransform = Make("Arrow", waypoint.arrowParentTransform.gameObject).transform;
-		SphereCollider sphere = go.AddComponent<SphereCollider>();
-		sphere.isTrigger = true;
-		sphere.radius = 30f;
-		go.AddComponent<ActiveObject>().mainBehaviour = waypoint;
-		return waypoint;
-	}
-
 	/// <summary>
 	/// Mission10, the tutorial: Waypoint Alpha with three practice buoys, the home waypoint by the
 	/// carrier, Chen (Herbert) flying alongside, the intro bubble and the tutorial arrows on the HUD.
 	/// </summary>
 	static void WireMission10(Mission10 mission, MissionScene scene)
 	{
-		mission.waypointBuoy = MakeWaypoint("WaypointAlpha", scene.Root, "Waypoint Alpha", Vector3.zero);
+		mission.waypointBuoy = Parts.Waypoint("WaypointAlpha", scene.Root, "Waypoint Alpha", Vector3.zero, false);
 		mission.buoysParent = Make("Buoys", scene.Root).transform;
 		foreach (Vector3 offset in new[] { new Vector3(-40f, 0f, 60f), new Vector3(0f, 0f, 90f), new Vector3(40f, 0f, 60f) })
 		{
@@ -390,7 +364,7 @@ public static partial class Scenes
 			buoy.gameObject.SetActive(false);
 			mission.buoys.Add(buoy);
 		}
-		mission.waypointHome = MakeWaypoint("WaypointHome", scene.Root, "Discordia", new Vector3(0f, 0f, -200f));
+		mission.waypointHome = Parts.Waypoint("WaypointHome", scene.Root, "Discordia", new Vector3(0f, 0f, -200f), false);
 
 		mission.herbert = Ship<FriendlyFighterLight>("Herbert", null, "Herbert", 3f);
 		mission.herbert.transform.position = new Vector3(30f, 0f, 120f);
@@ -430,12 +404,23 @@ public static partial class Scenes
 			return trigger;
 		}
 
-		/// <summary>A waypoint placed under the mission's objects, shown or hidden at the start.</summary>
+		/// <summary>
+		/// A waypoint placed under the mission's objects, shown or hidden at the start: its marker
+		/// arrow, the trigger sphere the player flies into, its ActiveObject.
+		/// </summary>
 		public static Waypoint Waypoint(string name, GameObject parent, string description, Vector3 position, bool active)
 		{
-			Waypoint waypoint = MakeWaypoint(name, parent, description, position);
-			waypoint.transform.localPosition = position;
-			waypoint.gameObject.SetActive(active);
+			GameObject go = Make(name, parent, false);
+			go.transform.localPosition = position;
+			Waypoint waypoint = go.AddComponent<Waypoint>();
+			waypoint.description = description;
+			waypoint.arrowParentTransform = Make("ArrowParent", go).transform;
+			waypoint.arrowTransform = Make("Arrow", waypoint.arrowParentTransform.gameObject).transform;
+			SphereCollider sphere = go.AddComponent<SphereCollider>();
+			sphere.isTrigger = true;
+			sphere.radius = 30f;
+			go.AddComponent<ActiveObject>().mainBehaviour = waypoint;
+			go.SetActive(active);
 			return waypoint;
 		}
 
@@ -453,6 +438,112 @@ public static partial class Scenes
 			GameObject go = Make(name, parent);
 			go.transform.localPosition = position;
 			return go;
+		}
+
+		/// <summary>A carrier (Discordia): spawn point ahead, landing point astern.</summary>
+		public static FriendlyCarrier Carrier(string name, GameObject parent)
+		{
+			FriendlyCarrier carrier = Ship<FriendlyCarrier>(name, parent, "Discordia", 50f);
+			carrier.playerSpawnPoint = Make("PlayerSpawnPoint", carrier.gameObject);
+			carrier.playerSpawnPoint.transform.localPosition = new Vector3(0f, 0f, 80f);
+			carrier.landingPoint = Make("LandingPoint", carrier.gameObject);
+			carrier.landingPoint.transform.localPosition = new Vector3(0f, 0f, -150f);
+			SphereCollider landing = carrier.landingPoint.AddComponent<SphereCollider>();
+			landing.isTrigger = true;
+			landing.radius = 40f;
+			carrier.landingPoint.AddComponent<LandingPoint>();
+			// A ship's trigger reports every collider it touches to CollisionMGR, which needs an ActiveObject there.
+			carrier.landingPoint.AddComponent<ActiveObject>();
+			return carrier;
+		}
+
+		/// <summary>A ship S of the given side at a position, heading the given degrees from north, without weapons or pilot.</summary>
+		public static S Hull<S>(string name, GameObject parent, string group, Affinity affinity, Vector3 position, float heading, float radius) where S : BaseShip
+		{
+			S ship = Ship<S>(name, parent, group, radius);
+			ship.affinity = affinity;
+			ship.transform.localPosition = position;
+			ship.transform.localEulerAngles = new Vector3(0f, heading, 0f);
+			return ship;
+		}
+
+		/// <summary>A fighter S with its two gun mounts of weapon W, flown by the AI controller C, in wing group <paramref name="group"/>.</summary>
+		public static S Fighter<S, C, W>(string name, GameObject parent, string group, Affinity affinity, Vector3 position, float heading = 0f)
+			where S : BaseShip where C : BaseShipAIController where W : BaseWeapon
+		{
+			S ship = Hull<S>(name, parent, group, affinity, position, heading, 3f);
+			WeaponMounts<W>(ship.gameObject);
+			ship.gameObject.AddComponent<C>();
+			return ship;
+		}
+
+		/// <summary>A fighter flying with the player: in the player's wing group, a root of its own that wakes with the scene.</summary>
+		public static S Wingman<S, C, W>(string name, MissionScene scene, Vector3 position)
+			where S : BaseShip where C : BaseShipAIController where W : BaseWeapon
+		{
+			S ship = Fighter<S, C, W>(name, null, scene.Player.GetComponent<WingGroupMember>().groupID, Affinity.FRIENDLY, position);
+			scene.Roots.Add(ship.gameObject);
+			return ship;
+		}
+
+		/// <summary>
+		/// Fighters S with lasers, flown by C, of one wing group: side by side, 20 apart, around a
+		/// point, every second one <paramref name="stagger"/> behind, heading the given degrees from north.
+		/// </summary>
+		public static List<S> Wing<S, C>(string name, GameObject parent, string group, Affinity affinity, Vector3 position, int count, float heading = 0f, float stagger = 0f)
+			where S : BaseShip where C : BaseShipAIController
+		{
+			List<S> ships = new List<S>();
+			for (int i = 0; i < count; i++)
+			{
+				Vector3 at = position + Quaternion.Euler(0f, heading, 0f) * new Vector3((i - (count - 1) / 2f) * 20f, 0f, -stagger * (i % 2));
+				ships.Add(Fighter<S, C, LaserWeapon>(name + (i + 1), parent, group, affinity, at, heading));
+			}
+			return ships;
+		}
+
+		/// <summary>
+		/// Gives the player's ship guns of weapon W in place of the shared scene's lasers: the Sparrow
+		/// MK2 "carries a pair of proton cannons" (Mission31Briefing.cs:105), the simulator's ship its simulator guns.
+		/// </summary>
+		public static void Rearm<W>(MissionScene scene) where W : BaseWeapon
+		{
+			foreach (WeaponMount mount in scene.Player.GetComponentsInChildren<WeaponMount>(true))
+				UnityEngine.Object.DestroyImmediate(mount.gameObject);
+			WeaponMounts<W>(scene.Player.gameObject);
+		}
+
+		/// <summary>
+		/// A hostile swarm: its invisible, untargetable leader, which spawns its agents (a prefab) around
+		/// itself as it starts. The leader has no collider of its own, so no shot or ship can touch it.
+		/// Where a script raises the agents' number above Normal (Mission23Freighters.cs:27,
+		/// Mission24CapShip.cs:47, Mission31.cs:56, Mission41.cs:31-33), the scene has one fewer.
+		/// </summary>
+		public static EnemyFighterSwarmVirtualLeader Swarm(string name, GameObject parent, string group, Vector3 position, int agents)
+		{
+			GameObject go = Make(name, parent, parent != null);
+			EnemyFighterSwarmVirtualLeader leader = go.AddComponent<EnemyFighterSwarmVirtualLeader>();
+			leader.shipModel = Make("ShipModel", go);
+			// Placed once its model is in place (a part made later would keep its world position).
+			go.transform.localPosition = position;
+			leader.affinity = Affinity.HOSTILE;
+			leader.targetModelPrefab = (GameObject)Resources.Load(TargetModel);
+			go.AddComponent<ActiveObject>().mainBehaviour = leader;
+			go.AddComponent<WingGroupMember>().groupID = group;
+			go.AddComponent<SwarmLeaderController>();
+			leader.numAgents = agents;
+			return leader;
+		}
+
+		/// <summary>A debris field of type F, spawning its prefab around the player within radius of it, shown or hidden at the start.</summary>
+		public static F Field<F>(string name, GameObject parent, Vector3 position, float radius, string prefab, bool active = true) where F : DebrisField
+		{
+			GameObject go = Make(name, parent, active);
+			go.transform.localPosition = position;
+			F field = go.AddComponent<F>();
+			field.radius = radius;
+			field.debrisPrefab = (GameObject)Resources.Load(prefab);
+			return field;
 		}
 	}
 }

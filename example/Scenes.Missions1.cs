@@ -18,52 +18,6 @@ public static partial class Scenes
 		Host.RegisterScene("Mission22Satellite", () => BuildMission<Mission22Satellite, FriendlyFighterMediumPlayer>(WireMission22));
 	}
 
-	/// <summary>The builders that the first missions share: fighters and wings, waypoints, triggers, debris fields.</summary>
-	static class Early
-	{
-		/// <summary>A fighter with its guns W and the AI controller C, in wing group <paramref name="group"/>.</summary>
-		public static T Fighter<T, C, W>(string name, GameObject parent, string group, Affinity affinity, Vector3 position)
-			where T : BaseFighter where C : BaseShipAIController where W : BaseWeapon
-		{
-			T ship = Ship<T>(name, parent, group, 3f);
-			ship.affinity = affinity;
-			ship.transform.localPosition = position;
-			WeaponMounts<W>(ship.gameObject);
-			ship.gameObject.AddComponent<C>();
-			return ship;
-		}
-
-		/// <summary>A fighter flying with the player: in the player's wing group, a root of its own.</summary>
-		public static T Wingman<T, C, W>(string name, MissionScene scene, Vector3 position)
-			where T : BaseFighter where C : BaseShipAIController where W : BaseWeapon
-		{
-			T ship = Fighter<T, C, W>(name, null, scene.Player.GetComponent<WingGroupMember>().groupID, Affinity.FRIENDLY, position);
-			scene.Roots.Add(ship.gameObject);
-			return ship;
-		}
-
-		/// <summary>Hostile fighters of one wing group side by side, 20 apart, around <paramref name="position"/>.</summary>
-		public static List<T> Wing<T, C>(string name, GameObject parent, string group, Vector3 position, int count)
-			where T : BaseFighter where C : BaseShipAIController
-		{
-			List<T> ships = new List<T>();
-			for (int i = 0; i < count; i++)
-				ships.Add(Fighter<T, C, LaserWeapon>(name + (i + 1), parent, group, Affinity.HOSTILE, position + new Vector3((i - (count - 1) / 2f) * 20f, 0f, 0f)));
-			return ships;
-		}
-
-		/// <summary>An asteroid field: spawns asteroids around the player within radius of it.</summary>
-		public static DebrisField Asteroids(string name, GameObject parent, Vector3 position, float radius)
-		{
-			GameObject go = Make(name, parent);
-			go.transform.localPosition = position;
-			DebrisField field = go.AddComponent<DebrisField>();
-			field.radius = radius;
-			field.debrisPrefab = (GameObject)Resources.Load("Debris/Asteroid/Asteroid");
-			return field;
-		}
-	}
-
 	/// <summary>
 	/// Mission11Tutorial: Herbert (the duck) flies with the player to Waypoint Gamma, where the
 	/// freighter Civet waits to be escorted to Discordia; three Raptors (group Enemies) wait hidden;
@@ -72,7 +26,7 @@ public static partial class Scenes
 	static void WireMission11(Mission11Tutorial mission, MissionScene scene)
 	{
 		GameObject root = scene.Root;
-		mission.duck = Early.Wingman<FriendlyFighterLight, WingmanAIController, LaserWeaponHerbert>("Herbert", scene, new Vector3(30f, 0f, 120f));
+		mission.duck = Parts.Wingman<FriendlyFighterLight, WingmanAIController, LaserWeaponHerbert>("Herbert", scene, new Vector3(30f, 0f, 120f));
 		mission.waypointCivet = Parts.Waypoint("WaypointGamma", root, "Waypoint Gamma", new Vector3(0f, 0f, 700f), true);
 		mission.waypointHome = Parts.Waypoint("WaypointHome", root, "Discordia", new Vector3(0f, 0f, -200f), false);
 
@@ -83,7 +37,7 @@ public static partial class Scenes
 
 		// Each enemy is shown by itself (EnableEnemies), so each waits hidden.
 		mission.enemyShips = new List<BaseFighter>();
-		foreach (EnemyFighterScout raptor in Early.Wing<EnemyFighterScout, FighterController>("Raptor", root, "Enemies", new Vector3(-280f, 0f, 600f), 3))
+		foreach (EnemyFighterScout raptor in Parts.Wing<EnemyFighterScout, FighterController>("Raptor", root, "Enemies", Affinity.HOSTILE, new Vector3(-280f, 0f, 600f), 3))
 		{
 			raptor.gameObject.SetActive(false);
 			mission.enemyShips.Add(raptor);
@@ -102,7 +56,7 @@ public static partial class Scenes
 	{
 		GameObject root = scene.Root;
 		mission.carrierParent = Parts.CarrierParent(scene);
-		mission.duckAI = Early.Wingman<FriendlyFighterLight, DuckController, LaserWeaponHerbert>("Herbert", scene, new Vector3(30f, 0f, 120f)).GetComponent<DuckController>();
+		mission.duckAI = Parts.Wingman<FriendlyFighterLight, DuckController, LaserWeaponHerbert>("Herbert", scene, new Vector3(30f, 0f, 120f)).GetComponent<DuckController>();
 
 		mission.waypointParent = Make("WaypointParent", root, false);
 		mission.waypointBuoy = Parts.Waypoint("WaypointXS1", mission.waypointParent, "XS-1", new Vector3(0f, 0f, 700f), true);
@@ -110,7 +64,7 @@ public static partial class Scenes
 		satellite.transform.localPosition = new Vector3(0f, 0f, 720f);
 		satellite.gameObject.AddComponent<Inspectable>();
 		mission.buoyToInspect = satellite.gameObject;
-		mission.asteroidField = Early.Asteroids("AsteroidField", mission.waypointParent, new Vector3(0f, 0f, 350f), 150f);
+		mission.asteroidField = Parts.Field<DebrisField>("AsteroidField", mission.waypointParent, new Vector3(0f, 0f, 350f), 150f, "Debris/Asteroid/Asteroid");
 
 		// The ion trail: from the satellite out to the fleet, with the trigger at its end.
 		mission.trailGO = Make("Trail", mission.waypointParent);
@@ -120,7 +74,7 @@ public static partial class Scenes
 		Vector3[] bends = { new Vector3(0f, 0f, 720f), new Vector3(200f, 0f, 1100f), new Vector3(150f, 0f, 1500f), new Vector3(300f, 0f, 1900f) };
 		for (int i = 0; i < bends.Length; i++)
 			mission.trail.vertices.Add(Parts.Point("TrailPoint" + (i + 1), mission.trailGO, bends[i]));
-		mission.asteroidField2 = Early.Asteroids("AsteroidField2", mission.waypointParent, new Vector3(200f, 0f, 1500f), 300f);
+		mission.asteroidField2 = Parts.Field<DebrisField>("AsteroidField2", mission.waypointParent, new Vector3(200f, 0f, 1500f), 300f, "Debris/Asteroid/Asteroid");
 		mission.enemyFleetTrigger = Parts.Trigger<EventTrigger>("EnemyFleetTrigger", mission.waypointParent, bends[bends.Length - 1], 60f, false);
 
 		mission.enemyFleetParent = Make("EnemyFleet", root, false);
@@ -133,9 +87,9 @@ public static partial class Scenes
 			pilot.hintDontAvoidCollisions = pilot.hintDontEvadeFire = pilot.hintDontChangeState = true;
 		}
 		mission.enemyFighterParent = Make("EnemyFighters", root, false);
-		Early.Wing<EnemyFighterScout, FighterController>("Raptor", mission.enemyFighterParent, "1", new Vector3(0f, 0f, 250f), 2);
+		Parts.Wing<EnemyFighterScout, FighterController>("Raptor", mission.enemyFighterParent, "1", Affinity.HOSTILE, new Vector3(0f, 0f, 250f), 2);
 		mission.enemyFighterParent2 = Make("EnemyFighters2", root, false);
-		List<EnemyFighterScout> second = Early.Wing<EnemyFighterScout, FighterController>("Raptor", mission.enemyFighterParent2, "2", new Vector3(0f, 0f, -250f), 3);
+		List<EnemyFighterScout> second = Parts.Wing<EnemyFighterScout, FighterController>("Raptor", mission.enemyFighterParent2, "2", Affinity.HOSTILE, new Vector3(0f, 0f, -250f), 3);
 		second[2].GetComponent<WingGroupMember>().useAtDifficulty = GameDifficulty.Hard;
 	}
 
@@ -156,8 +110,8 @@ public static partial class Scenes
 		shuttle.transform.localPosition = new Vector3(0f, 0f, 220f);
 		shuttle.gameObject.AddComponent<FreighterController>().waypoints.Add(Parts.Point("JumpPoint", root, new Vector3(0f, 0f, 1800f)).transform);
 		mission.shuttle = shuttle;
-		mission.jacques = Early.Fighter<FriendlyFighterLight, WingmanAIController, LaserWeapon>("Jacques", root, "Shuttle", Affinity.FRIENDLY, new Vector3(-30f, 0f, 200f));
-		mission.duck = Early.Fighter<FriendlyFighterLight, WingmanAIController, LaserWeaponHerbert>("Herbert", root, "Shuttle", Affinity.FRIENDLY, new Vector3(30f, 0f, 200f));
+		mission.jacques = Parts.Fighter<FriendlyFighterLight, WingmanAIController, LaserWeapon>("Jacques", root, "Shuttle", Affinity.FRIENDLY, new Vector3(-30f, 0f, 200f));
+		mission.duck = Parts.Fighter<FriendlyFighterLight, WingmanAIController, LaserWeaponHerbert>("Herbert", root, "Shuttle", Affinity.FRIENDLY, new Vector3(30f, 0f, 200f));
 		mission.arrowSpeedGauge = Arrow(scene.Panels["BottomRightAnchor"].gameObject);
 		mission.arrowComm = Arrow(scene.Panels["BottomRightAnchor"].gameObject);
 
@@ -165,11 +119,11 @@ public static partial class Scenes
 		trigger.npcThatTriggersEvent = shuttle;
 		mission.firstWaveTrigger = trigger;
 		mission.firstWave = Make("FirstWave", root, false);
-		Early.Wing<EnemyFighterMedium, EnemyMediumAIController>("Tackycephalos", mission.firstWave, "1", new Vector3(0f, 0f, 1100f), 2);
+		Parts.Wing<EnemyFighterMedium, EnemyMediumAIController>("Tackycephalos", mission.firstWave, "1", Affinity.HOSTILE, new Vector3(0f, 0f, 1100f), 2);
 		mission.secondWave = Make("SecondWave", root, false);
-		Early.Wing<EnemyFighterScout, FighterController>("Raptor", mission.secondWave, "2", new Vector3(0f, 0f, 250f), 3);
+		Parts.Wing<EnemyFighterScout, FighterController>("Raptor", mission.secondWave, "2", Affinity.HOSTILE, new Vector3(0f, 0f, 250f), 3);
 		mission.thirdWave = Make("ThirdWave", root, false);
-		Early.Wing<EnemyFighterScout, FighterController>("Raptor", mission.thirdWave, "3", new Vector3(0f, 0f, 250f), 3);
+		Parts.Wing<EnemyFighterScout, FighterController>("Raptor", mission.thirdWave, "3", Affinity.HOSTILE, new Vector3(0f, 0f, 250f), 3);
 		mission.waypointCarrier = Parts.Waypoint("WaypointCarrier", root, "Discordia", Vector3.zero, false).gameObject;
 	}
 
@@ -192,9 +146,9 @@ public static partial class Scenes
 	static GameObject Wave14(string name, GameObject root, string group, Vector3 position, FriendlyCarrier carrier)
 	{
 		GameObject wave = Make(name, root, false);
-		foreach (EnemyTorpedoBoat boat in Early.Wing<EnemyTorpedoBoat, FighterController>("Triferocious", wave, group, position, 2))
+		foreach (EnemyTorpedoBoat boat in Parts.Wing<EnemyTorpedoBoat, FighterController>("Triferocious", wave, group, Affinity.HOSTILE, position, 2))
 			boat.GetComponent<FighterController>().specificsToDestroy.Add(carrier);
-		Early.Wing<EnemyFighterScout, FighterController>("Raptor", wave, group, position + new Vector3(0f, 0f, 60f), 2);
+		Parts.Wing<EnemyFighterScout, FighterController>("Raptor", wave, group, Affinity.HOSTILE, position + new Vector3(0f, 0f, 60f), 2);
 		return wave;
 	}
 
@@ -213,17 +167,17 @@ public static partial class Scenes
 		mission.waypoint3 = Parts.Waypoint("Waypoint3", root, "Waypoint Gamma", new Vector3(0f, 0f, 1900f), false).gameObject;
 		mission.waypointHome = Parts.Waypoint("WaypointHome", root, "Discordia", new Vector3(0f, 0f, -200f), false).gameObject;
 		Parts.Trigger<EventTrigger>("EnemyTrigger2", root, new Vector3(350f, 0f, 1000f), 80f, true);
-		mission.asteroids = Early.Asteroids("Asteroids", root, new Vector3(550f, 0f, 1150f), 200f);
+		mission.asteroids = Parts.Field<DebrisField>("Asteroids", root, new Vector3(550f, 0f, 1150f), 200f, "Debris/Asteroid/Asteroid");
 
 		mission.wave1Parent = Make("Wave1", root, false);
-		Early.Wing<EnemyFighterScout, FighterController>("Raptor", mission.wave1Parent, "1", new Vector3(0f, 0f, 1000f), 6);
+		Parts.Wing<EnemyFighterScout, FighterController>("Raptor", mission.wave1Parent, "1", Affinity.HOSTILE, new Vector3(0f, 0f, 1000f), 6);
 		mission.wave2Parent = Make("Wave2", root, false);
-		Early.Wing<EnemyFighterScout, FighterController>("Raptor", mission.wave2Parent, "2", new Vector3(600f, 0f, 1000f), 3);
+		Parts.Wing<EnemyFighterScout, FighterController>("Raptor", mission.wave2Parent, "2", Affinity.HOSTILE, new Vector3(600f, 0f, 1000f), 3);
 		mission.wave3Parent = Make("Wave3", root, false);
-		List<EnemyFighterMedium> scan = Early.Wing<EnemyFighterMedium, EnemyMediumAIController>("Tackycephalos", mission.wave3Parent, "3", new Vector3(0f, 0f, 250f), 3);
+		List<EnemyFighterMedium> scan = Parts.Wing<EnemyFighterMedium, EnemyMediumAIController>("Tackycephalos", mission.wave3Parent, "3", Affinity.HOSTILE, new Vector3(0f, 0f, 250f), 3);
 		scan[2].GetComponent<WingGroupMember>().useAtDifficulty = GameDifficulty.Hard;
 
-		FriendlyFighterMedium jacques = Early.Wingman<FriendlyFighterMedium, WingmanAIController, LaserWeapon>("Jacques", scene, new Vector3(30f, 0f, 120f));
+		FriendlyFighterMedium jacques = Parts.Wingman<FriendlyFighterMedium, WingmanAIController, LaserWeapon>("Jacques", scene, new Vector3(30f, 0f, 120f));
 		mission.jacquesAI = jacques.GetComponent<WingmanAIController>();
 		mission.shipsToInspect = new List<Inspectable>();
 		foreach (EnemyFighterMedium ship in scan)
@@ -242,13 +196,13 @@ public static partial class Scenes
 	{
 		GameObject root = scene.Root;
 		mission.carrierParent = Parts.CarrierParent(scene);
-		mission.jacques = Early.Wingman<FriendlyFighterMedium, WingmanAIController, LaserWeapon>("Jacques", scene, new Vector3(30f, 0f, 120f));
+		mission.jacques = Parts.Wingman<FriendlyFighterMedium, WingmanAIController, LaserWeapon>("Jacques", scene, new Vector3(30f, 0f, 120f));
 		mission.jumpPoint1 = Parts.Waypoint("JumpPoint1", root, "Jump Point", Vector3.zero, false);
 		mission.jumpPoint2 = Parts.Waypoint("JumpPoint2", root, "Jump Point", Vector3.zero, false);
 		mission.waypointCarrier = Parts.Waypoint("WaypointCarrier", root, "Discordia", new Vector3(0f, 0f, -200f), false).gameObject;
 
 		mission.firstWave = Make("FirstWave", root, false);
-		Early.Wing<EnemyFighterScout, FighterController>("Raptor", mission.firstWave, "1", new Vector3(0f, 0f, 300f), 3);
+		Parts.Wing<EnemyFighterScout, FighterController>("Raptor", mission.firstWave, "1", Affinity.HOSTILE, new Vector3(0f, 0f, 300f), 3);
 		mission.waypoint2Parent = Make("Waypoint2Parent", root, false);
 		Parts.Waypoint("Waypoint2", mission.waypoint2Parent, "Comm Relay", new Vector3(0f, 0f, 700f), true);
 		mission.satelliteParent = Make("SatelliteParent", root, false);
@@ -256,7 +210,7 @@ public static partial class Scenes
 		relay.affinity = Affinity.HOSTILE;
 		relay.transform.localPosition = new Vector3(0f, 0f, 200f);
 		mission.secondWave = Make("SecondWave", root, false);
-		Early.Wing<EnemyFighterScout, FighterController>("Raptor", mission.secondWave, "2", new Vector3(0f, 0f, 300f), 3);
+		Parts.Wing<EnemyFighterScout, FighterController>("Raptor", mission.secondWave, "2", Affinity.HOSTILE, new Vector3(0f, 0f, 300f), 3);
 		mission.waypoint3Parent = Make("Waypoint3Parent", root, false);
 		Parts.Waypoint("Waypoint3", mission.waypoint3Parent, "Jump Point", new Vector3(0f, 0f, 500f), true);
 	}

@@ -21,7 +21,7 @@ public static partial class Scenes
 		Host.RegisterScene("Mission42", () => BuildMission<Mission42, FriendlyFighterLightMK2Player>(WireMission42));
 	}
 
-	/// <summary>The builders that the middle missions share: AI ships, swarms, capital ships, mines, turrets, triggers.</summary>
+	/// <summary>The builders that the middle missions share: hidden groups, mines, turrets, ships at the scene's root.</summary>
 	static class Mid
 	{
 		/// <summary>The mine prefab that the mine fields are made of.</summary>
@@ -31,78 +31,6 @@ public static partial class Scenes
 		public static GameObject Hidden(string name, MissionScene scene)
 		{
 			return Make(name, scene.Root, false);
-		}
-
-		/// <summary>A waypoint under the mission's root, shown at the start or hidden until the mission shows it.</summary>
-		public static Waypoint Waypoint(string name, MissionScene scene, string description, Vector3 position, bool shown)
-		{
-			Waypoint waypoint = MakeWaypoint(name, scene.Root, description, position);
-			waypoint.gameObject.SetActive(shown);
-			return waypoint;
-		}
-
-		/// <summary>A ship S of the given side at a position, heading the given degrees from north, without weapons or pilot.</summary>
-		public static S Hull<S>(string name, GameObject parent, string group, Affinity affinity, Vector3 position, float heading, float radius) where S : BaseShip
-		{
-			S ship = Ship<S>(name, parent, group, radius);
-			ship.affinity = affinity;
-			ship.transform.localPosition = position;
-			ship.transform.localEulerAngles = new Vector3(0f, heading, 0f);
-			return ship;
-		}
-
-		/// <summary>A fighter S with its two gun mounts of weapon W, flown by the AI controller C.</summary>
-		public static S Fighter<S, C, W>(string name, GameObject parent, string group, Affinity affinity, Vector3 position, float heading = 0f)
-			where S : BaseShip where C : BaseShipAIController where W : BaseWeapon
-		{
-			S ship = Hull<S>(name, parent, group, affinity, position, heading, 3f);
-			WeaponMounts<W>(ship.gameObject);
-			ship.gameObject.AddComponent<C>();
-			return ship;
-		}
-
-		/// <summary>
-		/// Gives the player's ship guns of weapon W in place of the shared scene's lasers: the Sparrow
-		/// MK2 "carries a pair of proton cannons" (Mission31Briefing.cs:105).
-		/// </summary>
-		public static void Rearm<W>(MissionScene scene) where W : BaseWeapon
-		{
-			foreach (WeaponMount mount in scene.Player.GetComponentsInChildren<WeaponMount>(true))
-				Object.DestroyImmediate(mount.gameObject);
-			WeaponMounts<W>(scene.Player.gameObject);
-		}
-
-		/// <summary>Several hostile fighters of one wing group, 20 apart, side by side around a point.</summary>
-		public static List<S> Wing<S>(string name, GameObject parent, string group, Vector3 position, int count, float heading = 0f) where S : BaseShip
-		{
-			List<S> ships = new List<S>();
-			for (int i = 0; i < count; i++)
-			{
-				Vector3 at = position + Quaternion.Euler(0f, heading, 0f) * new Vector3((i - (count - 1) / 2f) * 20f, 0f, -10f * (i % 2));
-				ships.Add(Fighter<S, EnemyMediumAIController, LaserWeapon>(name + (i + 1), parent, group, Affinity.HOSTILE, at, heading));
-			}
-			return ships;
-		}
-
-		/// <summary>
-		/// A hostile swarm: its invisible, untargetable leader, which spawns its agents (a prefab) around
-		/// itself as it starts. The leader has no collider of its own, so no shot or ship can touch it.
-		/// Each script raises the agents' number above Normal (Mission23Freighters.cs:27,
-		/// Mission24CapShip.cs:47, Mission31.cs:56, Mission41.cs:31-33), so on Normal it is one fewer.
-		/// </summary>
-		public static EnemyFighterSwarmVirtualLeader Swarm(string name, GameObject parent, string group, Vector3 position, int agents)
-		{
-			GameObject go = Make(name, parent, parent != null);
-			go.transform.localPosition = position;
-			EnemyFighterSwarmVirtualLeader leader = go.AddComponent<EnemyFighterSwarmVirtualLeader>();
-			leader.shipModel = Make("ShipModel", go);
-			leader.affinity = Affinity.HOSTILE;
-			leader.targetModelPrefab = (GameObject)Resources.Load(TargetModel);
-			go.AddComponent<ActiveObject>().mainBehaviour = leader;
-			go.AddComponent<WingGroupMember>().groupID = group;
-			go.AddComponent<SwarmLeaderController>();
-			leader.numAgents = agents;
-			return leader;
 		}
 
 		/// <summary>
@@ -128,17 +56,6 @@ public static partial class Scenes
 			go.AddComponent<TriggerCollider>().receiver = mine;
 			Parts.Trigger<MineArmTrigger>("ArmTrigger", go, Vector3.zero, 10f).mine = mine;
 			return mine;
-		}
-
-		/// <summary>A debris field of type F, hidden until the mission shows it, spawning its prefab around the player inside its radius.</summary>
-		public static F Field<F>(string name, MissionScene scene, Vector3 position, float radius, int count) where F : DebrisField
-		{
-			GameObject go = Hidden(name, scene);
-			go.transform.localPosition = position;
-			F field = go.AddComponent<F>();
-			field.radius = radius;
-			field.numObjects = count;
-			return field;
 		}
 
 		/// <summary>
@@ -181,22 +98,22 @@ public static partial class Scenes
 	/// </summary>
 	static void WireMission23(Mission23Freighters mission, MissionScene scene)
 	{
-		Mid.Waypoint("Waypoint1", scene, "Waypoint Alpha", new Vector3(0f, 0f, 700f), true);
+		Parts.Waypoint("Waypoint1", scene.Root, "Waypoint Alpha", new Vector3(0f, 0f, 700f), true);
 		mission.firstWave = Mid.Hidden("FirstWave", scene);
-		Mid.Swarm("Swarm", mission.firstWave, "Wave1", new Vector3(150f, 0f, 950f), 5);
-		mission.waypoint2 = Mid.Waypoint("Waypoint2", scene, "Waypoint Omicron", new Vector3(400f, 0f, 1400f), false).gameObject;
+		Parts.Swarm("Swarm", mission.firstWave, "Wave1", new Vector3(150f, 0f, 950f), 5);
+		mission.waypoint2 = Parts.Waypoint("Waypoint2", scene.Root, "Waypoint Omicron", new Vector3(400f, 0f, 1400f), false).gameObject;
 
 		// Placed at the player as the player reaches Waypoint2: the freighters lie ahead of the player.
 		mission.freighterParent = Mid.Hidden("Freighters", scene);
 		mission.enemiesToDestroy = new List<Combatant>();
 		foreach (float x in new[] { -90f, 90f })
-			mission.enemiesToDestroy.Add(Mid.Hull<EnemyFreighter>(x < 0 ? "Freighter1" : "Freighter2", mission.freighterParent, "Freighters", Affinity.HOSTILE, new Vector3(x, 0f, 220f), 90f, 40f));
+			mission.enemiesToDestroy.Add(Parts.Hull<EnemyFreighter>(x < 0 ? "Freighter1" : "Freighter2", mission.freighterParent, "Freighters", Affinity.HOSTILE, new Vector3(x, 0f, 220f), 90f, 40f));
 
 		// Placed at the player thirty seconds later: they come in from behind.
 		mission.reinforcementsParent = Mid.Hidden("Reinforcements", scene);
-		Mid.Wing<EnemyFighterMedium>("Reinforcement", mission.reinforcementsParent, "Reinforcements", new Vector3(0f, 0f, -250f), 3);
+		Parts.Wing<EnemyFighterMedium, EnemyMediumAIController>("Reinforcement", mission.reinforcementsParent, "Reinforcements", Affinity.HOSTILE, new Vector3(0f, 0f, -250f), 3, 0f, 10f);
 
-		mission.waypointHome = Mid.Waypoint("WaypointHome", scene, "Discordia", new Vector3(0f, 0f, -200f), false).gameObject;
+		mission.waypointHome = Parts.Waypoint("WaypointHome", scene.Root, "Discordia", new Vector3(0f, 0f, -200f), false).gameObject;
 	}
 
 	/// <summary>
@@ -210,12 +127,12 @@ public static partial class Scenes
 	/// </summary>
 	static void WireMission24(Mission24CapShip mission, MissionScene scene)
 	{
-		mission.waypoint1 = Mid.Waypoint("Waypoint1", scene, "Waypoint Alpha", new Vector3(-600f, 0f, 800f), true).gameObject;
-		mission.swarm = Mid.Swarm("Swarm", scene.Root, "1", new Vector3(-450f, 0f, 1050f), 5).gameObject;
+		mission.waypoint1 = Parts.Waypoint("Waypoint1", scene.Root, "Waypoint Alpha", new Vector3(-600f, 0f, 800f), true).gameObject;
+		mission.swarm = Parts.Swarm("Swarm", scene.Root, "1", new Vector3(-450f, 0f, 1050f), 5).gameObject;
 		mission.swarm.SetActive(false);
-		mission.waypoint2 = Mid.Waypoint("Waypoint2", scene, "Waypoint Beta", new Vector3(0f, 0f, 1500f), false).gameObject;
+		mission.waypoint2 = Parts.Waypoint("Waypoint2", scene.Root, "Waypoint Beta", new Vector3(0f, 0f, 1500f), false).gameObject;
 
-		FriendlyBomber bomber = Mid.Loose(Mid.Hull<FriendlyBomber>("Jacques", null, "Player", Affinity.FRIENDLY, new Vector3(40f, 0f, 200f), 0f, 4.5f), scene);
+		FriendlyBomber bomber = Mid.Loose(Parts.Hull<FriendlyBomber>("Jacques", null, "Player", Affinity.FRIENDLY, new Vector3(40f, 0f, 200f), 0f, 4.5f), scene);
 		WeaponMounts<LaserWeapon>(bomber.gameObject);
 		mission.bomber = bomber;
 		mission.bomberAI = bomber.gameObject.AddComponent<FighterController>();
@@ -223,21 +140,21 @@ public static partial class Scenes
 		// Jacques stops 800 from the cruiser; its escort waits ahead of it.
 		Vector3 cruiserAt = new Vector3(0f, 0f, 2100f);
 		mission.cruiserParent = Mid.Hidden("CruiserParent", scene);
-		EnemyCruiser cruiser = Mid.Hull<EnemyCruiser>("EnemyCruiser", mission.cruiserParent, "Cruiser", Affinity.HOSTILE, cruiserAt, 180f, 45f);
+		EnemyCruiser cruiser = Parts.Hull<EnemyCruiser>("EnemyCruiser", mission.cruiserParent, "Cruiser", Affinity.HOSTILE, cruiserAt, 180f, 45f);
 		// Scanned from outside its hull, which is 45 across the middle.
 		cruiser.gameObject.AddComponent<Inspectable>().inspectionDistanceThreshold = 110f;
 		mission.enemyCruiser = cruiser;
-		Mid.Wing<EnemyFighterMedium>("Escort", mission.cruiserParent, "Escort1", cruiserAt + new Vector3(0f, 0f, -150f), 2, 180f);
+		Parts.Wing<EnemyFighterMedium, EnemyMediumAIController>("Escort", mission.cruiserParent, "Escort1", Affinity.HOSTILE, cruiserAt + new Vector3(0f, 0f, -150f), 2, 180f, 10f);
 
 		// Launched from the cruiser's tubes.
 		mission.wave2Parent = Mid.Hidden("Wave2", scene);
-		Mid.Wing<EnemyFighterMedium>("Launched", mission.wave2Parent, "Escort2", cruiserAt + new Vector3(0f, 0f, -60f), 3, 180f);
+		Parts.Wing<EnemyFighterMedium, EnemyMediumAIController>("Launched", mission.wave2Parent, "Escort2", Affinity.HOSTILE, cruiserAt + new Vector3(0f, 0f, -60f), 3, 180f, 10f);
 
-		DebrisField mines = Mid.Field<DebrisField>("MineField", scene, new Vector3(0f, 0f, 1000f), 500f, 12);
-		mines.debrisPrefab = (GameObject)Resources.Load(Mid.MinePrefab);
+		DebrisField mines = Parts.Field<DebrisField>("MineField", scene.Root, new Vector3(0f, 0f, 1000f), 500f, Mid.MinePrefab, false);
+		mines.numObjects = 12;
 		mission.mineField = mines.gameObject;
 
-		mission.waypointHome = Mid.Waypoint("WaypointHome", scene, "Discordia", new Vector3(0f, 0f, -200f), false).gameObject;
+		mission.waypointHome = Parts.Waypoint("WaypointHome", scene.Root, "Discordia", new Vector3(0f, 0f, -200f), false).gameObject;
 	}
 
 	/// <summary>
@@ -247,21 +164,21 @@ public static partial class Scenes
 	/// </summary>
 	static void WireMission31(Mission31 mission, MissionScene scene)
 	{
-		Mid.Rearm<ProtonWeapon>(scene);
-		mission.waypoint1 = Mid.Waypoint("Waypoint1", scene, "Waypoint Epsilon", new Vector3(0f, 0f, 700f), true).gameObject;
-		mission.waypoint2 = Mid.Waypoint("Waypoint2", scene, "Waypoint Sigma", new Vector3(-500f, 0f, 1200f), false).gameObject;
+		Parts.Rearm<ProtonWeapon>(scene);
+		mission.waypoint1 = Parts.Waypoint("Waypoint1", scene.Root, "Waypoint Epsilon", new Vector3(0f, 0f, 700f), true).gameObject;
+		mission.waypoint2 = Parts.Waypoint("Waypoint2", scene.Root, "Waypoint Sigma", new Vector3(-500f, 0f, 1200f), false).gameObject;
 
-		mission.neena = Mid.Loose(Mid.Fighter<FriendlyFighterLightMK2, WingmanAIController, ProtonWeapon>("Neena", null, "Player", Affinity.FRIENDLY, new Vector3(40f, 0f, 200f)), scene);
+		mission.neena = Parts.Wingman<FriendlyFighterLightMK2, WingmanAIController, ProtonWeapon>("Neena", scene, new Vector3(40f, 0f, 200f));
 
 		mission.wave1Parent = Mid.Hidden("Wave1", scene);
-		Mid.Wing<EnemyFighterScout>("Raptor", mission.wave1Parent, "1", new Vector3(0f, 0f, 1000f), 3, 180f);
+		Parts.Wing<EnemyFighterScout, EnemyMediumAIController>("Raptor", mission.wave1Parent, "1", Affinity.HOSTILE, new Vector3(0f, 0f, 1000f), 3, 180f, 10f);
 		mission.wave2Parent = Mid.Hidden("Wave2", scene);
-		Mid.Swarm("Swarm2a", mission.wave2Parent, "2a", new Vector3(-700f, 0f, 1450f), 3);
-		Mid.Swarm("Swarm2b", mission.wave2Parent, "2b", new Vector3(-300f, 0f, 1450f), 3);
+		Parts.Swarm("Swarm2a", mission.wave2Parent, "2a", new Vector3(-700f, 0f, 1450f), 3);
+		Parts.Swarm("Swarm2b", mission.wave2Parent, "2b", new Vector3(-300f, 0f, 1450f), 3);
 		mission.wave3Parent = Mid.Hidden("Wave3", scene);
-		Mid.Swarm("Swarm3", mission.wave3Parent, "3", new Vector3(-500f, 0f, 900f), 3);
+		Parts.Swarm("Swarm3", mission.wave3Parent, "3", new Vector3(-500f, 0f, 900f), 3);
 
-		mission.waypointHome = Mid.Waypoint("WaypointHome", scene, "Discordia", new Vector3(0f, 0f, -200f), false).gameObject;
+		mission.waypointHome = Parts.Waypoint("WaypointHome", scene.Root, "Discordia", new Vector3(0f, 0f, -200f), false).gameObject;
 	}
 
 	/// <summary>
@@ -271,22 +188,22 @@ public static partial class Scenes
 	/// </summary>
 	static void WireMission32(Mission32 mission, MissionScene scene)
 	{
-		Mid.Rearm<ProtonWeapon>(scene);
-		mission.waypoint1 = Mid.Waypoint("Waypoint1", scene, "Waypoint Epsilon", new Vector3(0f, 0f, 700f), true).gameObject;
-		mission.waypoint2 = Mid.Waypoint("Waypoint2", scene, "Waypoint Sigma", new Vector3(500f, 0f, 1200f), false).gameObject;
+		Parts.Rearm<ProtonWeapon>(scene);
+		mission.waypoint1 = Parts.Waypoint("Waypoint1", scene.Root, "Waypoint Epsilon", new Vector3(0f, 0f, 700f), true).gameObject;
+		mission.waypoint2 = Parts.Waypoint("Waypoint2", scene.Root, "Waypoint Sigma", new Vector3(500f, 0f, 1200f), false).gameObject;
 
-		mission.neena = Mid.Loose(Mid.Fighter<FriendlyFighterLightMK2, WingmanAIController, ProtonWeapon>("Neena", null, "Player", Affinity.FRIENDLY, new Vector3(40f, 0f, 200f)), scene);
+		mission.neena = Parts.Wingman<FriendlyFighterLightMK2, WingmanAIController, ProtonWeapon>("Neena", scene, new Vector3(40f, 0f, 200f));
 
 		mission.wave1Parent = Mid.Hidden("Wave1", scene);
-		Mid.Wing<EnemyFighterMedium>("Tackycephalos", mission.wave1Parent, "1", new Vector3(0f, 0f, 1000f), 3, 180f);
+		Parts.Wing<EnemyFighterMedium, EnemyMediumAIController>("Tackycephalos", mission.wave1Parent, "1", Affinity.HOSTILE, new Vector3(0f, 0f, 1000f), 3, 180f, 10f);
 
 		mission.listeningPostParent = Mid.Hidden("ListeningPostParent", scene);
 		Vector3 post = new Vector3(800f, 0f, 1500f);
-		mission.listeningPost = Mid.Hull<EnemyListeningPost>("ListeningPost", mission.listeningPostParent, "ListeningPost", Affinity.HOSTILE, post, 0f, 10f);
-		mission.enemyAce = Mid.Fighter<EnemyFighterScoutAce, EnemyMediumAIController, LaserWeapon>("BaronOdious", mission.listeningPostParent, "Enemies", Affinity.HOSTILE, post + new Vector3(-60f, 0f, -80f), 225f);
-		Mid.Wing<EnemyFighterScout>("Raptor", mission.listeningPostParent, "Enemies", post + new Vector3(-100f, 0f, -120f), 2, 225f);
+		mission.listeningPost = Parts.Hull<EnemyListeningPost>("ListeningPost", mission.listeningPostParent, "ListeningPost", Affinity.HOSTILE, post, 0f, 10f);
+		mission.enemyAce = Parts.Fighter<EnemyFighterScoutAce, EnemyMediumAIController, LaserWeapon>("BaronOdious", mission.listeningPostParent, "Enemies", Affinity.HOSTILE, post + new Vector3(-60f, 0f, -80f), 225f);
+		Parts.Wing<EnemyFighterScout, EnemyMediumAIController>("Raptor", mission.listeningPostParent, "Enemies", Affinity.HOSTILE, post + new Vector3(-100f, 0f, -120f), 2, 225f, 10f);
 
-		mission.waypointHome = Mid.Waypoint("WaypointHome", scene, "Discordia", new Vector3(0f, 0f, -200f), false).gameObject;
+		mission.waypointHome = Parts.Waypoint("WaypointHome", scene.Root, "Discordia", new Vector3(0f, 0f, -200f), false).gameObject;
 	}
 
 	/// <summary>
@@ -298,9 +215,9 @@ public static partial class Scenes
 	/// </summary>
 	static void WireMission33(Mission33 mission, MissionScene scene)
 	{
-		mission.waypoint1 = Mid.Waypoint("Waypoint1", scene, "Stella Maris", new Vector3(0f, 0f, 450f), true).gameObject;
+		mission.waypoint1 = Parts.Waypoint("Waypoint1", scene.Root, "Stella Maris", new Vector3(0f, 0f, 450f), true).gameObject;
 
-		BaseShip shuttle = Mid.Loose(Mid.Hull<FriendlyShuttle>("Shuttle", null, "Shuttle", Affinity.FRIENDLY, new Vector3(40f, 0f, 500f), 0f, 11f), scene);
+		BaseShip shuttle = Mid.Loose(Parts.Hull<FriendlyShuttle>("Shuttle", null, "Shuttle", Affinity.FRIENDLY, new Vector3(40f, 0f, 500f), 0f, 11f), scene);
 		// Off until StartShuttle turns it on; its hints as FreighterController.cs:11 wants them.
 		FreighterController pilot = shuttle.gameObject.AddComponent<FreighterController>();
 		pilot.hintDontAvoidCollisions = pilot.hintDontEvadeFire = pilot.hintDontChangeState = true;
@@ -330,9 +247,9 @@ public static partial class Scenes
 		Mid.Turret("Turret2", mission.turrets, new Vector3(820f, 0f, 910f));
 
 		mission.raptors = Mid.Hidden("Raptors", scene);
-		Mid.Wing<EnemyFighterScout>("Raptor", mission.raptors, "Raptors", new Vector3(1400f, 0f, 1100f), 3, 270f);
+		Parts.Wing<EnemyFighterScout, EnemyMediumAIController>("Raptor", mission.raptors, "Raptors", Affinity.HOSTILE, new Vector3(1400f, 0f, 1100f), 3, 270f, 10f);
 
-		mission.waypointHome = Mid.Waypoint("WaypointHome", scene, "Discordia", new Vector3(0f, 0f, -200f), false).gameObject;
+		mission.waypointHome = Parts.Waypoint("WaypointHome", scene.Root, "Discordia", new Vector3(0f, 0f, -200f), false).gameObject;
 	}
 
 	/// <summary>
@@ -343,18 +260,18 @@ public static partial class Scenes
 	/// </summary>
 	static void WireMission34(Mission34 mission, MissionScene scene)
 	{
-		Mid.Rearm<ProtonWeapon>(scene);
-		mission.waypoint1 = Mid.Waypoint("Waypoint1", scene, "Waypoint Alpha", new Vector3(0f, 0f, 700f), true).gameObject;
-		mission.waypoint2 = Mid.Waypoint("Waypoint2", scene, "Waypoint Gamma", new Vector3(-600f, 0f, 1300f), false).gameObject;
+		Parts.Rearm<ProtonWeapon>(scene);
+		mission.waypoint1 = Parts.Waypoint("Waypoint1", scene.Root, "Waypoint Alpha", new Vector3(0f, 0f, 700f), true).gameObject;
+		mission.waypoint2 = Parts.Waypoint("Waypoint2", scene.Root, "Waypoint Gamma", new Vector3(-600f, 0f, 1300f), false).gameObject;
 
-		mission.genghis = Mid.Loose(Mid.Fighter<FriendlyFighterMedium, WingmanAIController, LaserWeapon>("Genghis", null, "Player", Affinity.FRIENDLY, new Vector3(40f, 0f, 200f)), scene);
+		mission.genghis = Parts.Wingman<FriendlyFighterMedium, WingmanAIController, LaserWeapon>("Genghis", scene, new Vector3(40f, 0f, 200f));
 
 		// Placed at the player, turned as the player is: the shuttles stand ahead, waiting for orders.
 		mission.shuttleParent = Make("ShuttleParent", scene.Root);
 		BaseShip[] shuttles = new BaseShip[3];
 		for (int i = 0; i < 3; i++)
 		{
-			shuttles[i] = Mid.Hull<FriendlyShuttle>("Shuttle" + (i + 1), mission.shuttleParent, "Shuttles", Affinity.FRIENDLY, new Vector3((i - 1) * 70f, 0f, 120f + 30f * (i % 2)), 0f, 11f);
+			shuttles[i] = Parts.Hull<FriendlyShuttle>("Shuttle" + (i + 1), mission.shuttleParent, "Shuttles", Affinity.FRIENDLY, new Vector3((i - 1) * 70f, 0f, 120f + 30f * (i % 2)), 0f, 11f);
 			shuttles[i].gameObject.AddComponent<StopShipOnEnable>();
 			shuttles[i].gameObject.AddComponent<Inspectable>();
 			shuttles[i].gameObject.SetActive(false);
@@ -364,15 +281,15 @@ public static partial class Scenes
 		mission.shuttle3 = shuttles[2];
 
 		mission.freighter1Parent = Mid.Hidden("Freighter1Parent", scene);
-		mission.freighter1 = Mid.Hull<FriendlyFreighter>("Freighter1", mission.freighter1Parent, "Freighter", Affinity.FRIENDLY, Vector3.zero, 0f, 30f);
+		mission.freighter1 = Parts.Hull<FriendlyFreighter>("Freighter1", mission.freighter1Parent, "Freighter", Affinity.FRIENDLY, Vector3.zero, 0f, 30f);
 		mission.freighter1.gameObject.AddComponent<Inspectable>().inspectionDistanceThreshold = 60f;
 
 		mission.wave1Parent = Mid.Hidden("Wave1", scene);
-		Mid.Wing<EnemyFighterMedium>("Tackycephalos", mission.wave1Parent, "1", new Vector3(0f, 0f, 250f), 3, 180f);
+		Parts.Wing<EnemyFighterMedium, EnemyMediumAIController>("Tackycephalos", mission.wave1Parent, "1", Affinity.HOSTILE, new Vector3(0f, 0f, 250f), 3, 180f, 10f);
 		mission.wave2Parent = Mid.Hidden("Wave2", scene);
-		Mid.Wing<EnemyFighterScout>("Raptor", mission.wave2Parent, "2", new Vector3(250f, 0f, 0f), 4, 270f);
+		Parts.Wing<EnemyFighterScout, EnemyMediumAIController>("Raptor", mission.wave2Parent, "2", Affinity.HOSTILE, new Vector3(250f, 0f, 0f), 4, 270f, 10f);
 
-		mission.waypointHome = Mid.Waypoint("WaypointHome", scene, "Discordia", new Vector3(0f, 0f, -200f), false).gameObject;
+		mission.waypointHome = Parts.Waypoint("WaypointHome", scene.Root, "Discordia", new Vector3(0f, 0f, -200f), false).gameObject;
 	}
 
 	/// <summary>
@@ -383,22 +300,22 @@ public static partial class Scenes
 	/// </summary>
 	static void WireMission41(Mission41 mission, MissionScene scene)
 	{
-		mission.waypoint1 = Mid.Waypoint("Waypoint1", scene, "Waypoint Alpha", Vector3.zero, false).gameObject;
-		mission.waypoint2 = Mid.Waypoint("Waypoint2", scene, "Waypoint Gamma", Vector3.zero, false).gameObject;
+		mission.waypoint1 = Parts.Waypoint("Waypoint1", scene.Root, "Waypoint Alpha", Vector3.zero, false).gameObject;
+		mission.waypoint2 = Parts.Waypoint("Waypoint2", scene.Root, "Waypoint Gamma", Vector3.zero, false).gameObject;
 
-		mission.wingman = Mid.Loose(Mid.Fighter<FriendlyFighterLightMK2, WingmanAIController, ProtonWeapon>("Specter", null, "Player", Affinity.FRIENDLY, new Vector3(-40f, 0f, 200f)), scene);
+		mission.wingman = Parts.Wingman<FriendlyFighterLightMK2, WingmanAIController, ProtonWeapon>("Specter", scene, new Vector3(-40f, 0f, 200f));
 
-		mission.cruiser = Mid.Loose(Mid.Hull<EnemyCruiser>("EnemyCruiser", null, "Cruiser", Affinity.HOSTILE, new Vector3(600f, 0f, 2300f), 200f, 45f), scene);
+		mission.cruiser = Mid.Loose(Parts.Hull<EnemyCruiser>("EnemyCruiser", null, "Cruiser", Affinity.HOSTILE, new Vector3(600f, 0f, 2300f), 200f, 45f), scene);
 
 		// Each wave is placed at the player as it comes in.
 		mission.wave1Parent = Mid.Hidden("Wave1", scene);
-		Mid.Wing<EnemyFighterMedium>("TackycephalosA", mission.wave1Parent, "1", new Vector3(-120f, 0f, 250f), 2, 160f);
-		Mid.Wing<EnemyFighterMedium>("TackycephalosB", mission.wave1Parent, "1", new Vector3(120f, 0f, 250f), 2, 200f);
+		Parts.Wing<EnemyFighterMedium, EnemyMediumAIController>("TackycephalosA", mission.wave1Parent, "1", Affinity.HOSTILE, new Vector3(-120f, 0f, 250f), 2, 160f, 10f);
+		Parts.Wing<EnemyFighterMedium, EnemyMediumAIController>("TackycephalosB", mission.wave1Parent, "1", Affinity.HOSTILE, new Vector3(120f, 0f, 250f), 2, 200f, 10f);
 		mission.wave2Parent = Mid.Hidden("Wave2", scene);
-		Mid.Swarm("Swarm2a", mission.wave2Parent, "2a", new Vector3(-200f, 0f, 220f), 4);
-		Mid.Swarm("Swarm2b", mission.wave2Parent, "2b", new Vector3(200f, 0f, 220f), 4);
+		Parts.Swarm("Swarm2a", mission.wave2Parent, "2a", new Vector3(-200f, 0f, 220f), 4);
+		Parts.Swarm("Swarm2b", mission.wave2Parent, "2b", new Vector3(200f, 0f, 220f), 4);
 		mission.wave3Parent = Mid.Hidden("Wave3", scene);
-		Mid.Swarm("Swarm3", mission.wave3Parent, "3", new Vector3(0f, 0f, -250f), 5);
+		Parts.Swarm("Swarm3", mission.wave3Parent, "3", new Vector3(0f, 0f, -250f), 5);
 	}
 
 	/// <summary>
@@ -409,28 +326,29 @@ public static partial class Scenes
 	/// </summary>
 	static void WireMission42(Mission42 mission, MissionScene scene)
 	{
-		Mid.Rearm<ProtonWeapon>(scene);
-		mission.waypoint1 = Mid.Waypoint("Waypoint1", scene, "Waypoint Alpha", new Vector3(0f, 0f, 1200f), true).gameObject;
+		Parts.Rearm<ProtonWeapon>(scene);
+		mission.waypoint1 = Parts.Waypoint("Waypoint1", scene.Root, "Waypoint Alpha", new Vector3(0f, 0f, 1200f), true).gameObject;
 		Parts.Trigger<EventTrigger>("WP1Trigger", scene.Root, new Vector3(0f, 0f, 600f), 120f);
 		// Waypoint2 marks where the torpedo boats come in; the script names no place for it.
-		mission.waypoint2 = Mid.Waypoint("Waypoint2", scene, "Waypoint", Vector3.zero, false).gameObject;
-		mission.waypoint3 = Mid.Waypoint("Waypoint3", scene, "Waypoint Beta", Vector3.zero, false).gameObject;
+		mission.waypoint2 = Parts.Waypoint("Waypoint2", scene.Root, "Waypoint", Vector3.zero, false).gameObject;
+		mission.waypoint3 = Parts.Waypoint("Waypoint3", scene.Root, "Waypoint Beta", Vector3.zero, false).gameObject;
 
-		mission.wingman = Mid.Loose(Mid.Fighter<FriendlyFighterLightMK2, WingmanAIController, ProtonWeapon>("Specter", null, "Player", Affinity.FRIENDLY, new Vector3(-40f, 0f, 200f)), scene).gameObject;
+		mission.wingman = Parts.Wingman<FriendlyFighterLightMK2, WingmanAIController, ProtonWeapon>("Specter", scene, new Vector3(-40f, 0f, 200f)).gameObject;
 
-		ShipWreckageField wrecks = Mid.Field<ShipWreckageField>("ShipWreckField", scene, Vector3.zero, 300f, 15);
-		wrecks.debrisPrefabs = new[] { (GameObject)Resources.Load("Debris/ShipWreck/ShipWreckDebris") };
+		ShipWreckageField wrecks = Parts.Field<ShipWreckageField>("ShipWreckField", scene.Root, Vector3.zero, 300f, "Debris/ShipWreck/ShipWreckDebris", false);
+		wrecks.numObjects = 15;
+		wrecks.debrisPrefabs = new[] { wrecks.debrisPrefab };
 		mission.shipWreckField = wrecks.gameObject;
 
 		// Each group is placed at the player as it comes in.
 		mission.torpedoboatsParent = Mid.Hidden("Torpedoboats", scene);
-		Mid.Wing<EnemyTorpedoBoat>("Triferocious", mission.torpedoboatsParent, "Torpedoboats", new Vector3(0f, 0f, 300f), 3, 180f);
+		Parts.Wing<EnemyTorpedoBoat, EnemyMediumAIController>("Triferocious", mission.torpedoboatsParent, "Torpedoboats", Affinity.HOSTILE, new Vector3(0f, 0f, 300f), 3, 180f, 10f);
 		mission.militaryParent = Mid.Hidden("Military", scene);
 		for (int i = 0; i < 3; i++)
-			Mid.Fighter<FriendlyFighterElite, FighterController, LaserWeapon>("Delta" + (i + 1), mission.militaryParent, "Delta", Affinity.FRIENDLY, new Vector3((i - 1) * 25f, 0f, -40f));
+			Parts.Fighter<FriendlyFighterElite, FighterController, LaserWeapon>("Delta" + (i + 1), mission.militaryParent, "Delta", Affinity.FRIENDLY, new Vector3((i - 1) * 25f, 0f, -40f));
 		mission.freightersParent = Mid.Hidden("Freighters", scene);
 		foreach (float x in new[] { -80f, 80f })
-			Mid.Hull<EnemyFreighter>(x < 0 ? "Freighter1" : "Freighter2", mission.freightersParent, "Freighter", Affinity.HOSTILE, new Vector3(x, 0f, 300f), 90f, 40f);
-		Mid.Wing<EnemyFighterMedium>("Escort", mission.freightersParent, "Escort", new Vector3(0f, 0f, 200f), 3, 180f);
+			Parts.Hull<EnemyFreighter>(x < 0 ? "Freighter1" : "Freighter2", mission.freightersParent, "Freighter", Affinity.HOSTILE, new Vector3(x, 0f, 300f), 90f, 40f);
+		Parts.Wing<EnemyFighterMedium, EnemyMediumAIController>("Escort", mission.freightersParent, "Escort", Affinity.HOSTILE, new Vector3(0f, 0f, 200f), 3, 180f, 10f);
 	}
 }

@@ -22,41 +22,9 @@ public static partial class Scenes
 		Host.RegisterScene("Mission63", () => BuildMission<Mission63, FriendlyFighterElitePlayer>(WireMission63));
 	}
 
-	/// <summary>The builders that the late missions share: fighters, capital ships, triggers, debris fields, the dreadnought.</summary>
+	/// <summary>The builders that the late missions share: the cruiser and the dreadnought with its weak points.</summary>
 	static class Late
 	{
-		/// <summary>A fighter with its gun mounts and the AI controller C, in wing group <paramref name="group"/>.</summary>
-		public static T Fighter<T, C>(string name, GameObject parent, string group, Affinity affinity, Vector3 position)
-			where T : BaseFighter where C : BaseShipAIController
-		{
-			T ship = Ship<T>(name, parent, group, 3f);
-			ship.affinity = affinity;
-			ship.transform.localPosition = position;
-			WeaponMounts<LaserWeapon>(ship.gameObject);
-			ship.gameObject.AddComponent<C>();
-			return ship;
-		}
-
-		/// <summary>Several fighters of one wing group side by side, 20 apart, around <paramref name="position"/>.</summary>
-		public static List<T> Wing<T, C>(string name, GameObject parent, string group, Affinity affinity, Vector3 position, int count)
-			where T : BaseFighter where C : BaseShipAIController
-		{
-			List<T> ships = new List<T>();
-			for (int i = 0; i < count; i++)
-				ships.Add(Fighter<T, C>(name + (i + 1), parent, group, affinity, position + new Vector3((i - (count - 1) / 2f) * 20f, 0f, 0f)));
-			return ships;
-		}
-
-		/// <summary>A hostile swarm: its invisible leader, whose agents (a prefab) it spawns around itself.</summary>
-		public static EnemyFighterSwarmVirtualLeader Swarm(string name, GameObject parent, string group, Vector3 position)
-		{
-			EnemyFighterSwarmVirtualLeader leader = Ship<EnemyFighterSwarmVirtualLeader>(name, parent, group, 3f);
-			leader.affinity = Affinity.HOSTILE;
-			leader.transform.localPosition = position;
-			leader.gameObject.AddComponent<SwarmLeaderController>();
-			return leader;
-		}
-
 		/// <summary>A hostile capital ship: the cruiser with its two torpedo bays of three tubes each, loaded from its torpedo prefab.</summary>
 		public static EnemyCruiser Cruiser(string name, GameObject parent, string group, Vector3 position, BaseShip target)
 		{
@@ -82,33 +50,6 @@ public static partial class Scenes
 			for (int i = 0; i < 3; i++)
 				Make("Tube" + (i + 1), bay).transform.localPosition = new Vector3((i - 1) * 6f, 0f, 0f);
 			return bay;
-		}
-
-		/// <summary>A carrier of its own (a second Discordia): spawn point ahead, landing point astern.</summary>
-		public static FriendlyCarrier Carrier(string name, GameObject parent)
-		{
-			FriendlyCarrier carrier = Ship<FriendlyCarrier>(name, parent, "Discordia", 50f);
-			carrier.playerSpawnPoint = Make("PlayerSpawnPoint", carrier.gameObject);
-			carrier.playerSpawnPoint.transform.localPosition = new Vector3(0f, 0f, 80f);
-			carrier.landingPoint = Make("LandingPoint", carrier.gameObject);
-			carrier.landingPoint.transform.localPosition = new Vector3(0f, 0f, -150f);
-			SphereCollider landing = carrier.landingPoint.AddComponent<SphereCollider>();
-			landing.isTrigger = true;
-			landing.radius = 40f;
-			carrier.landingPoint.AddComponent<LandingPoint>();
-			carrier.landingPoint.AddComponent<ActiveObject>();
-			return carrier;
-		}
-
-		/// <summary>A debris field of type F, spawning its prefab around the player within radius of it.</summary>
-		public static F Debris<F>(string name, GameObject parent, Vector3 position, float radius, string prefab) where F : DebrisField
-		{
-			GameObject go = Make(name, parent);
-			go.transform.localPosition = position;
-			F field = go.AddComponent<F>();
-			field.radius = radius;
-			field.debrisPrefab = (GameObject)Resources.Load(prefab);
-			return field;
 		}
 
 		static GameObject Points(string name, GameObject parent)
@@ -238,13 +179,13 @@ public static partial class Scenes
 		mission.cruiser1 = Late.Cruiser("Cruiser1", root, "Cruiser1", new Vector3(-200f, 0f, 700f), scene.Carrier);
 		mission.cruiser2 = Late.Cruiser("Cruiser2", root, "Cruiser2", new Vector3(250f, 0f, 750f), scene.Carrier);
 		mission.cruiser2.gameObject.SetActive(false);
-		Late.Wing<EnemyFighterScout, FighterController>("Raptor", root, "Enemies1", Affinity.HOSTILE, new Vector3(0f, 0f, 450f), 3);
+		Parts.Wing<EnemyFighterScout, FighterController>("Raptor", root, "Enemies1", Affinity.HOSTILE, new Vector3(0f, 0f, 450f), 3);
 		mission.wave2 = Make("Wave2", root, false);
-		Late.Wing<EnemyFighterScout, FighterController>("Raptor", mission.wave2, "Enemies2", Affinity.HOSTILE, new Vector3(-200f, 0f, 640f), 3);
+		Parts.Wing<EnemyFighterScout, FighterController>("Raptor", mission.wave2, "Enemies2", Affinity.HOSTILE, new Vector3(-200f, 0f, 640f), 3);
 		mission.wave3 = Make("Wave3", root, false);
-		Late.Wing<EnemyFighterScout, FighterController>("Raptor", mission.wave3, "Enemies3", Affinity.HOSTILE, new Vector3(250f, 0f, 690f), 3);
+		Parts.Wing<EnemyFighterScout, FighterController>("Raptor", mission.wave3, "Enemies3", Affinity.HOSTILE, new Vector3(250f, 0f, 690f), 3);
 		mission.bombers = Make("Bombers", root, false);
-		Late.Wing<FriendlyBomber, WingmanAIController>("Bomber", mission.bombers, "Bombers", Affinity.FRIENDLY, new Vector3(0f, 0f, 250f), 3);
+		Parts.Wing<FriendlyBomber, WingmanAIController>("Bomber", mission.bombers, "Bombers", Affinity.FRIENDLY, new Vector3(0f, 0f, 250f), 3);
 		mission.waypointHome = Parts.Waypoint("WaypointHome", root, "Discordia", new Vector3(0f, 0f, -200f), false).gameObject;
 	}
 
@@ -261,7 +202,7 @@ public static partial class Scenes
 
 		mission.wave1Medium = Make("Wave1Medium", root, false);
 		EnemySpawnTrigger trigger = Parts.Trigger<EnemySpawnTrigger>("EnemyTriggerMedium", root, new Vector3(0f, 0f, 400f), 120f);
-		trigger.ships.AddRange(Late.Wing<EnemyFighterMedium, EnemyMediumAIController>("Tackycephalos", mission.wave1Medium, "1", Affinity.HOSTILE, Vector3.zero, 2).ToArray());
+		trigger.ships.AddRange(Parts.Wing<EnemyFighterMedium, EnemyMediumAIController>("Tackycephalos", mission.wave1Medium, "1", Affinity.HOSTILE, Vector3.zero, 2).ToArray());
 
 		mission.cruiser1Parent = Make("Cruiser1Parent", root, false);
 		mission.cruiser1Parent.transform.localPosition = new Vector3(0f, 0f, 900f);
@@ -273,13 +214,13 @@ public static partial class Scenes
 		mission.cruiser2Parent = Make("Cruiser2Parent", root, false);
 		mission.cruiser2a = Late.Cruiser("Cruiser2a", mission.cruiser2Parent, "Cruiser2", new Vector3(-200f, 0f, 350f), null);
 		mission.cruiser2b = Late.Cruiser("Cruiser2b", mission.cruiser2Parent, "Cruiser2", new Vector3(200f, 0f, 350f), null);
-		Late.Swarm("SwarmLeader", mission.cruiser2Parent, "Swarm2", new Vector3(0f, 0f, 250f));
+		Parts.Swarm("SwarmLeader", mission.cruiser2Parent, "Swarm2", new Vector3(0f, 0f, 250f), 5);
 
-		mission.wingman = Late.Fighter<FriendlyFighterMedium, WingmanAIController>("Specter", root, "Player", Affinity.FRIENDLY, new Vector3(40f, 0f, 60f));
-		mission.shipWreckField = Late.Debris<ShipWreckageField>("ShipWreckField", root, new Vector3(400f, 0f, 700f), 250f, "Debris/ShipWreck/ShipWreckDebris").gameObject;
+		mission.wingman = Parts.Fighter<FriendlyFighterMedium, WingmanAIController, LaserWeapon>("Specter", root, "Player", Affinity.FRIENDLY, new Vector3(40f, 0f, 60f));
+		mission.shipWreckField = Parts.Field<ShipWreckageField>("ShipWreckField", root, new Vector3(400f, 0f, 700f), 250f, "Debris/ShipWreck/ShipWreckDebris").gameObject;
 		mission.shipWreckField.GetComponent<ShipWreckageField>().debrisPrefabs = new[] { mission.shipWreckField.GetComponent<ShipWreckageField>().debrisPrefab };
 
-		mission.carrierDamaged = Late.Carrier("CarrierDamaged", root);
+		mission.carrierDamaged = Parts.Carrier("CarrierDamaged", root);
 		mission.carrierDamaged.gameObject.SetActive(false);
 		mission.dreadnought = Late.Dreadnought("Dreadnought", root, Vector3.zero, false).gameObject;
 	}
@@ -301,7 +242,7 @@ public static partial class Scenes
 		mission.waypoint2 = Parts.Waypoint("Waypoint2", root, "Waypoint Beta", Vector3.zero, false);
 		mission.wave1 = Make("Wave1", root, false);
 		mission.wave1.transform.localPosition = new Vector3(0f, 0f, 800f);
-		Late.Wing<EnemyFighterScout, FighterController>("Raptor", mission.wave1, "1", Affinity.HOSTILE, new Vector3(0f, 0f, 250f), 3);
+		Parts.Wing<EnemyFighterScout, FighterController>("Raptor", mission.wave1, "1", Affinity.HOSTILE, new Vector3(0f, 0f, 250f), 3);
 
 		mission.waypoint3Parent = Make("Waypoint3Parent", root, false);
 		mission.waypoint3 = Parts.Waypoint("Waypoint3", mission.waypoint3Parent, "Satellite", new Vector3(0f, 0f, 500f), true);
@@ -310,12 +251,12 @@ public static partial class Scenes
 		mission.buoy.affinity = Affinity.NEUTRAL;
 		mission.buoy.transform.localPosition = new Vector3(0f, 0f, 520f);
 		mission.buoy.gameObject.AddComponent<Inspectable>();
-		mission.asteroids = Late.Debris<DebrisField>("Asteroids", mission.waypoint3Parent, new Vector3(0f, 0f, 300f), 300f, "Debris/Asteroid/Asteroid");
+		mission.asteroids = Parts.Field<DebrisField>("Asteroids", mission.waypoint3Parent, new Vector3(0f, 0f, 300f), 300f, "Debris/Asteroid/Asteroid");
 		mission.wave2 = Make("Wave2", mission.waypoint3Parent);
-		Late.Wing<EnemyFighterMedium, EnemyMediumAIController>("Tackycephalos", mission.wave2, "2", Affinity.HOSTILE, new Vector3(0f, 0f, 700f), 2);
+		Parts.Wing<EnemyFighterMedium, EnemyMediumAIController>("Tackycephalos", mission.wave2, "2", Affinity.HOSTILE, new Vector3(0f, 0f, 700f), 2);
 
 		mission.wave3 = Make("Wave3", root, false);
-		Late.Wing<EnemyFighterScout, FighterController>("Raptor", mission.wave3, "3", Affinity.HOSTILE, new Vector3(0f, 0f, 250f), 3);
+		Parts.Wing<EnemyFighterScout, FighterController>("Raptor", mission.wave3, "3", Affinity.HOSTILE, new Vector3(0f, 0f, 250f), 3);
 	}
 
 	/// <summary>
@@ -333,17 +274,17 @@ public static partial class Scenes
 		mission.waypoint2 = Parts.Waypoint("Waypoint2", root, "Morning Star", Vector3.zero, false);
 		mission.wave1 = Make("Wave1", root, false);
 		mission.wave1.transform.localPosition = new Vector3(0f, 0f, 800f);
-		Late.Wing<EnemyFighterScout, FighterController>("Raptor", mission.wave1, "1", Affinity.HOSTILE, new Vector3(0f, 0f, 250f), 3);
+		Parts.Wing<EnemyFighterScout, FighterController>("Raptor", mission.wave1, "1", Affinity.HOSTILE, new Vector3(0f, 0f, 250f), 3);
 
 		mission.freighterParent = Make("FreighterParent", root, false);
 		mission.freighter = Ship<FriendlyFreighter>("MorningStar", mission.freighterParent, "Freighter", 45f);
 		mission.freighter.gameObject.AddComponent<FreighterController>().waypoints.Add(mission.freighterWaypointHome);
-		Late.Wing<EnemyFighterScout, FighterController>("Raptor", mission.freighterParent, "2", Affinity.HOSTILE, new Vector3(0f, 0f, 250f), 3);
+		Parts.Wing<EnemyFighterScout, FighterController>("Raptor", mission.freighterParent, "2", Affinity.HOSTILE, new Vector3(0f, 0f, 250f), 3);
 		mission.wave2b = Make("Wave2b", root, false);
-		Late.Wing<EnemyFighterMedium, EnemyMediumAIController>("Tackycephalos", mission.wave2b, "2b", Affinity.HOSTILE, new Vector3(0f, 0f, -250f), 2);
+		Parts.Wing<EnemyFighterMedium, EnemyMediumAIController>("Tackycephalos", mission.wave2b, "2b", Affinity.HOSTILE, new Vector3(0f, 0f, -250f), 2);
 		mission.wave3 = Make("Wave3", root, false);
-		Late.Swarm("SwarmLeader1", mission.wave3, "3", new Vector3(-150f, 0f, 250f));
-		Late.Swarm("SwarmLeader2", mission.wave3, "3", new Vector3(150f, 0f, 250f));
+		Parts.Swarm("SwarmLeader1", mission.wave3, "3", new Vector3(-150f, 0f, 250f), 5);
+		Parts.Swarm("SwarmLeader2", mission.wave3, "3", new Vector3(150f, 0f, 250f), 5);
 		mission.triggerFreighterWave3 = Parts.Trigger<EventTriggerNPC>("TriggerFreighterWave3", root, Vector3.zero, 60f, false);
 		mission.triggerFreighterWave3.npcThatTriggersEvent = mission.freighter;
 	}
@@ -358,19 +299,19 @@ public static partial class Scenes
 		GameObject root = scene.Root;
 		scene.Carrier.landingPoint.GetComponent<Collider>().enabled = false;
 		mission.wave1Escort = Make("Wave1Escort", root);
-		Late.Wing<EnemyFighterMediumAce, EnemyMediumAIController>("HorrendousSister", mission.wave1Escort, "Escort1", Affinity.HOSTILE, new Vector3(0f, 0f, 550f), 2);
+		Parts.Wing<EnemyFighterMediumAce, EnemyMediumAIController>("HorrendousSister", mission.wave1Escort, "Escort1", Affinity.HOSTILE, new Vector3(0f, 0f, 550f), 2);
 		mission.wave1Torpedoships = Make("Wave1Torpedoships", root);
-		Late.Wing<EnemyTorpedoBoat, FighterController>("Triferocious", mission.wave1Torpedoships, "Torp1", Affinity.HOSTILE, new Vector3(0f, 0f, 600f), 2);
+		Parts.Wing<EnemyTorpedoBoat, FighterController>("Triferocious", mission.wave1Torpedoships, "Torp1", Affinity.HOSTILE, new Vector3(0f, 0f, 600f), 2);
 		mission.wave2Escort = Make("Wave2Escort", root, false);
-		Late.Wing<EnemyFighterMedium, EnemyMediumAIController>("Tackycephalos", mission.wave2Escort, "Escort2", Affinity.HOSTILE, new Vector3(-300f, 0f, 550f), 2);
+		Parts.Wing<EnemyFighterMedium, EnemyMediumAIController>("Tackycephalos", mission.wave2Escort, "Escort2", Affinity.HOSTILE, new Vector3(-300f, 0f, 550f), 2);
 		mission.wave3Escort = Make("Wave3Escort", root, false);
-		Late.Wing<EnemyFighterMedium, EnemyMediumAIController>("Tackycephalos", mission.wave3Escort, "Escort3", Affinity.HOSTILE, new Vector3(300f, 0f, 550f), 2);
+		Parts.Wing<EnemyFighterMedium, EnemyMediumAIController>("Tackycephalos", mission.wave3Escort, "Escort3", Affinity.HOSTILE, new Vector3(300f, 0f, 550f), 2);
 		mission.wave2Torpedoships = Make("Wave2Torpedoships", root, false);
-		Late.Wing<EnemyTorpedoBoat, FighterController>("Triferocious", mission.wave2Torpedoships, "Torp2", Affinity.HOSTILE, new Vector3(-300f, 0f, 600f), 2);
+		Parts.Wing<EnemyTorpedoBoat, FighterController>("Triferocious", mission.wave2Torpedoships, "Torp2", Affinity.HOSTILE, new Vector3(-300f, 0f, 600f), 2);
 		mission.wave3Torpedoships = Make("Wave3Torpedoships", root, false);
-		Late.Wing<EnemyTorpedoBoat, FighterController>("Triferocious", mission.wave3Torpedoships, "Torp3", Affinity.HOSTILE, new Vector3(300f, 0f, 600f), 2);
+		Parts.Wing<EnemyTorpedoBoat, FighterController>("Triferocious", mission.wave3Torpedoships, "Torp3", Affinity.HOSTILE, new Vector3(300f, 0f, 600f), 2);
 		mission.wave4Torpedoships = Make("Wave4Torpedoships", root, false);
-		Late.Wing<EnemyTorpedoBoat, FighterController>("Triferocious", mission.wave4Torpedoships, "Torp4", Affinity.HOSTILE, new Vector3(0f, 0f, -600f), 3);
+		Parts.Wing<EnemyTorpedoBoat, FighterController>("Triferocious", mission.wave4Torpedoships, "Torp4", Affinity.HOSTILE, new Vector3(0f, 0f, -600f), 3);
 		mission.waypointCarrier = Parts.Waypoint("WaypointCarrier", root, "Discordia", new Vector3(0f, 0f, -200f), false).gameObject;
 	}
 
@@ -386,21 +327,21 @@ public static partial class Scenes
 		Parts.Trigger<EventTrigger>("EventTriggerRemoveDiscordia", root, new Vector3(0f, 0f, 350f), 120f);
 		mission.waypoint1 = Parts.Waypoint("Waypoint1", root, "Jump Point", new Vector3(0f, 0f, 700f), true);
 		mission.waypoint2 = Parts.Waypoint("Waypoint2", root, "Waypoint Beta", Vector3.zero, false);
-		mission.peter = Late.Fighter<FriendlyFighterElite, WingmanAIController>("Peterbot", root, "Player", Affinity.FRIENDLY, new Vector3(-40f, 0f, 60f));
-		mission.specter = Late.Fighter<FriendlyFighterElite, WingmanAIController>("Specter", root, "Player", Affinity.FRIENDLY, new Vector3(40f, 0f, 60f));
-		mission.genghis = Late.Fighter<FriendlyBomber, WingmanAIController>("Genghis", root, "Player", Affinity.FRIENDLY, new Vector3(0f, 0f, 40f));
+		mission.peter = Parts.Fighter<FriendlyFighterElite, WingmanAIController, LaserWeapon>("Peterbot", root, "Player", Affinity.FRIENDLY, new Vector3(-40f, 0f, 60f));
+		mission.specter = Parts.Fighter<FriendlyFighterElite, WingmanAIController, LaserWeapon>("Specter", root, "Player", Affinity.FRIENDLY, new Vector3(40f, 0f, 60f));
+		mission.genghis = Parts.Fighter<FriendlyBomber, WingmanAIController, LaserWeapon>("Genghis", root, "Player", Affinity.FRIENDLY, new Vector3(0f, 0f, 40f));
 
 		mission.cruiserParent = Make("CruiserParent", root, false);
 		Late.Cruiser("Cruiser", mission.cruiserParent, "Cruiser", new Vector3(-400f, 0f, 350f), null);
-		Late.Wing<EnemyFighterMedium, EnemyMediumAIController>("Tackycephalos", mission.cruiserParent, "CruiserEscort", Affinity.HOSTILE, new Vector3(-400f, 0f, 250f), 3);
+		Parts.Wing<EnemyFighterMedium, EnemyMediumAIController>("Tackycephalos", mission.cruiserParent, "CruiserEscort", Affinity.HOSTILE, new Vector3(-400f, 0f, 250f), 3);
 		mission.wave1 = Make("Wave1", root, false);
-		Late.Wing<EnemyFighterScout, FighterController>("Raptor", mission.wave1, "1", Affinity.HOSTILE, new Vector3(0f, 0f, 250f), 3);
+		Parts.Wing<EnemyFighterScout, FighterController>("Raptor", mission.wave1, "1", Affinity.HOSTILE, new Vector3(0f, 0f, 250f), 3);
 		mission.wave2 = Make("Wave2", root, false);
-		Late.Wing<EnemyFighterScout, FighterController>("Raptor", mission.wave2, "2", Affinity.HOSTILE, new Vector3(0f, 0f, -250f), 3);
+		Parts.Wing<EnemyFighterScout, FighterController>("Raptor", mission.wave2, "2", Affinity.HOSTILE, new Vector3(0f, 0f, -250f), 3);
 		mission.wave3 = Make("Wave3", root, false);
-		Late.Wing<EnemyFighterScout, FighterController>("Raptor", mission.wave3, "3", Affinity.HOSTILE, new Vector3(250f, 0f, 0f), 4);
+		Parts.Wing<EnemyFighterScout, FighterController>("Raptor", mission.wave3, "3", Affinity.HOSTILE, new Vector3(250f, 0f, 0f), 4);
 		mission.SARParent = Make("SARParent", root, false);
-		Late.Wing<FriendlyFighterMedium, WingmanAIController>("SearchAndRescue", mission.SARParent, "SAR", Affinity.FRIENDLY, new Vector3(0f, 0f, 40f), 2);
+		Parts.Wing<FriendlyFighterMedium, WingmanAIController>("SearchAndRescue", mission.SARParent, "SAR", Affinity.FRIENDLY, new Vector3(0f, 0f, 40f), 2);
 	}
 
 	/// <summary>
@@ -412,19 +353,19 @@ public static partial class Scenes
 	{
 		GameObject root = scene.Root;
 		Parts.Trigger<EventTrigger>("EventTriggerRemoveDiscordia", root, new Vector3(0f, 0f, 350f), 120f);
-		mission.debris = Late.Debris<DebrisField>("Debris", root, new Vector3(0f, 0f, 600f), 250f, "Debris/ShipWreck/ShipWreckDebris");
+		mission.debris = Parts.Field<DebrisField>("Debris", root, new Vector3(0f, 0f, 600f), 250f, "Debris/ShipWreck/ShipWreckDebris");
 		mission.waypoint1 = Parts.Waypoint("Waypoint1", root, "Waypoint Alpha", new Vector3(0f, 0f, 1000f), true);
 		mission.wave1 = Make("Wave1", root, false);
 		mission.wave1.transform.localPosition = new Vector3(0f, 0f, 1000f);
-		Late.Wing<EnemyFighterElite, EnemyMediumAIController>("Tyrannofortress", mission.wave1, "1", Affinity.HOSTILE, new Vector3(0f, 0f, 250f), 2);
+		Parts.Wing<EnemyFighterElite, EnemyMediumAIController>("Tyrannofortress", mission.wave1, "1", Affinity.HOSTILE, new Vector3(0f, 0f, 250f), 2);
 
 		mission.wp2Parent = Make("WP2Parent", root, false);
 		mission.waypoint2 = Parts.Waypoint("Waypoint2", mission.wp2Parent, "Waypoint Beta", new Vector3(0f, 0f, -900f), true);
 		Parts.Trigger<EventTrigger>("EventTriggerWave2", mission.wp2Parent, new Vector3(0f, 0f, -400f), 120f);
 		mission.wave2 = Make("Wave2", mission.wp2Parent);
-		Late.Wing<EnemyFighterScout, FighterController>("Raptor", mission.wave2, "2", Affinity.HOSTILE, new Vector3(0f, 0f, -650f), 3);
+		Parts.Wing<EnemyFighterScout, FighterController>("Raptor", mission.wave2, "2", Affinity.HOSTILE, new Vector3(0f, 0f, -650f), 3);
 		mission.wave3 = Make("Wave3", mission.wp2Parent);
-		Late.Wing<EnemyTorpedoBoat, FighterController>("Triferocious", mission.wave3, "3", Affinity.HOSTILE, new Vector3(0f, 0f, -1150f), 3);
+		Parts.Wing<EnemyTorpedoBoat, FighterController>("Triferocious", mission.wave3, "3", Affinity.HOSTILE, new Vector3(0f, 0f, -1150f), 3);
 	}
 
 	/// <summary>
@@ -435,9 +376,9 @@ public static partial class Scenes
 	{
 		GameObject root = scene.Root;
 		mission.dreadnought = Late.Dreadnought("Dreadnought", root, Vector3.zero, false);
-		mission.genghis = Late.Fighter<FriendlyBomber, WingmanAIController>("Genghis", root, "Player", Affinity.FRIENDLY, new Vector3(-40f, 0f, 60f));
-		mission.specter = Late.Fighter<FriendlyFighterElite, WingmanAIController>("Specter", root, "Player", Affinity.FRIENDLY, new Vector3(40f, 0f, 60f));
-		mission.jacques = Late.Fighter<FriendlyBomber, WingmanAIController>("Jacques", root, "Player", Affinity.FRIENDLY, new Vector3(0f, 0f, 40f));
+		mission.genghis = Parts.Fighter<FriendlyBomber, WingmanAIController, LaserWeapon>("Genghis", root, "Player", Affinity.FRIENDLY, new Vector3(-40f, 0f, 60f));
+		mission.specter = Parts.Fighter<FriendlyFighterElite, WingmanAIController, LaserWeapon>("Specter", root, "Player", Affinity.FRIENDLY, new Vector3(40f, 0f, 60f));
+		mission.jacques = Parts.Fighter<FriendlyBomber, WingmanAIController, LaserWeapon>("Jacques", root, "Player", Affinity.FRIENDLY, new Vector3(0f, 0f, 40f));
 		mission.wingmen = new List<BaseShip> { mission.genghis, mission.specter, mission.jacques };
 	}
 
@@ -454,7 +395,7 @@ public static partial class Scenes
 		Parts.Trigger<EventTrigger>("EventTriggerWeakpoints", root, new Vector3(0f, 0f, 450f), 150f);
 		mission.earth = Make("Earth", root, false);
 		mission.wingmen = Make("Wingmen", root, false);
-		Late.Fighter<FriendlyFighterElite, WingmanAIController>("Specter", mission.wingmen, "Player", Affinity.FRIENDLY, Vector3.zero);
-		Late.Fighter<FriendlyBomber, WingmanAIController>("Genghis", mission.wingmen, "Player", Affinity.FRIENDLY, Vector3.zero);
+		Parts.Fighter<FriendlyFighterElite, WingmanAIController, LaserWeapon>("Specter", mission.wingmen, "Player", Affinity.FRIENDLY, Vector3.zero);
+		Parts.Fighter<FriendlyBomber, WingmanAIController, LaserWeapon>("Genghis", mission.wingmen, "Player", Affinity.FRIENDLY, Vector3.zero);
 	}
 }

@@ -25,9 +25,7 @@ public static partial class Scenes
 
 		// Away from the carrier, which the simulator does not launch from.
 		scene.Player.transform.position = new Vector3(0f, 0f, 300f);
-		foreach (WeaponMount mount in scene.Player.GetComponentsInChildren<WeaponMount>(true))
-			Object.DestroyImmediate(mount.gameObject);
-		WeaponMounts<LaserWeaponSimulator>(scene.Player.gameObject);
+		Parts.Rearm<LaserWeaponSimulator>(scene);
 		scene.Player.gameObject.AddComponent<SimulatorShipAdditions>();
 
 		mission.duck = Ship<FriendlyFighterLight>("Duck", null, "Player", 3f);
@@ -76,10 +74,10 @@ public static partial class Scenes
 	{
 		GameObject root = scene.Root;
 		EnemySpawnTrigger dart = Parts.Trigger<EnemySpawnTrigger>("EnemyTriggerDart", root, new Vector3(0f, 0f, 450f), 120f);
-		dart.ships.AddRange(Late.Wing<EnemyFighterScout, FighterController>("Raptor", root, "Dart", Affinity.HOSTILE, Vector3.zero, 2).ToArray());
+		dart.ships.AddRange(Parts.Wing<EnemyFighterScout, FighterController>("Raptor", root, "Dart", Affinity.HOSTILE, Vector3.zero, 2).ToArray());
 		mission.waypoints.Add(Parts.Waypoint("Waypoint1", root, "Waypoint Alpha", new Vector3(0f, 0f, 1300f), true));
 		EnemySpawnTrigger test = Parts.Trigger<EnemySpawnTrigger>("EnemyTriggerTestShip", root, new Vector3(0f, 0f, 1800f), 120f);
-		test.ships.AddRange(Late.Wing<EnemyFighterMedium, EnemyMediumAIController>("Tackycephalos", root, "TestShip", Affinity.HOSTILE, Vector3.zero, 2).ToArray());
+		test.ships.AddRange(Parts.Wing<EnemyFighterMedium, EnemyMediumAIController>("Tackycephalos", root, "TestShip", Affinity.HOSTILE, Vector3.zero, 2).ToArray());
 		mission.waypoints.Add(Parts.Waypoint("Waypoint2", root, "Waypoint Beta", new Vector3(0f, 0f, 2600f), false));
 	}
 }

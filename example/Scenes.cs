@@ -21,8 +21,8 @@ public static partial class Scenes
 		Host.RegisterScene("StoryScene", () => { });
 		Host.RegisterScene("SpeechBubbleTest", BuildSpeechBubbleTest);
 		Host.RegisterScene("DebugMenu", BuildDebugMenu);
-		Host.RegisterScene("MissionSummaryScreen", BuildMissionSummaryScreen);
-		Host.RegisterScene("LandingScreen", BuildLandingScreen);
+		Host.RegisterScene("MissionSummaryScreen", BuildCardScreen<MissionSummaryScreen>);
+		Host.RegisterScene("LandingScreen", BuildCardScreen<LandingScreen>);
 		RegisterMissions();
 		Application.LoadLevel(first);
 	}
