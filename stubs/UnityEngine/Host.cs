@@ -1,6 +1,6 @@
 // NOT Unity's: the host's part of the UnityEngine stand-in. Unity's player loop, scenes and devices are replaced
 // by this class, which the example and the tests call (the game's scripts never do): step frames, run for a time,
-// register scene loaders, set input and screen, point Resources at a folder, read the log.
+// register scene loaders, set input, point Resources at a folder, read the log.
 using System;
 using System.Collections.Generic;
 using System.IO;

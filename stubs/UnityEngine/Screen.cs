@@ -1,5 +1,5 @@
 // Stand-in for Unity's engine (part of the UnityEngine stand-in): Screen, SleepTimeout and SystemInfo.
-// The screen is a fixed size (Host.Reset sets it back); the device answers are fixed, plain values.
+// The screen is a fixed 1024 x 768; the device answers are fixed, plain values.
 using System;
 
 namespace UnityEngine

@@ -1,5 +1,5 @@
 // Stand-in for NGUI's UIWidget: the base of every drawn UI element. Nothing is drawn; the widget
-// keeps the state the game sets and reads (colour, alpha, pivot, depth). Its size is its
+// keeps the state the game sets and reads (colour, alpha, pivot). Its size is its
 // transform's local scale, as in NGUI of that era.
 using UnityEngine;
 
