@@ -32,6 +32,8 @@ public class TestMissionTests
 			Host.SetKey(InputManager.JOYSTICK_FFWD, Vector3.Distance(goal, player) > 300f);
 			Host.Step(Play.Frame);
 		}
+		// The cheat is static: the other missions' tests are not invincible.
+		DebugUtils.Invincible = false;
 		Assert.Equal(Environment.SystemStormInner.lightRotation, lightAtWaypoint2);
 		Assert.Contains(Host.Log, line => line.StartsWith("COMM: Discordia: Mission complete!"));
 		Assert.Contains("Landing Point enter!", Host.Log);
