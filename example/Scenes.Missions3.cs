@@ -214,7 +214,7 @@ public static partial class Scenes
 		mission.cruiser2Parent = Make("Cruiser2Parent", root, false);
 		mission.cruiser2a = Late.Cruiser("Cruiser2a", mission.cruiser2Parent, "Cruiser2", new Vector3(-200f, 0f, 350f), null);
 		mission.cruiser2b = Late.Cruiser("Cruiser2b", mission.cruiser2Parent, "Cruiser2", new Vector3(200f, 0f, 350f), null);
-		Parts.Swarm("SwarmLeader", mission.cruiser2Parent, "Swarm2", new Vector3(0f, 0f, 250f), 5);
+		Parts.Swarm("SwarmLeader", mission.cruiser2Parent, "Swarm2", new Vector3(0f, 0f, 250f), 4);
 
 		mission.wingman = Parts.Fighter<FriendlyFighterMedium, WingmanAIController, LaserWeapon>("Specter", root, "Player", Affinity.FRIENDLY, new Vector3(40f, 0f, 60f));
 		mission.shipWreckField = Parts.Field<ShipWreckageField>("ShipWreckField", root, new Vector3(400f, 0f, 700f), 250f, "Debris/ShipWreck/ShipWreckDebris").gameObject;
@@ -283,8 +283,8 @@ public static partial class Scenes
 		mission.wave2b = Make("Wave2b", root, false);
 		Parts.Wing<EnemyFighterMedium, EnemyMediumAIController>("Tackycephalos", mission.wave2b, "2b", Affinity.HOSTILE, new Vector3(0f, 0f, -250f), 2);
 		mission.wave3 = Make("Wave3", root, false);
-		Parts.Swarm("SwarmLeader1", mission.wave3, "3", new Vector3(-150f, 0f, 250f), 5);
-		Parts.Swarm("SwarmLeader2", mission.wave3, "3", new Vector3(150f, 0f, 250f), 5);
+		Parts.Swarm("SwarmLeader1", mission.wave3, "3", new Vector3(-150f, 0f, 250f), 3);
+		Parts.Swarm("SwarmLeader2", mission.wave3, "3", new Vector3(150f, 0f, 250f), 3);
 		mission.triggerFreighterWave3 = Parts.Trigger<EventTriggerNPC>("TriggerFreighterWave3", root, Vector3.zero, 60f, false);
 		mission.triggerFreighterWave3.npcThatTriggersEvent = mission.freighter;
 	}

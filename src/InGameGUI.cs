@@ -58,7 +58,7 @@ public class InGameGUI : MonoBehaviour
 	GameObject crosshairBeam;
 
 	private WingmanAIController wingman;
-	private bool commEnabled = false;
+	private bool commEnabled = true;
 
 	public GameObject CrosshairBeam { get { return crosshairBeam; } }
 	public bool CommEnabled { get { return commEnabled; } set { commEnabled = value; } }
