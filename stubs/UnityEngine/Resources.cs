@@ -1,6 +1,6 @@
 // Stand-in for Unity's engine (part of the UnityEngine stand-in): Resources, reading the files under Host.ResourcesFolder.
 // A .prefab file (JSON) gives a prefab template, the same object on every load; an empty placeholder file gives
-// a blank asset of the type its extension names; nothing there gives null.
+// a blank asset of the type its extension names (a .mat file may name its shader's texture properties); nothing there gives null.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -48,6 +48,10 @@ namespace UnityEngine
                 if (t == null || !typeof(Object).IsAssignableFrom(t) || t.IsAbstract) return null;
                 o = (Object)Activator.CreateInstance(t, true);
                 o.name = name;
+                // A material file may list the texture properties that its shader declares, as a saved material holds them.
+                if (o is Material m && new FileInfo(file).Length > 0)
+                    foreach (string property in File.ReadAllText(file).Split((char[])null, StringSplitOptions.RemoveEmptyEntries))
+                        m.SetTexture(property, null);
             }
             s_loaded[file] = o;
             return o;

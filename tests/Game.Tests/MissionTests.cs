@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 6, 7 and 8's failure: Mission10 flown, its shield screen hit, paused and lost, in the example's mission scene.</summary>
+/// <summary>Jobs 6, 7, 8's failure and 10: Mission10 flown, its environment, its shield screen hit, paused and lost, in the example's mission scene; a wingman's comm orders.</summary>
 public class MissionTests
 {
 	const float Frame = Play.Frame;
@@ -64,6 +64,48 @@ public class MissionTests
 		Assert.Contains("Flurry: logEvent Tutorial-9-Landing", Host.Log);
 		Host.Run(0.5f, Frame);
 		Assert.Equal("MissionHub", Application.loadedLevelName);
+	}
+
+	/// <summary>Sets the pause menu's graphics slider (0 is Low, 1 is High) and applies it with Back.</summary>
+	static void SetGraphicsLevel(float slider)
+	{
+		Play.Touch("BnPause");
+		Play.Touch("BnSettings");
+		Play.Find<SettingsScreen>().gfxQuality.sliderValue = slider;
+		Play.Touch("BnBack");
+		Play.Touch("BnContinue");
+	}
+
+	[Fact]
+	public void TheEnvironmentIsAppliedAndTheHighGraphicsLevelSwitchesToTheHQSkybox()
+	{
+		StartMission10();
+		// A ship in the scene holds its material, as the ship prefabs do.
+		Material metal = (Material)Resources.Load("Ships/FriendlyFighterLight/FriendlyFighterLightMaterial");
+		new GameObject("Ship").AddComponent<MeshRenderer>().sharedMaterial = metal;
+		Skybox sky = MainGame.Instance.MainCamera.GetComponent<Skybox>();
+		SetGraphicsLevel(1f);
+		Assert.Equal("Skybox1HQ", sky.material.name);
+		Assert.Equal("MetalRamp", metal.GetTexture("_Ramp").name);
+		Assert.Equal("SpaceDebrisRegular", MainGame.Instance.spaceDebrisField.particlePrefab.name);
+		SetGraphicsLevel(0f);
+		Assert.Equal(FXLevel.Low, GraphicsSettings.CurrentFXLevel);
+		Assert.Equal("Skybox1", sky.material.name);
+	}
+
+	[Fact]
+	public void TheCommMenusHelpOrderKeepsTheWingmanCloseAndTheTutorialHasNoCommButton()
+	{
+		Play.StartAt("Mission21");
+		GameStateManager.Instance.DebugSetupState(4);
+		Host.Run(12f, Frame);
+		Play.Touch("BnComm");
+		Play.Touch("BnHelp");
+		Assert.Equal(BaseShipAIController.AIState.stayCloseToSpecificsToDefend, Play.Find<WingmanAIController>().aiState);
+		Assert.Contains("Help", Host.Log);
+
+		StartMission10();
+		Assert.Null(GameObject.Find("BnComm"));
 	}
 
 	[Fact]
