@@ -45,7 +45,7 @@ public class LandingTests
 			Host.SetKey(KeyCode.UpArrow, true);
 			Vector3 local = goal == null ? Vector3.zero : player.transform.InverseTransformPoint(goal.Value);
 			Host.SetKey(InputManager.JOYSTICK_FFWD, enemy == null && (goal == null || local.magnitude > 200f));
-			Host.SetKey(KeyCode.Space, enemy != null && local.magnitude < 400f && Mathf.Abs(Mathf.Atan2(local.x, local.z)) < 0.4f);
+			Host.SetKey(KeyCode.Space, enemy != null && local.magnitude < 600f && Mathf.Abs(Mathf.Atan2(local.x, local.z)) < 0.5f);
 			Host.Step(Frame);
 		}
 		foreach (KeyCode key in new[] { KeyCode.LeftArrow, KeyCode.RightArrow, KeyCode.UpArrow, KeyCode.Space, InputManager.JOYSTICK_FFWD })

@@ -79,6 +79,7 @@ public class MissionTests
 	[Fact]
 	public void TheEnvironmentIsAppliedAndTheHighGraphicsLevelSwitchesToTheHQSkybox()
 	{
+		FXLevel before = GraphicsSettings.CurrentFXLevel;
 		StartMission10();
 		// A ship in the scene holds its material, as the ship prefabs do.
 		Material metal = (Material)Resources.Load("Ships/FriendlyFighterLight/FriendlyFighterLightMaterial");
@@ -91,6 +92,8 @@ public class MissionTests
 		SetGraphicsLevel(0f);
 		Assert.Equal(FXLevel.Low, GraphicsSettings.CurrentFXLevel);
 		Assert.Equal("Skybox1", sky.material.name);
+		// The level is kept for the program: the other tests fly at the one they had.
+		GraphicsSettings.CurrentFXLevel = before;
 	}
 
 	[Fact]
