@@ -517,8 +517,8 @@ public static partial class Scenes
 		/// A hostile swarm: its invisible, untargetable leader, which spawns its agents (a prefab) around
 		/// itself as it starts. The leader has no collider of its own, so no shot or ship can touch it.
 		/// Where a script raises the agents' number above Normal (Mission23Freighters.cs:27,
-		/// Mission24CapShip.cs:47, Mission31.cs:56, Mission41.cs:31-33, Mission44.cs:35-41, Mission52.cs:60-65), the
-		/// scene has one fewer.
+		/// Mission24CapShip.cs:47, Mission31.cs:56, Mission41.cs:31-33, Mission44.cs:35-41,
+		/// Mission52.cs:60-65), the scene has one fewer.
 		/// </summary>
 		public static EnemyFighterSwarmVirtualLeader Swarm(string name, GameObject parent, string group, Vector3 position, int agents)
 		{
