@@ -22,8 +22,8 @@ public class AchievementsWrapper
         if(Social.localUser.authenticated)
         {
             Social.ShowAchievementsUI();
-            // The authenticated flag is not set on this path, so ReportProgress stays disabled
-            // until a sign-in succeeds through the callback below.
+            // The authenticated flag is set on this path too, so ReportProgress is enabled.
+            authenticated = true;
             if(onAuthenticationComplete != null) onAuthenticationComplete(true);
         }
         else
