@@ -111,6 +111,7 @@ public class BaseBriefing : BaseDialogue
 		
 		// With a slide already showing, the old slide fades out and the new one fades in. With
 		// none showing, the new slide is loaded at once and only fades in.
+		iTween.StopByName(gameObject, "BriefingSlide");
 		if (currentSlide != null)
 		{
 			nextSlide = name;
@@ -119,7 +120,7 @@ public class BaseBriefing : BaseDialogue
 			slideAnimationHelperLastProgress = -1f;
 			// Runs from -1 to 1 over twice the fade time. With slideFadeDuration 0.2 the whole
 			// change takes 0.4 s, and the swap happens about 0.2 s in, when Abs(progress) is 0.
-			iTween.ValueTo(gameObject, iTween.Hash("from", -1, "to", 1, "time", slideFadeDuration * 2,
+			iTween.ValueTo(gameObject, iTween.Hash("name", "BriefingSlide", "from", -1, "to", 1, "time", slideFadeDuration * 2,
 				"onupdate", "SetSlideAnimationHelper"));
 		}
 		else
@@ -131,7 +132,7 @@ public class BaseBriefing : BaseDialogue
 			{
 				currentSlide = Resources.Load(name) as Texture2D;
 
-				iTween.ValueTo(gameObject, iTween.Hash("from", 0, "to", 1, "time", slideFadeDuration,
+				iTween.ValueTo(gameObject, iTween.Hash("name", "BriefingSlide", "from", 0, "to", 1, "time", slideFadeDuration,
 					"onupdate", "SetSlideAnimationHelper"));
 			}
 			briefingSlide.material.mainTexture = currentSlide;

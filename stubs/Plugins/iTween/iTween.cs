@@ -88,6 +88,16 @@ public class iTween : MonoBehaviour
             tween.Halt();
     }
 
+    /// <summary>Stops the tweens on the object that were given this "name", with no callbacks.</summary>
+    public static void StopByName(GameObject target, string name)
+    {
+        foreach (iTween tween in target.GetComponents<iTween>())
+        {
+            if (name.Equals(tween.args["name"]))
+                tween.Halt();
+        }
+    }
+
     #endregion
 
     static void Launch(GameObject target, Hashtable args, Kind kind)
