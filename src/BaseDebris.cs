@@ -108,6 +108,7 @@ public class BaseDebris : MonoBehaviour, ICollidable, IDamageable, ITriggerRecei
     public virtual void OnEnable()
     {
         //scale in
+        sturdiness = initialSturdiness;
         Vector3 endScale = new Vector3(size, size, size);
         
         // Starts almost invisible and grows to full size over 0.3 seconds; any tween still running
@@ -155,6 +156,8 @@ public class BaseDebris : MonoBehaviour, ICollidable, IDamageable, ITriggerRecei
     {
         // Damage below zero is never checked, and any hit that brings sturdiness to zero or below
         // explodes the object.
+        if(sturdiness <= 0)
+            return;
         sturdiness -= amount;
 
         if(sturdiness <= 0)
