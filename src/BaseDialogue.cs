@@ -70,6 +70,7 @@ public class BaseDialogue : MonoBehaviour
         {StoryEnvironment.PSA, Constants.PREFAB_ENVIRONMENT_PSA},
     };
     private Dictionary<StoryEnvironment, GameObject> loadedEnvironments = new Dictionary<StoryEnvironment, GameObject>();
+    private Dictionary<StorySlot, Vector3> slotBasePositions = new Dictionary<StorySlot, Vector3>();
 
     private UIAnchor.Side bnSkipAnchorSide;
     protected bool dimmerOn = false;
@@ -661,7 +662,9 @@ public class BaseDialogue : MonoBehaviour
         {
             if (!cSlot.isBackgroundSlot)
             {
-                Vector3 pos = cSlot.transform.localPosition;
+                if (!slotBasePositions.ContainsKey(cSlot))
+                    slotBasePositions[cSlot] = cSlot.transform.localPosition;
+                Vector3 pos = slotBasePositions[cSlot];
                 cSlot.transform.localPosition = pos;
                 if (cSlot.facesRight)
                 {
