@@ -1604,7 +1604,7 @@ public class BaseShipAIController : MonoBehaviour
     /// <summary>
     /// A fleeing ship is removed from its wing for good. The escape heading points away from the
     /// inverse-distance-weighted mean of enemy positions, so nearer enemies push harder. With no
-    /// enemies, invTotal stays 0 and the division yields NaN.
+    /// enemies, the ship keeps its heading at full speed.
     /// </summary>
     protected void SteerToFlee()
     {
@@ -1624,6 +1624,11 @@ public class BaseShipAIController : MonoBehaviour
             float inv = 1 / distanceBetweenThisAndEnemy;
             averageEnemyPos += (enemyCenterPos * inv);
             invTotal += inv;
+        }
+        if (invTotal == 0f)
+        {
+            this.ship.SpeedTarget = this.ship.SpeedMax;
+            return;
         }
         averageEnemyPos /= invTotal;
 
@@ -1655,8 +1660,8 @@ public class BaseShipAIController : MonoBehaviour
         Vector3 fwd = this.cachedFwd;
         float angle2Dbetween = MathUtils.SignedAngle(new Vector2(fwd.x, fwd.z), new Vector2(toTarget.x, toTarget.z));
 
-        // This compares the signed angle, so a target anywhere to the left also passes.
-        if (angle2Dbetween < 10 && distance > 60) {
+        // The signed angle is made absolute, so only a target roughly ahead passes.
+        if (Mathf.Abs(angle2Dbetween) < 10 && distance > 60) {
             BaseFighter fighter = this.ship as BaseFighter;
             if (fighter != null && this.IsAfterburnerSafe())
             {
@@ -2031,7 +2036,7 @@ public class BaseShipAIController : MonoBehaviour
                 // Queues one or two rolls (Range with int bounds excludes 3), picks a side based
                 // on which way shifts this ship further from the target's nose, then blocks rolls
                 // for 7–15 s.
-                if (!this.hintDontUseBarrelRoll && this.barrelRollBlockCounter == 0f && (this.ship as BaseFighter).IsNotBarrelRolling())
+                if (!this.hintDontUseBarrelRoll && this.barrelRollBlockCounter == 0f && this.CanUseBarrelRoll())
                 {
                     this.numBarrelRolls = UnityEngine.Random.Range(1, 3);
                     this.afterburnerAfterRolls = UnityEngine.Random.value < 0.5f;
