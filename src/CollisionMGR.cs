@@ -500,7 +500,7 @@ public class CollisionMGR {
                             factor = maxFactor;
                         }
                         float damage = factor * massDiff / damageArea;
-                        float invFactor = 1.0f / factor;
+                        float invFactor = cBehaviourFirst.Mass / cBehaviourSecond.Mass;
                         if (invFactor > maxFactor)
                         {
                             invFactor = maxFactor;
