@@ -21,8 +21,8 @@ public class EngineSound : MonoBehaviour
 	
 	private void Start()
 	{
-		// Speed as a fraction of max, clamped to 0..1.
-		engineLevel = Mathf.Clamp01( ship.Speed / ship.SpeedMax );
+		// Out of the 0..1 range so the first update always sets the volumes.
+		engineLevel = -1.0f;
 		// Sets the volumes on the first frame.
 		Update();
 	}
@@ -34,6 +34,7 @@ public class EngineSound : MonoBehaviour
 		{
 			engineHigh.volume = 0;
 			engineLow.volume = 0;
+			engineLevel = -1.0f;
 			
 			return;
 		}
