@@ -15,6 +15,7 @@ public class EnlargeAtDistance : MonoBehaviour
 	{
 		float num = Vector3.Distance(this.cachedTransform.position, this.cachedCameraTransform.position);
 		float num2 = MathUtils.RangeToRange(num, this.minDist, this.maxDist, this.minDistScale, this.maxDistScale, true);
+		this.cachedTransform.localScale = Vector3.one * num2;
 	}
 
 	private Transform cachedTransform;
