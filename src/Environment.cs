@@ -142,23 +142,22 @@ public class Environment {
 		if(skyboxMaterial != null) {
 
 			// Any GasGiant component from the previous environment is always removed, and a new
-			// one is added only for atmospheric environments. Object.Destroy is deferred to the
-			// end of the frame, so for that frame the old component and the new one both exist on
-			// the object.
+			// one is added only for atmospheric environments. The old component is removed
+			// immediately, so only the new one is found when fog materials are registered.
 			if(MainGame.Instance.gameObject.GetComponent<GasGiant>() != null) {
-				Object.Destroy(MainGame.Instance.gameObject.GetComponent<GasGiant>());
+				Object.DestroyImmediate(MainGame.Instance.gameObject.GetComponent<GasGiant>());
 			}
 		
 			if(isAtmosphericEnvironment) {
 				MainGame.Instance.gameObject.AddComponent<GasGiant>();
 			}
 			
+			// Any sphere created by an earlier Apply is looked up by the name GasGiantSphere,
+			// which the new instance is given below, and removed for every environment.
+			var gasCentered = MainGame.Instance.MainCameraBehaviour.transform.Find("GasGiantSphere");
+			if(gasCentered) Object.Destroy(gasCentered.gameObject);
+
 			if(isAtmosphericEnvironment) {
-				// Any earlier sphere is looked up by the name GasSphere, but the new instance is
-				// renamed to GasGiantSphere below, so this lookup does not find a sphere created
-				// by an earlier Apply.
-				var gasCentered = MainGame.Instance.MainCameraBehaviour.transform.Find("GasSphere");
-				if(gasCentered) Object.Destroy(gasCentered.gameObject);
 				GameObject go = Object.Instantiate(Resources.Load("Environments/Skyboxes/BinaryGiantCloseUp/GasSphere")) as GameObject;
 				var t = go.transform;
 
