@@ -637,8 +637,12 @@ public class GameStateManager : MonoBehaviour, OnStateLoadedListener {
     }
 
     public void LoadState(GameState state) {
-        // Nothing is written to disk here. Call SaveCurrentState or AutoSave to persist.
+        // Nothing is written to disk here. Call SaveCurrentState or AutoSave to persist. The flags
+        // list is copied, so flag changes while playing do not reach a slot that was loaded.
         currentState = state;
+        if(currentState.flags != null) {
+            currentState.flags = new List<string>(currentState.flags);
+        }
     }
 
     public void SetupStateForNextMission() {
@@ -668,9 +672,13 @@ public class GameStateManager : MonoBehaviour, OnStateLoadedListener {
     public void SaveCurrentState(int slot) {
         // The date is kept as display text with the pattern year/month/day hour:minutes.
         currentState.lastSavedDate = DateTime.Now.ToString("yyyy/M/d H:mm");
-        // GameState is a struct, so the slot gets a copy of the fields. The flags list is still
-        // shared by reference.
-        saveSlots[slot] = currentState;
+        // GameState is a struct, so the slot gets a copy of the fields. The flags list is copied
+        // too, so later flag changes do not reach the slot.
+        GameState savedState = currentState;
+        if(savedState.flags != null) {
+            savedState.flags = new List<string>(savedState.flags);
+        }
+        saveSlots[slot] = savedState;
         SerializeSlots();
     }
 
