@@ -78,11 +78,16 @@ public class GlobalTime {
 						invocation.gameObject.SetActiveRecursively(true);
 					} 
 					// The receiver may call Invoke or CancelInvoke inside SendMessage, changing
-					// the list; the count check avoids removing past its end.
+					// the list; the entry is removed by reference and the position is recounted
+					// from the entries already passed that still remain.
+					var earlier = invocations.GetRange(0, i);
 					invocation.gameObject.SendMessage(invocation.method, SendMessageOptions.DontRequireReceiver);
-					if (invocations.Count > i) {
-						invocations.RemoveAt(i);
-						i--;
+					invocations.Remove(invocation);
+					i = -1;
+					foreach (var passed in earlier) {
+						if (invocations.Contains(passed)) {
+							i++;
+						}
 					}
 				}
 			}
