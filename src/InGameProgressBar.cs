@@ -56,13 +56,13 @@ public class InGameProgressBar : MonoBehaviour
         {
             dividerRanges = value;
 
-            // Children are destroyed at end of frame, so UpdateDividers can still meet the old
-            // dividers this frame and index past the new array; assigning a shorter array is where
-            // that can throw.
+            // Children are destroyed at end of frame, so they are detached here to keep
+            // UpdateDividers from meeting the old dividers this frame.
             foreach (Transform t in dividerParent)
             {
                 Destroy(t.gameObject);
             }
+            dividerParent.DetachChildren();
 
             for (int i = 0; i < value.Length; i++)
             {
@@ -188,7 +188,7 @@ public class InGameProgressBar : MonoBehaviour
 
         // calculate color
         if (colorTexture) // sample from the texture
-            barColor = colorTexture.GetPixel((int)Mathf.Round(currentValue * colorTexture.width), 0);
+            barColor = colorTexture.GetPixel(Mathf.Min((int)Mathf.Round(currentValue * colorTexture.width), colorTexture.width - 1), 0);
         else  // otherwise use white
             barColor = Color.white;
 

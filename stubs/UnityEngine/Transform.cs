@@ -82,6 +82,12 @@ namespace UnityEngine
             return false;
         }
 
+        /// <summary>Unparents every child, keeping its world position.</summary>
+        public void DetachChildren()
+        {
+            foreach (Transform c in m_children.ToArray()) c.parent = null;
+        }
+
         public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
 
         // ---- local values ----
