@@ -113,11 +113,14 @@ public class InputManager : MonoBehaviour
     
     private void Awake()
     {        
-        // A second copy still runs Awake and overwrites the static instance reference when created
-        // by the Instance getter, so only the error is logged.
-        if (instance != null)
+        // The first copy registers itself as the static instance; a second copy only logs the error.
+        if (instance != null && instance != this)
         {
             PS.Utils.Logger.LogError("More than one InputManager is present in the scene!");
+        }
+        else
+        {
+            instance = this;
         }
         DontDestroyOnLoad(gameObject);
         // These remap the static defaults, so any binding changed elsewhere before Awake is lost.
@@ -178,7 +181,7 @@ public class InputManager : MonoBehaviour
         }
         // Bubble skip and target lock are read before the null-ship check, so they work without a
         // player but need MainGame to exist.
-        if (Input.GetKeyDown(KeyCode.B) || Input.GetKeyDown(JOYSTICK_SKIP_BUBBLE))
+        if (MainGame.Instance != null && (Input.GetKeyDown(KeyCode.B) || Input.GetKeyDown(JOYSTICK_SKIP_BUBBLE)))
         {
             if (MainGame.Instance.InGameGUI.CurrentMessageBubble != null)
             {
@@ -186,7 +189,7 @@ public class InputManager : MonoBehaviour
             }
         }
 
-        if (Input.GetKeyDown(KeyCode.L) || Input.GetKeyDown(JOYSTICK_LOCK_TARGET))
+        if (MainGame.Instance != null && (Input.GetKeyDown(KeyCode.L) || Input.GetKeyDown(JOYSTICK_LOCK_TARGET)))
         {
             if (MainGame.Instance.InGameGUI.targetingScreen.BnLockGO.active)
             {
