@@ -135,6 +135,8 @@ public class MusicManager : MonoBehaviour
         if(newClip == currentClip)
         {
             Logger.Log("Clip " + id + " already playing. Doing nothing");
+            queuedClip = null;
+            queuedClipLaunchTime = 0;
             return;
         }
 
