@@ -195,6 +195,11 @@ public class SaveGameSlot : MonoBehaviour {
 			return;
 		}
 
+		#else
+		if(type == SlotType.iCloud && !GameStateManager.Instance.IsCloudAvailable())
+		{
+			return;
+		}
 		#endif
 		
 		if(actionIsLoad)
