@@ -41,7 +41,7 @@ public class Shields {
 		maxShieldStrengths[index] = strength;
 		// Lowering the max cuts the current strength to it; raising it leaves the current strength
 		// unchanged.
-		shieldStrengths[index] = Mathf.Min(strength, maxShieldStrengths[index]);
+		shieldStrengths[index] = Mathf.Min(shieldStrengths[index], maxShieldStrengths[index]);
 	}
 	
 	public int NumShields {
