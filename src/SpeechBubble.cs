@@ -764,12 +764,12 @@ public class SpeechBubble : MonoBehaviour
 					else if ((word.Length >= 2) && (word.Substring(1,1).ToLower() == "p"))
 					{
 						element2 = word.Substring(2, index-2);
-						currentPause = float.Parse(element2);
+						currentPause = float.Parse(element2, System.Globalization.CultureInfo.InvariantCulture);
 					}
 					else if ((word.Length >= 2) && (word.Substring(1,1).ToLower() == "s"))
 					{
 						element2 = word.Substring(2, index-2);
-						currentSpeed = float.Parse(element2);
+						currentSpeed = float.Parse(element2, System.Globalization.CultureInfo.InvariantCulture);
 					}
 					else
 					{
