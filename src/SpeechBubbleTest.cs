@@ -79,13 +79,13 @@ public class SpeechBubbleTest : MonoBehaviour {
             while (true)
             {
                 // Opening tags are "[rrggbb]" (8 characters) or "[rrggbbaa]" (10), so their "]" is
-                // at offset 7 or 9. Substring throws if a "[" lies within 9 characters of the end.
+                // at offset 7 or 9. Offsets past the end of the text are not checked.
                 co = text.IndexOf("[", co);
                 if (co == -1 || co == removeCursor)
                     break;
 
                 // check if it's an unclosed one
-                if (text.Substring(co + 7, 1) == "]" || text.Substring(co + 9, 1) == "]")
+                if ((co + 7 < text.Length && text.Substring(co + 7, 1) == "]") || (co + 9 < text.Length && text.Substring(co + 9, 1) == "]"))
                 {
                     removeButton = false;
                     break;
@@ -109,7 +109,7 @@ public class SpeechBubbleTest : MonoBehaviour {
                     if (open == -1)
                         break;
 
-                    if (text.Substring(open + 7, 1) == "]")
+                    if (open + 7 < text.Length && text.Substring(open + 7, 1) == "]")
                     {
                         // found it
                         text = text.Substring(0, open) + text.Substring(open + 8);
@@ -119,7 +119,7 @@ public class SpeechBubbleTest : MonoBehaviour {
                         break;
                     }
 
-                    if (text.Substring(open + 9, 1) == "]")
+                    if (open + 9 < text.Length && text.Substring(open + 9, 1) == "]")
                     {
                         // found it
                         text = text.Substring(0, open) + text.Substring(open + 10);
