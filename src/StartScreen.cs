@@ -416,8 +416,8 @@ public class StartScreen : MonoBehaviour {
     private void Update() {
 
         bnDebug.SetActive(Constants.DEBUG_ON);
-        // Pressing C clears every saved PlayerPrefs key.
-        if (Input.GetKeyUp(KeyCode.C)) {
+        // In debug mode, pressing C clears every saved PlayerPrefs key.
+        if (Constants.DEBUG_ON && Input.GetKeyUp(KeyCode.C)) {
             PlayerPrefs.DeleteAll();
             Logger.Log("Player prefs deleted.", "default");
         }
