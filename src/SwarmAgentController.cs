@@ -163,9 +163,9 @@ public class SwarmAgentController : BaseShipAIController {
 		
 		float	angleSToT 	= MathUtils.SignedAngle(new Vector2(forward.x, forward.z), new Vector2(shipToTarget.x, shipToTarget.z));
 		
-		// The signed angle is not made absolute here, so any target to one side passes the
+		// The signed angle is made absolute here, so only a target roughly ahead passes the
 		// under-10 test.
-		if(angleSToT < 10.0f && distToTarget > 60.0f) {
+		if(Mathf.Abs(angleSToT) < 10.0f && distToTarget > 60.0f) {
 			BaseFighter fighter	= ship as BaseFighter;
 			if(fighter != null && IsAfterburnerSafe()) {
 				fighter.StartAfterburner();
