@@ -518,6 +518,7 @@ public class TargetingScreen : MonoBehaviour
         if (target == null)
         {
             targetLocked = false;
+            UpdateLockButton();
             SetLabelsToNoTarget();
         }
         else
