@@ -75,7 +75,7 @@ public class TargetingScreenModel : MonoBehaviour
 
             if (target is EnemyTurretPlatform)
             {
-                // Not clamped, so armour above max would read past the colour table.
+                // Clamped below, so armour outside its range still maps into the colour table.
                 armorPercent = (target as EnemyTurretPlatform).Armor / (target as EnemyTurretPlatform).MaxArmor;
             }
             else if (target is DreadnoughtArmorWeakpoint)
@@ -86,6 +86,7 @@ public class TargetingScreenModel : MonoBehaviour
             {
                 armorPercent = (target as DreadnoughtGunWeakpoint).Armor / (target as DreadnoughtGunWeakpoint).MaxArmor;
             }
+            armorPercent = Mathf.Clamp01(armorPercent);
             Color color;
             if (armorPercent == 0)
             {
