@@ -14,7 +14,7 @@ public class Turret : Combatant {
 	private float	turnMaxSpeed			= 90;
 	
 	public float	angleLimitMax			= 45;
-	public float	angleLimitMin			= 45;
+	public float	angleLimitMin			= -45;
 	
 	public override void AddDamage (float amount, Vector3 fromDirection)
 	{
