@@ -17,6 +17,9 @@ public class SaveGameTests
 		Assert.Equal("Success!", Play.Find<Alert>().lblHeadline.text);
 		Play.Touch("BnOkay");
 		Assert.Equal("Mission:\n7", panel.slots[1].lblMission.text);
+		// A flag set while playing stays out of the saved slot.
+		GameStateManager.Instance.CurrentStateSetFlag("afterSave");
+		Assert.DoesNotContain("afterSave", GameStateManager.Instance.GetState(1).Value.flags);
 
 		// Overwriting asks first.
 		Play.Touch("BnSlot1");
@@ -38,6 +41,9 @@ public class SaveGameTests
 		Assert.Equal("MissionHub", Application.loadedLevelName);
 		Assert.Equal(6, GameStateManager.Instance.CurrentState.missionNumber);
 		Assert.True(GameStateManager.Instance.CurrentState.storyViewed);
+		// Nor does it reach the slot that was loaded.
+		GameStateManager.Instance.CurrentStateSetFlag("afterLoad");
+		Assert.DoesNotContain("afterLoad", GameStateManager.Instance.GetState(1).Value.flags);
 	}
 
 	[Fact]
