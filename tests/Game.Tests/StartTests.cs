@@ -27,6 +27,14 @@ public class StartTests
 		Assert.Equal("StartScreen", Application.loadedLevelName);
 		Assert.NotNull(GameObject.Find("BnResume"));
 		Assert.NotNull(GameObject.Find("BnLoad"));
+
+		// Outside debug mode, C deletes no save, and the in-flight keys B and L do nothing here.
+		Play.Key(KeyCode.C);
+		Play.Key(KeyCode.B);
+		Play.Key(KeyCode.L);
+		Assert.DoesNotContain(Host.Log, line => line.Contains("Exception"));
+		Play.StartProgram();
+		Assert.NotNull(GameObject.Find("BnResume"));
 	}
 
 	[Fact]
