@@ -175,6 +175,7 @@ public class SaveGameSlot : MonoBehaviour {
 			parentPanel.connectingOverlay.SetActive(true);
 
 				if (Social.localUser.authenticated) {
+					AchievementsWrapper.authenticated = true;
 					parentPanel.AndroidAuthComplete(true);
 					UpdateCloudButtonAfterLogin();
 		
