@@ -175,6 +175,7 @@ public class SaveGameSlot : MonoBehaviour {
 			parentPanel.connectingOverlay.SetActive(true);
 
 				if (Social.localUser.authenticated) {
+					AchievementsWrapper.authenticated = true;
 					parentPanel.AndroidAuthComplete(true);
 					UpdateCloudButtonAfterLogin();
 		
@@ -195,6 +196,11 @@ public class SaveGameSlot : MonoBehaviour {
 			return;
 		}
 
+		#else
+		if(type == SlotType.iCloud && !GameStateManager.Instance.IsCloudAvailable())
+		{
+			return;
+		}
 		#endif
 		
 		if(actionIsLoad)
