@@ -36,9 +36,9 @@ public static partial class Scenes
 	static void RegisterMissions()
 	{
 		Host.RegisterScene("Mission10", () => BuildMission<Mission10>(WireMission10));
-		RegisterMissions1();
-		RegisterMissions2();
-		RegisterMissions3();
+		RegisterEarlyMissions();
+		RegisterMiddleMissions();
+		RegisterLateMissions();
 		Host.RegisterScene("SimulatorMission", BuildSimulatorMission);
 		Host.RegisterScene("AIArena", BuildAIArena);
 		Host.RegisterScene("MissionTest1", () => BuildMission<MissionTest1>(WireMissionTest1));

@@ -8,7 +8,7 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-	static void RegisterMissions1()
+	static void RegisterEarlyMissions()
 	{
 		Host.RegisterScene("Mission11Tutorial", () => BuildMission<Mission11Tutorial>(WireMission11));
 		Host.RegisterScene("Mission12", () => BuildMission<Mission12>(WireMission12));

@@ -9,7 +9,7 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-	static void RegisterMissions3()
+	static void RegisterLateMissions()
 	{
 		Host.RegisterScene("Mission43", () => BuildMission<Mission43>(WireMission43));
 		Host.RegisterScene("Mission44", () => BuildMission<Mission44, FriendlyFighterMediumPlayer>(WireMission44));

@@ -9,7 +9,7 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-	static void RegisterMissions2()
+	static void RegisterMiddleMissions()
 	{
 		Host.RegisterScene("Mission23Freighters", () => BuildMission<Mission23Freighters, FriendlyFighterMediumPlayer>(WireMission23));
 		Host.RegisterScene("Mission24CapShip", () => BuildMission<Mission24CapShip, FriendlyFighterMediumPlayer>(WireMission24));
