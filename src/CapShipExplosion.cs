@@ -77,54 +77,54 @@ public class CapShipExplosion : MonoBehaviour, ICollidable, IDamageable
 		{
 			meshRenderer.material.SetFloat("_ExplosionProgress", 0f);
 		}
-		foreach (MeshRenderer meshRenderer2 in this.explosionRayMeshes)
+		foreach (MeshRenderer rayMeshRenderer in this.explosionRayMeshes)
 		{
-			meshRenderer2.material.SetFloat("_Progress", 0f);
+			rayMeshRenderer.material.SetFloat("_Progress", 0f);
 		}
 	}
 
 	private void Update()
 	{
 		this.progressCounter += Time.smoothDeltaTime;
-		float num = 0.6f;
-		float num2 = 1f;
-		float num3 = 1.3f;
-		float num4 = 0.5f;
-		float num5 = 0f;
-		float num6 = 0f;
-		float num7 = this.progressCounter;
-		int num8 = 0;
+		float rampUpTime = 0.6f;
+		float holdTime = 1f;
+		float burstTime = 1.3f;
+		float rayProgressAtFullGlow = 0.5f;
+		float glowProgress = 0f;
+		float rayProgress = 0f;
+		float time = this.progressCounter;
+		int explosionsDue = 0;
 		// Phases: 0.6s ramp-up (squared), 1s hold with rays reaching full, then 1.3s in which all
 		// explosions trigger within the first 40%, about 0.52s.
-		if (num7 < num)
+		if (time < rampUpTime)
 		{
-			num5 = Mathf.Pow(Mathf.Clamp01(num7 / num), 2f);
-			num6 = Mathf.Pow(Mathf.Clamp01(num7 / num), 2f) * num4;
+			glowProgress = Mathf.Pow(Mathf.Clamp01(time / rampUpTime), 2f);
+			rayProgress = Mathf.Pow(Mathf.Clamp01(time / rampUpTime), 2f) * rayProgressAtFullGlow;
 		}
-		else if (num7 < num + num2)
+		else if (time < rampUpTime + holdTime)
 		{
-			num5 = 1f;
-			num6 = Mathf.Clamp01((num7 - num) / num2) * (1f - num4) + num4;
+			glowProgress = 1f;
+			rayProgress = Mathf.Clamp01((time - rampUpTime) / holdTime) * (1f - rayProgressAtFullGlow) + rayProgressAtFullGlow;
 		}
-		else if (num7 <= num + num2 + num3)
+		else if (time <= rampUpTime + holdTime + burstTime)
 		{
-			num7 -= num + num2;
-			float num9 = Mathf.Clamp01(num7 / (num3 * 0.4f));
+			time -= rampUpTime + holdTime;
+			float burstFraction = Mathf.Clamp01(time / (burstTime * 0.4f));
 			// Example: at 0.26s into the last phase with 10 explosions, ceil(0.5*10) = 5 have
 			// fired.
-			num8 = (int)Mathf.Ceil(num9 * (float)this.explosions.Count);
-			num5 = 1f + Mathf.Pow(num7 / num3, 0.1f);
-			num6 = 1f + Mathf.Pow(num7 / num3, 0.1f);
+			explosionsDue = (int)Mathf.Ceil(burstFraction * this.explosions.Count);
+			glowProgress = 1f + Mathf.Pow(time / burstTime, 0.1f);
+			rayProgress = 1f + Mathf.Pow(time / burstTime, 0.1f);
 		}
 		else
 		{
 			// Past 2.9s every remaining explosion fires and the counter is set to -1 before
 			// deletion.
 			this.progressCounter = -1f;
-			num8 = this.explosions.Count;
+			explosionsDue = this.explosions.Count;
 			this.ActiveObj.markedForDeletion = true;
 		}
-		for (int i = 0; i < num8; i++)
+		for (int i = 0; i < explosionsDue; i++)
 		{
 			Explosion explosion = this.explosions[i];
 			// Fired entries are nulled, so each explosion triggers only once even though the loop
@@ -142,20 +142,20 @@ public class CapShipExplosion : MonoBehaviour, ICollidable, IDamageable
 				this.explosions[i] = null;
 				if (MainGame.Instance.Player != null)
 				{
-					float num10 = Vector3.Distance(MainGame.Instance.Player.transform.position, base.transform.position);
+					float playerDistance = Vector3.Distance(MainGame.Instance.Player.transform.position, base.transform.position);
 					// Shake is 1 within 10 units and falls to 0.2 at 100 units or more.
-					float num11 = MathUtils.RangeToRange(num10, 10f, 100f, 1f, 0.2f, true);
-					MainGame.Instance.MainCameraBehaviour.Shake(num11);
+					float shake = MathUtils.RangeToRange(playerDistance, 10f, 100f, 1f, 0.2f, true);
+					MainGame.Instance.MainCameraBehaviour.Shake(shake);
 				}
 			}
 		}
 		foreach (MeshRenderer meshRenderer in this.shipMeshes)
 		{
-			meshRenderer.material.SetFloat("_ExplosionProgress", num5);
+			meshRenderer.material.SetFloat("_ExplosionProgress", glowProgress);
 		}
-		foreach (MeshRenderer meshRenderer2 in this.explosionRayMeshes)
+		foreach (MeshRenderer rayMeshRenderer in this.explosionRayMeshes)
 		{
-			meshRenderer2.material.SetFloat("_Progress", num6);
+			rayMeshRenderer.material.SetFloat("_Progress", rayProgress);
 		}
 	}
 
