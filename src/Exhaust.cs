@@ -67,61 +67,59 @@ public class Exhaust : MonoBehaviour
 
 	private void Update()
 	{
-		float num;
+		float speedRatio;
 		if (this.ship != null)
 		{
-			num = this.ship.Speed / this.ship.SpeedMax;
+			speedRatio = this.ship.Speed / this.ship.SpeedMax;
 		}
 		else
 		{
-			num = 1f;
+			speedRatio = 1f;
 		}
 		// Lower bound keeps the ratio and the Pow calls strictly positive.
-		if (num < 0.001f)
+		if (speedRatio < 0.001f)
 		{
-			num = 0.001f;
+			speedRatio = 0.001f;
 		}
-		float num2 = 8f;
+		float approachRate = 8f;
 		// Moves toward the target at 8 units per second; a ratio above 1 (boost) snaps straight to
 		// 2.
-		if (num > this.cSpeed)
+		if (speedRatio > this.cSpeed)
 		{
-			this.cSpeed += num2 * GlobalTime.smoothDeltaTime;
-			if (num > 1f)
+			this.cSpeed += approachRate * GlobalTime.smoothDeltaTime;
+			if (speedRatio > 1f)
 			{
 				this.cSpeed = 2f;
 			}
-			else if (this.cSpeed > num)
+			else if (this.cSpeed > speedRatio)
 			{
-				this.cSpeed = num;
+				this.cSpeed = speedRatio;
 			}
 		}
-		else if (num < this.cSpeed)
+		else if (speedRatio < this.cSpeed)
 		{
-			this.cSpeed -= num2 * GlobalTime.smoothDeltaTime;
-			if (this.cSpeed < num)
+			this.cSpeed -= approachRate * GlobalTime.smoothDeltaTime;
+			if (this.cSpeed < speedRatio)
 			{
-				this.cSpeed = num;
+				this.cSpeed = speedRatio;
 			}
 		}
 		this.cachedMaterial.SetFloat("_Intensity", this.cSpeed * 0.7f);
-		float num3 = 0.3f;
-		float num4 = 1.5f;
-		float num5 = 0.7f;
-		float num6 = 1.5f;
+		float minLength = 0.3f;
+		float maxLength = 1.5f;
+		float minWidth = 0.7f;
+		float maxWidth = 1.5f;
 		// Length goes from 0.3 at zero speed to 1.5 at full speed.
-		float num7 = Mathf.Pow(this.cSpeed, 0.3f) * (num4 - num3) + num3;
+		float length = Mathf.Pow(this.cSpeed, 0.3f) * (maxLength - minLength) + minLength;
 		// Width pulses 0 to 1 to 0 as speed rises; it peaks where cSpeed^0.4 is 0.5, about 0.18.
-		float num8 = 0.5f - Mathf.Cos(Mathf.Pow(this.cSpeed, 0.4f) * 3.14159274f * 2f) * 0.5f;
-		float num9 = this.exhaustPlaneMaxScale * (num8 * 0.5f + 0.5f);
-		num8 = num8 * (num6 - num5) + num5;
-		Vector3 localScale = new Vector3(num8, num7, num8);
-		this.cachedTransform.localScale = localScale;
-		Vector3 lossyScale = this.cachedTransform.lossyScale;
-		this.cachedMaterial.SetVector("_LossyScale", lossyScale);
+		float width = 0.5f - Mathf.Cos(Mathf.Pow(this.cSpeed, 0.4f) * 3.14159274f * 2f) * 0.5f;
+		float planeScale = this.exhaustPlaneMaxScale * (width * 0.5f + 0.5f);
+		width = width * (maxWidth - minWidth) + minWidth;
+		this.cachedTransform.localScale = new Vector3(width, length, width);
+		this.cachedMaterial.SetVector("_LossyScale", this.cachedTransform.lossyScale);
 		if (this.exhaustPlaneTransform != null)
 		{
-			this.exhaustPlaneTransform.localScale = new Vector3(num9, num9, num9);
+			this.exhaustPlaneTransform.localScale = new Vector3(planeScale, planeScale, planeScale);
 			this.cachedExhaustPlaneMaterial.SetFloat("_Intensity", this.cSpeed * 0.7f);
 		}
 		if (this.cachedExhaustPlaneRenderer != null && this.cachedRenderer != null)
