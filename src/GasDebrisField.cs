@@ -19,24 +19,24 @@ public class GasDebrisField : MonoBehaviour
 		this.playerTransform = MainGame.Instance.Player.transform;
 		for (int i = 0; i < this.numParticles; i++)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(this.particlePrefab) as GameObject;
+			GameObject particle = UnityEngine.Object.Instantiate(this.particlePrefab) as GameObject;
 			// Positions are written as local but compared with the player's world position, so
 			// this object should sit at the origin without rotation or scale.
-			gameObject.transform.parent = base.transform;
-			this.particles.Add(gameObject.transform);
+			particle.transform.parent = base.transform;
+			this.particles.Add(particle.transform);
 		}
-		foreach (Transform transform in this.particles)
+		foreach (Transform particle in this.particles)
 		{
-			Vector3 vector = this.playerTransform.forward;
-			vector.y = 0f;
-			vector.Normalize();
-			vector = MathUtils.RotateVectorAroundYRadians(vector, UnityEngine.Random.Range(0f, 6.28318548f));
-			vector.y = UnityEngine.Random.Range(-0.5f, 0.5f);
-			vector.Normalize();
-			float num = Mathf.Pow(UnityEngine.Random.value, 0.5f) * Mathf.Sqrt(this.squareRespawnRange);
-			vector *= num;
-			vector += this.playerTransform.position;
-			transform.localPosition = vector;
+			Vector3 position = this.playerTransform.forward;
+			position.y = 0f;
+			position.Normalize();
+			position = MathUtils.RotateVectorAroundYRadians(position, UnityEngine.Random.Range(0f, 6.28318548f));
+			position.y = UnityEngine.Random.Range(-0.5f, 0.5f);
+			position.Normalize();
+			float distance = Mathf.Pow(UnityEngine.Random.value, 0.5f) * Mathf.Sqrt(this.squareRespawnRange);
+			position *= distance;
+			position += this.playerTransform.position;
+			particle.localPosition = position;
 		}
 	}
 
@@ -46,38 +46,35 @@ public class GasDebrisField : MonoBehaviour
 		{
 			return;
 		}
-		Vector3 position = this.playerTransform.position;
+		Vector3 playerPosition = this.playerTransform.position;
 		Vector3 up = this.camera.up;
 		using (List<Transform>.Enumerator enumerator = this.particles.GetEnumerator())
 		{
 			while (enumerator.MoveNext())
 			{
-				Transform transform = enumerator.Current;
-				Vector3 localPosition = transform.localPosition;
-				if ((localPosition - position).sqrMagnitude > this.squareRespawnRange)
+				Transform particle = enumerator.Current;
+				Vector3 localPosition = particle.localPosition;
+				if ((localPosition - playerPosition).sqrMagnitude > this.squareRespawnRange)
 				{
-					this.RespawnParticle(transform);
-					localPosition = transform.localPosition;
+					this.RespawnParticle(particle);
 				}
-				Vector3 position2 = this.camera.position;
-				position2.y = transform.position.y;
 				// Copies camera rotation so sprites stay parallel to the view plane.
-				transform.eulerAngles = this.camera.eulerAngles;
+				particle.eulerAngles = this.camera.eulerAngles;
 			}
 		}
 	}
 
 	private void RespawnParticle(Transform particle)
 	{
-		Vector3 vector = this.playerTransform.forward;
-		vector.y = 0f;
-		vector.Normalize();
-		vector = MathUtils.RotateVectorAroundYRadians(vector, UnityEngine.Random.Range(-1.57079637f, 1.57079637f));
-		vector.y = UnityEngine.Random.Range(-0.5f, 0.5f);
-		vector.Normalize();
-		vector *= UnityEngine.Random.Range(this.spawnRangeMin, this.spawnRangeMax);
-		vector += this.playerTransform.position;
-		particle.localPosition = vector;
+		Vector3 position = this.playerTransform.forward;
+		position.y = 0f;
+		position.Normalize();
+		position = MathUtils.RotateVectorAroundYRadians(position, UnityEngine.Random.Range(-1.57079637f, 1.57079637f));
+		position.y = UnityEngine.Random.Range(-0.5f, 0.5f);
+		position.Normalize();
+		position *= UnityEngine.Random.Range(this.spawnRangeMin, this.spawnRangeMax);
+		position += this.playerTransform.position;
+		particle.localPosition = position;
 	}
 
 	/// <summary>
@@ -85,9 +82,9 @@ public class GasDebrisField : MonoBehaviour
 	/// </summary>
 	public void Reinitialize()
 	{
-		foreach (Transform transform in this.particles)
+		foreach (Transform particle in this.particles)
 		{
-			UnityEngine.Object.Destroy(transform.gameObject);
+			UnityEngine.Object.Destroy(particle.gameObject);
 		}
 		this.particles.Clear();
 		if (this.alreadyStarted)
