@@ -11,26 +11,26 @@ public class GasDebris : MonoBehaviour
 		// Reading .mesh creates an instance copy, so other debris keep their own UVs.
 		Mesh mesh = base.GetComponent<MeshFilter>().mesh;
 		Vector2[] uv = mesh.uv;
-		Vector2 vector = default(Vector2);
-		Vector2 vector2 = new Vector2(0.5f, 0.5f);
+		Vector2 tileOffset = default(Vector2);
+		Vector2 tileScale = new Vector2(0.5f, 0.5f);
 		switch (UnityEngine.Random.Range(0, 4))
 		{
 		case 0:
-			vector = new Vector2(0f, 0f);
+			tileOffset = new Vector2(0f, 0f);
 			break;
 		case 1:
-			vector = new Vector2(0.5f, 0f);
+			tileOffset = new Vector2(0.5f, 0f);
 			break;
 		case 2:
-			vector = new Vector2(0.5f, 0.5f);
+			tileOffset = new Vector2(0.5f, 0.5f);
 			break;
 		case 3:
-			vector = new Vector2(0f, 0.5f);
+			tileOffset = new Vector2(0f, 0.5f);
 			break;
 		}
 		for (int i = 0; i < uv.Length; i++)
 		{
-			uv[i] = new Vector2(uv[i].x * vector2.x + vector.x, uv[i].y * vector2.y + vector.y);
+			uv[i] = new Vector2(uv[i].x * tileScale.x + tileOffset.x, uv[i].y * tileScale.y + tileOffset.y);
 		}
 		mesh.uv = uv;
 		base.GetComponent<MeshFilter>().mesh = mesh;
