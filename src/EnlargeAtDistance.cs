@@ -13,9 +13,9 @@ public class EnlargeAtDistance : MonoBehaviour
 
 	private void Update()
 	{
-		float num = Vector3.Distance(this.cachedTransform.position, this.cachedCameraTransform.position);
-		float num2 = MathUtils.RangeToRange(num, this.minDist, this.maxDist, this.minDistScale, this.maxDistScale, true);
-		this.cachedTransform.localScale = Vector3.one * num2;
+		float distance = Vector3.Distance(this.cachedTransform.position, this.cachedCameraTransform.position);
+		float scale = MathUtils.RangeToRange(distance, this.minDist, this.maxDist, this.minDistScale, this.maxDistScale, true);
+		this.cachedTransform.localScale = Vector3.one * scale;
 	}
 
 	private Transform cachedTransform;
