@@ -36,7 +36,7 @@ public class DialogueCharacterEmotionChanger : MonoBehaviour
 		{
 			return;
 		}
-		float num = this.counter;
+		float previousCounter = this.counter;
 		// At speed 3.7 the whole fade from 0 to 1 takes about 0.27 s.
 		this.counter += Time.smoothDeltaTime * this.effectSpeed;
 		if (this.counter > 1f)
@@ -46,7 +46,7 @@ public class DialogueCharacterEmotionChanger : MonoBehaviour
 		}
 		// The texture is swapped exactly once, on the frame the counter crosses 0.5, which is the
 		// midpoint of the blend.
-		if (this.counter >= 0.5f && num < 0.5f)
+		if (this.counter >= 0.5f && previousCounter < 0.5f)
 		{
 			this.materialToChange.mainTexture = (Resources.Load(this.emotionPath) as Texture2D);
 		}
