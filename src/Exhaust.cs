@@ -44,7 +44,7 @@ public class Exhaust : MonoBehaviour
 		}
 		this.originalVerts = this.cachedMesh.vertices;
 		this.meshVerts = this.cachedMesh.vertices;
-		this.rotatePhase = UnityEngine.Random.Range(0f, 3.14159274f);
+		this.rotatePhase = UnityEngine.Random.Range(0f, Mathf.PI);
 		if (this.exhaustPlaneTransform != null)
 		{
 			this.cachedExhaustPlaneMaterial = this.exhaustPlaneTransform.renderer.material;
@@ -112,7 +112,7 @@ public class Exhaust : MonoBehaviour
 		// Length goes from 0.3 at zero speed to 1.5 at full speed.
 		float length = Mathf.Pow(this.cSpeed, 0.3f) * (maxLength - minLength) + minLength;
 		// Width pulses 0 to 1 to 0 as speed rises; it peaks where cSpeed^0.4 is 0.5, about 0.18.
-		float width = 0.5f - Mathf.Cos(Mathf.Pow(this.cSpeed, 0.4f) * 3.14159274f * 2f) * 0.5f;
+		float width = 0.5f - Mathf.Cos(Mathf.Pow(this.cSpeed, 0.4f) * Mathf.PI * 2f) * 0.5f;
 		float planeScale = this.exhaustPlaneMaxScale * (width * 0.5f + 0.5f);
 		width = width * (maxWidth - minWidth) + minWidth;
 		this.cachedTransform.localScale = new Vector3(width, length, width);

@@ -30,7 +30,7 @@ public class GasDebrisField : MonoBehaviour
 			Vector3 position = this.playerTransform.forward;
 			position.y = 0f;
 			position.Normalize();
-			position = MathUtils.RotateVectorAroundYRadians(position, UnityEngine.Random.Range(0f, 6.28318548f));
+			position = MathUtils.RotateVectorAroundYRadians(position, UnityEngine.Random.Range(0f, Mathf.PI * 2f));
 			position.y = UnityEngine.Random.Range(-0.5f, 0.5f);
 			position.Normalize();
 			float distance = Mathf.Pow(UnityEngine.Random.value, 0.5f) * Mathf.Sqrt(this.squareRespawnRange);
@@ -69,7 +69,7 @@ public class GasDebrisField : MonoBehaviour
 		Vector3 position = this.playerTransform.forward;
 		position.y = 0f;
 		position.Normalize();
-		position = MathUtils.RotateVectorAroundYRadians(position, UnityEngine.Random.Range(-1.57079637f, 1.57079637f));
+		position = MathUtils.RotateVectorAroundYRadians(position, UnityEngine.Random.Range(-Mathf.PI / 2f, Mathf.PI / 2f));
 		position.y = UnityEngine.Random.Range(-0.5f, 0.5f);
 		position.Normalize();
 		position *= UnityEngine.Random.Range(this.spawnRangeMin, this.spawnRangeMax);

@@ -49,6 +49,6 @@ public class TutorialArrow : MonoBehaviour
         }
 
         // Scales between 0.9 and 1.1 over one pulse, starting and ending at 0.9.
-        arrowInner.transform.localScale = MathUtils.ScaleVector3(-Mathf.Cos(Mathf.Clamp01(pulseCounter) * 2 * 3.1415927f) * 0.1f + 1);
+        arrowInner.transform.localScale = MathUtils.ScaleVector3(-Mathf.Cos(Mathf.Clamp01(pulseCounter) * 2 * Mathf.PI) * 0.1f + 1);
     }
 }

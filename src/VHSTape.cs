@@ -32,7 +32,7 @@ public class VHSTape : MonoBehaviour
 	{
 		// wobbleSpeed is in cycles per second. The default of 0.3 gives one bob every 3.3 s, with
 		// an amplitude of ±wobbleStrength.
-		this.wobbleCounter += Time.smoothDeltaTime * this.wobbleSpeed * 6.2831855f;
+		this.wobbleCounter += Time.smoothDeltaTime * this.wobbleSpeed * Mathf.PI * 2f;
 		base.transform.localPosition = this.initialPos + new Vector3(0f, Mathf.Sin(this.wobbleCounter) * this.wobbleStrength, 0f);
 		// RotateAround the object's own position spins it in place. rotationSpeed is in degrees
 		// per second, so the default is one turn per second.
