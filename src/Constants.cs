@@ -166,9 +166,9 @@ public class Constants
 	 */
 	public static Color32[] ENEMY_COLORS = new Color32[3]
 	{
-		new Color32((byte)135, (byte)26, (byte)16, (byte)255),
-		new Color32((byte)255, (byte)47, (byte)31, (byte)255),
-		new Color32((byte)228, (byte)145, (byte)20, (byte)255),
+		new Color32(135, 26, 16, 255),
+		new Color32(255, 47, 31, 255),
+		new Color32(228, 145, 20, 255),
 	};
 	
 	/// <summary>
@@ -176,14 +176,14 @@ public class Constants
 	/// </summary>
 	public static Color32[] FRIENDLY_COLORS = new Color32[3]
 	{
-		new Color32((byte)96, (byte)171, (byte)14, (byte)255),
-		new Color32((byte)142, (byte)255, (byte)20, (byte)255),
-		new Color32((byte)94, (byte)235, (byte)223, (byte)255),
+		new Color32(96, 171, 14, 255),
+		new Color32(142, 255, 20, 255),
+		new Color32(94, 235, 223, 255),
 	};
-	public static Color32 SPEED_MAX_COLOR = new Color32((byte)48, (byte)217, (byte)179, (byte)255);
-	public static Color32 SPEED_MIN_COLOR = new Color32((byte)217, (byte)143, (byte)48, (byte)255);
-	public static Color32 NO_TARGET_COLOR = new Color32((byte)21, (byte)77, (byte)41, (byte)255);
-	public static Color32 WAYPOINT_COLOR = new Color32((byte)188, (byte)216, (byte)230, (byte)255);
+	public static Color32 SPEED_MAX_COLOR = new Color32(48, 217, 179, 255);
+	public static Color32 SPEED_MIN_COLOR = new Color32(217, 143, 48, 255);
+	public static Color32 NO_TARGET_COLOR = new Color32(21, 77, 41, 255);
+	public static Color32 WAYPOINT_COLOR = new Color32(188, 216, 230, 255);
 	
 	/**
 	 * SOUND
