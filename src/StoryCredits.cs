@@ -238,8 +238,8 @@ public class StoryCredits : BaseDialogue
 		iTween.ValueTo(
 			this.gameObject, 
 			iTween.Hash(
-				"from", (int)0, 
-				"to", (int)1,
+				"from", 0, 
+				"to", 1,
 				"time", 1.0f, 
 				"onupdate", "UpdateTexture", 
 				"onupdatetarget", this.gameObject
@@ -251,8 +251,8 @@ public class StoryCredits : BaseDialogue
 		iTween.ValueTo(
 			this.gameObject, 
 			iTween.Hash(
-				"from", (int)1, 
-				"to", (int)0,
+				"from", 1, 
+				"to", 0,
 				"time", 1.0f, 
 				"onupdate", "UpdateTexture", 
 				"onupdatetarget", this.gameObject
@@ -269,8 +269,8 @@ public class StoryCredits : BaseDialogue
 		iTween.ValueTo(
 			this.gameObject, 
 			iTween.Hash(
-				"from", (int)0, 
-				"to", (int)1,
+				"from", 0, 
+				"to", 1,
 				"time", 1.0f, 
 				"onupdate", "UpdateText", 
 				"onupdatetarget", this.gameObject
@@ -282,8 +282,8 @@ public class StoryCredits : BaseDialogue
 		iTween.ValueTo(
 			this.gameObject, 
 			iTween.Hash(
-				"from", (int)1, 
-				"to", (int)0,
+				"from", 1, 
+				"to", 0,
 				"time", 1.0f, 
 				"onupdate", "UpdateText", 
 				"onupdatetarget", this.gameObject
