@@ -18,7 +18,7 @@ public class Mission44Briefing : BaseBriefing
 		// The slide lookup must run after SetEnvironment has finished, because
 		// currentEnvironmentGO is only the briefing room from then on; a missing "BGPanel/Slide"
 		// would throw here.
-		this.briefingSlide = ((Component)this.currentEnvironmentGO.transform.Find("BGPanel/Slide")).GetComponent<UITexture>();
+		this.briefingSlide = this.currentEnvironmentGO.transform.Find("BGPanel/Slide").GetComponent<UITexture>();
 		// _Progress is reset to 0 and the texture cleared so no slide from an earlier scene shows
 		// through the fade-in.
 		this.briefingSlide.material.SetFloat("_Progress", 0f);

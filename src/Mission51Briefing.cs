@@ -15,7 +15,7 @@ public class Mission51Briefing : BaseBriefing
 		// Only the commander is preloaded because the player never appears in this scene.
 		DialogueCharacter.PreloadCharacter(DialogueCharacter.RUTH);
 		yield return this.StartCoroutine("SetEnvironment", StoryEnvironment.Briefing);
-		this.briefingSlide = ((Component)this.currentEnvironmentGO.transform.Find("BGPanel/Slide")).GetComponent<UITexture>();
+		this.briefingSlide = this.currentEnvironmentGO.transform.Find("BGPanel/Slide").GetComponent<UITexture>();
 		this.briefingSlide.material.SetFloat("_Progress", 0f);
 		this.briefingSlide.material.mainTexture = null;
 		string slidePath = "Story/Briefings/TutorialMission/";
