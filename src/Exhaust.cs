@@ -125,7 +125,7 @@ public class Exhaust : MonoBehaviour
 		if (this.cachedExhaustPlaneRenderer != null && this.cachedRenderer != null)
 		{
 			// Fighters that are almost stopped hide the plume entirely.
-			if ((double)this.cSpeed < 0.01 && this.ship is BaseFighter)
+			if (this.cSpeed < 0.01 && this.ship is BaseFighter)
 			{
 				this.cachedExhaustPlaneRenderer.enabled = false;
 				this.cachedRenderer.enabled = false;

@@ -29,7 +29,7 @@ public class ExplosionPointLight : MonoBehaviour
 			}
 			// Intensity fades linearly with the counter: a capital blast goes from 6 down to 0
 			// over 2 seconds.
-			this.cachedLight.intensity = this.glowCounter * (float)((!this.isCapital) ? 2 : 3);
+			this.cachedLight.intensity = this.glowCounter * ((!this.isCapital) ? 2 : 3);
 		}
 	}
 

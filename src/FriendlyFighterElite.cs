@@ -161,6 +161,6 @@ public class FriendlyFighterElite : BaseFighter
 
         // Counts down on smoothed frame time and is clamped at zero so it never runs negative.
         mountCounter -= GlobalTime.smoothDeltaTime;
-        mountCounter = (float)Mathf.Max(mountCounter, 0);
+        mountCounter = Mathf.Max(mountCounter, 0);
     }
 }

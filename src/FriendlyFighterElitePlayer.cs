@@ -155,6 +155,6 @@ public class FriendlyFighterElitePlayer : BaseFighter
 
         // Counts down on smoothed frame time and is clamped at zero.
         mountCounter -= GlobalTime.smoothDeltaTime;
-        mountCounter = (float)Mathf.Max(mountCounter, 0);
+        mountCounter = Mathf.Max(mountCounter, 0);
     }
 }

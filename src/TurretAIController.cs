@@ -102,7 +102,7 @@ public class TurretAIController : MonoBehaviour
 		for ( int i = 0; i < potentialTargets.Count; i++ )
 		{
 			// get properties of target
-			BaseShip target = (BaseShip)potentialTargets[i];
+			BaseShip target = potentialTargets[i];
 			Vector3 targetCenter = target.CenterPosition;
 			
 			// range
