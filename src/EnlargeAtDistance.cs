@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Computes a scale from camera distance, 1 at 50 units and 2 at 500, clamped.
+/// Scales the object by camera distance, 1 at 50 units and 2 at 500, clamped.
 /// </summary>
 public class EnlargeAtDistance : MonoBehaviour
 {

@@ -79,7 +79,7 @@ public class SpeechBubbleTest : MonoBehaviour {
             while (true)
             {
                 // Opening tags are "[rrggbb]" (8 characters) or "[rrggbbaa]" (10), so their "]" is
-                // at offset 7 or 9. Offsets past the end of the text are not checked.
+                // at offset 7 or 9. Offsets past the end of the text are skipped.
                 co = text.IndexOf("[", co);
                 if (co == -1 || co == removeCursor)
                     break;
