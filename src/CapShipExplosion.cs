@@ -64,8 +64,7 @@ public class CapShipExplosion : MonoBehaviour, ICollidable, IDamageable
 		// Sorted by local z so explosions fire front to back along the ship.
 		this.explosions.Sort(new Comparison<Explosion>(delegate(Explosion x, Explosion y)
 		{
-			Vector3 localPosition = x.transform.localPosition;
-			return localPosition.z.CompareTo(y.transform.localPosition.z);
+			return x.transform.localPosition.z.CompareTo(y.transform.localPosition.z);
 		}));
 		this.centerTransform = base.transform.Find("CenterPoint");
 		this.cachedActiveObject = base.GetComponent<ActiveObject>();
