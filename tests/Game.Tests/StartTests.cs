@@ -28,7 +28,9 @@ public class StartTests
 		Assert.NotNull(GameObject.Find("BnResume"));
 		Assert.NotNull(GameObject.Find("BnLoad"));
 
-		// Outside debug mode, C deletes no save, and the in-flight keys B and L do nothing here.
+		// Outside debug mode (which the debug tests turn on), C deletes no save, and the in-flight
+		// keys B and L do nothing here.
+		Constants.DEBUG_ON = false;
 		Play.Key(KeyCode.C);
 		Play.Key(KeyCode.B);
 		Play.Key(KeyCode.L);
