@@ -391,7 +391,8 @@ public class DialogueCharacter
 		DialogueCharacter.DINO_PRINCESS.speechBubbleOffsetX = 140f;
 		DialogueCharacter.HERBERT_INTERN = new DialogueCharacter("Intern Chen", "Story/StoryCharacters/Herbert" + path, "Story/StoryCharacters/StoryCharacterHerbertDefault", "CommCharacterRedshirt", new Color(0.5372549f, 0.54509807f, 0.78431374f, 1f), null, null, null, null);
 		DialogueCharacter.HERBERT = new DialogueCharacter("Herbert Chen", "Story/StoryCharacters/Herbert" + path, "Story/StoryCharacters/StoryCharacterHerbertDefault", "CommCharacterRedshirt", new Color(0.5372549f, 0.54509807f, 0.78431374f, 1f), null, null, null, null);
-		// These have no portrait, so their prefab path is empty and only the suffix remains as their texture path.
+		// These have no portrait, so their prefab path is empty and only the suffix remains as their
+		// texture path.
 		DialogueCharacter.DISCORDIA = new DialogueCharacter("Discordia", string.Empty, string.Empty + path, "CommCharacterLadyMarisse", new Color(0.6509804f, 0.5764706f, 0.9843137f, 1f), null, null, null, null);
 		DialogueCharacter.DISCORDIA_RUTH = new DialogueCharacter("Discordia", string.Empty, string.Empty + path, "CommCharacterRuth", new Color(0.6862745f, 0.42352942f, 0.63529414f, 1f), null, null, null, null);
 		DialogueCharacter.GENGHIS = new DialogueCharacter("Genghis", "Story/StoryCharacters/Ghengis" + path, "Story/StoryCharacters/StoryCharacterGhengisDefault", "CommCharacterGenghis", new Color(0.5568628f, 0.827451f, 0.85882354f, 1f), null, null, null, null);

@@ -654,8 +654,7 @@ public class GameStateManager : MonoBehaviour, OnStateLoadedListener {
         newState.difficulty = currentState.difficulty;
         newState.playerKills = currentState.playerKills;
         newState.storyViewed = false;
-        // This is the same List object, not a copy, so setting a flag on the new state also
-        // changes any old state that still holds this list.
+        // The same List object is handed on; LoadState gives the current state its own copy.
         newState.flags = currentState.flags;
         LoadState(newState);
 

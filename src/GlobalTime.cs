@@ -158,8 +158,8 @@ public class GlobalTime {
 	}
 	
 	public static void CancelAllInvocations() {
-		// Replaces the list rather than clearing it, so a loop in Process already holding the old
-		// list is unaffected.
+		// Replaces the list rather than clearing it; a loop in Process that is sending a message
+		// then goes on from the start of the new list.
 		invocations = new List<Invocation>();	
 	}
 }

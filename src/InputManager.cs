@@ -180,7 +180,7 @@ public class InputManager : MonoBehaviour
             Ship = MainGame.Instance.Player;
         }
         // Bubble skip and target lock are read before the null-ship check, so they work without a
-        // player but need MainGame to exist.
+        // player, and only where MainGame exists.
         if (MainGame.Instance != null && (Input.GetKeyDown(KeyCode.B) || Input.GetKeyDown(JOYSTICK_SKIP_BUBBLE)))
         {
             if (MainGame.Instance.InGameGUI.CurrentMessageBubble != null)
