@@ -312,10 +312,11 @@ public class BaseMission : MonoBehaviour {
     /// Commences the landing sequence.
     /// </summary>
     public virtual void CommenceLanding() {        
-        // Cancels every pending timed call on this object, including a duplicate CommenceLanding.
-        GlobalTime.CancelInvoke(base.gameObject);
-        // A failure between clearance and the five-second landing timer blocks the landing.
+        // A failure between clearance and the five-second landing timer blocks the landing, and
+        // its pending failure screen still shows.
         if(!gameOver) {
+            // Cancels every pending timed call on this object, including a duplicate CommenceLanding.
+            GlobalTime.CancelInvoke(base.gameObject);
             Logger.Log("Commence landing");
 
             // The report is filled before the landing screen opens so the screen can show it.

@@ -131,4 +131,26 @@ public class LandingTests
 		Host.Run(1f, Frame);
 		Assert.Equal("MissionHub", Application.loadedLevelName);
 	}
+
+	[Fact]
+	public void AShipLostAfterTheLandingClearanceShowsTheFailureScreenAndNoLanding()
+	{
+		Play.StartAt("Mission14");
+		GameStateManager.Instance.DebugSetupState(3);
+		Host.Run(8f, Frame);
+		// The mission's last line opens the landing point; the player enters it and is cleared.
+		BaseMission mission = MainGame.Instance.Mission;
+		mission.SendMessage("EnableLandingPoint");
+		mission.OnPlayerEntersLandingPoint();
+		Assert.True(mission.WaitingForLanding);
+		Host.Run(3.5f, Frame);
+		// Lost before the landing timer fires; the failure screen is due after it.
+		MainGame.Instance.Player.AddDamage(1000f, Vector3.forward);
+		Host.Run(1.4f, Frame);
+		Assert.True(mission.GameOver);
+		Host.Run(3f, Frame);
+		Assert.Contains("Can't land, because player has failed.", Host.Log);
+		Assert.NotNull(GameObject.Find("GameOverPanel(Clone)"));
+		Assert.Equal("Mission14", Application.loadedLevelName);
+	}
 }
