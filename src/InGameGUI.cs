@@ -1715,8 +1715,10 @@ string GetDistanceString(float distInWorldUnits)
         if(cMsg != null)
         {
             Destroy(cMsg.gameObject);
-            // Destroying the bubble alone would leave cMsg set and time possibly paused. This call
-            // clears cMsg, though it does not unpause the game.
+            // Destroying the bubble alone would leave cMsg set and time paused by a message that
+            // waits for a button. Time resumes here unless the game itself is paused, and this call
+            // clears cMsg.
+            if(!MainGame.Instance.Paused) GlobalTime.Paused = false;
             OnMessageComplete(null);
         }
     }

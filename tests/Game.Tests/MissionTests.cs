@@ -152,6 +152,18 @@ public class MissionTests
 		Assert.Null(GameObject.Find("PauseScreen(Clone)"));
 		Host.Run(0.5f, Frame);
 		Assert.NotEqual(at, player.position);
+
+		// A line that waits for its button holds the game; the mission clearing its lines lets it go on.
+		InGameGUI hud = MainGame.Instance.InGameGUI;
+		hud.ClearMessageQueue();
+		hud.ShowMessage("Wait for me", true, false);
+		Host.Run(0.5f, Frame);
+		at = player.position;
+		Host.Step(Frame);
+		Assert.Equal(at, player.position);
+		hud.ClearMessageQueue();
+		Host.Run(0.5f, Frame);
+		Assert.NotEqual(at, player.position);
 	}
 
 	[Fact]
