@@ -39,16 +39,16 @@ public class DialogueCharacterEmotionChanger : MonoBehaviour
 		float previousCounter = this.counter;
 		// At speed 3.7 the whole fade from 0 to 1 takes about 0.27 s.
 		this.counter += Time.smoothDeltaTime * this.effectSpeed;
+		// The texture is swapped exactly once, on the frame the counter crosses 0.5, which is the
+		// midpoint of the blend, even when a slow frame also carries it past the end.
+		if (this.counter >= 0.5f && previousCounter < 0.5f)
+		{
+			this.materialToChange.mainTexture = (Resources.Load(this.emotionPath) as Texture2D);
+		}
 		if (this.counter > 1f)
 		{
 			this.counter = 0f;
 			UnityEngine.Object.Destroy(this);
-		}
-		// The texture is swapped exactly once, on the frame the counter crosses 0.5, which is the
-		// midpoint of the blend.
-		if (this.counter >= 0.5f && previousCounter < 0.5f)
-		{
-			this.materialToChange.mainTexture = (Resources.Load(this.emotionPath) as Texture2D);
 		}
 		if (this.materialToChange != null)
 		{
