@@ -48,11 +48,11 @@ public class SoundManager : MonoBehaviour {
 				
 					SFX_Laser = new AudioClip[]
 					{
-						Resources.Load("SFX/CollisionShipLaser1") as AudioClip,
-						Resources.Load("SFX/CollisionShipLaser2") as AudioClip,
-						Resources.Load("SFX/CollisionShipLaser3") as AudioClip,
-						Resources.Load("SFX/CollisionShipLaser4") as AudioClip,
-						Resources.Load("SFX/CollisionShipLaser5") as AudioClip	
+						Resources.Load("SFX/Laser1") as AudioClip,
+						Resources.Load("SFX/Laser2") as AudioClip,
+						Resources.Load("SFX/Laser3") as AudioClip,
+						Resources.Load("SFX/Laser4") as AudioClip,
+						Resources.Load("SFX/Laser5") as AudioClip	
 					};
 					SFX_ExplosionShip1 = Resources.Load("SFX/ExplosionShip1") as AudioClip;
 					SFX_Turbo = new AudioClip[]
