@@ -154,7 +154,7 @@ public class DebrisField : MonoBehaviour
 
         //increase the speed on hard mode
         float difMod = 1.0f;
-        // Any difficulty other than Easy makes debris 10% faster.
+        // Any difficulty other than Normal makes debris 10% faster.
         if(GameStateManager.Instance.CurrentState.difficulty != GameDifficulty.Normal)
             difMod = 1.1f;
 

@@ -17,7 +17,7 @@ public class DreadnoughtTargetDummy : CapitalShip, ITriggerReceiver
         {
             maxArmor = 350f;
         }
-        // Armour starts full, at 250 on Easy or 350 otherwise.
+        // Armour starts full, at 250 on Normal or 350 otherwise.
         armor = maxArmor;
         turnAcceleration = 5f;
         turnMaxSpeed = 10f;
